@@ -1,0 +1,846 @@
+using System;
+using System.IO;
+using System.Data.OleDb;
+using System.Windows.Forms;
+using System.Diagnostics;
+using Syncfusion.Licensing;
+using System.IO.Compression;
+using Aspose.Email.Storage.Pst;
+using Aspose.Email.Mapi;
+
+namespace PSTConverterWizard
+{
+public partial class MainWindow : Form
+{
+    /// <summary>
+    /// Converts every path in srcMboxFiles, passing 16 to the folder readers. StartConversion17,
+    /// 18, 19 and 2 follow the same flow and differ only in that number.
+    /// </summary>
+    private void StartConversion16()
+    {
+        try
+        {
+            for (int Index = 0; Index < srcMboxFiles.Count; Index++)
+            {
+                try
+                {
+                    try
+                    {
+                        string nm = "Processing: " + srcMboxFiles[Index];
+                        FormLogs(nm);
+                    }
+                    catch
+                    {
+
+                    }
+                    // This check runs before any output folder is created, so when it is set no
+                    // file at or after this index is touched and control goes straight to the
+                    // summary below.
+                    if (ce10489e5b3f9028d2886f18182e3d2cb)
+                    {
+                        break;
+                    }
+
+                    string strFileName = "";
+
+                    // detects the last occurrence of the path separator
+                    int pos = srcMboxFiles[Index].ToString().LastIndexOf('\\');
+                    // Without a backslash, strFileName stays empty and the per-file folder below
+                    // collapses to the output folder plus a trailing separator.
+                    if (pos != -1)
+                    {
+                        // For example, "C:\Mail\box.pst" gives "box.pst", so the subfolder name
+                        // keeps the extension.
+                        strFileName = srcMboxFiles[Index].ToString().Substring(pos + 1);
+                    }
+
+                    string strFilePath = "";
+
+                    // When checked, every input writes into the same output folder. Otherwise each
+                    // input gets its own subfolder named after the file.
+                    if (ccd0015f803a63f23c0338071a66b9f62.Checked == true)
+                    {
+                        strFilePath = ca56451a33cef7e67a4cd8d721b11baf7.Text;
+                    }
+                    else
+                    {
+                        strFilePath = ca56451a33cef7e67a4cd8d721b11baf7.Text + "\\" + strFileName;
+                        // CreateDirectory does not fail when the folder already exists, so running
+                        // the same input twice reuses the folder.
+                        System.IO.DirectoryInfo Dir = System.IO.Directory.CreateDirectory(strFilePath);
+                    }
+
+                    // The extension test is case-insensitive through ToLower. Any other extension
+                    // is opened as a personal storage file.
+                    if (srcMboxFiles[Index].ToString().ToLower().EndsWith(".mbox") || srcMboxFiles[Index].ToString().ToLower().EndsWith(".ab") || srcMboxFiles[Index].ToString().ToLower().EndsWith(".imb"))
+                    {
+                        // MBOX-style inputs have no storage object, so the storage and parent
+                        // arguments are null.
+                        ReadFolderStructure_MBOX(16, null, strFilePath, srcMboxFiles[Index].ToString(), "", null, null, null, null);
+                    }
+                    else
+                    {
+
+                        PersonalStorage pst = null;
+                        pst = PersonalStorage.FromFile(srcMboxFiles[Index].ToString());
+
+                        ReadFolderStructure(16, pst.RootFolder, pst, null, strFilePath, srcMboxFiles[Index].ToString(), "", null, null, null, null);
+                        // Dispose is reached only when ReadFolderStructure returns normally. If it
+                        // throws, the catch below moves on to the next file.
+                        pst.Dispose();
+
+                        // This is tested only on the storage branch, after a file finishes. When
+                        // it is set, the remaining files are skipped and the else branch at the
+                        // end of the method reruns the whole list.
+                        if (cf2c51b23b6c0746dd33236c43c5520a9)
+                        {
+                            break;
+                        }
+                    }
+                }
+                catch
+                {
+
+                }
+            }
+
+            // The summary, log lines and explorer windows appear only on a run that did not ask
+            // for a restart.
+            if (cf2c51b23b6c0746dd33236c43c5520a9 == false)
+            {
+                string Msg;
+
+                if (ce10489e5b3f9028d2886f18182e3d2cb == true)
+                    Msg = " NOTE : Evaluation Mode, Upgrade your Purchased Serial Code To Convert Without Any Limitations." + "\n\nYour Output Files Are @ \n";
+                else
+                    Msg = "Your Output Files Are @";
+
+                // The message shows the trimmed output path, while outputFolder below keeps the
+                // untrimmed text for the existence check.
+                Msg = Msg + "\n" + ca56451a33cef7e67a4cd8d721b11baf7.Text.Trim();
+
+                try
+                {
+                    string contents = " - " + ca56451a33cef7e67a4cd8d721b11baf7.Text.Trim();
+                    FormLogs(contents);
+
+                    if (ce10489e5b3f9028d2886f18182e3d2cb == true)
+                        FormLogs("Mode: Evaluation");
+                    else
+                        FormLogs("Mode: Full");
+                }
+                catch { }
+
+                string outputFolder = ca56451a33cef7e67a4cd8d721b11baf7.Text;
+
+                // Runs before the modal boxes, so the finish state is set while the user is still
+                // reading the notice.
+                ConversionfinishMsg();
+
+                TopMostMessageBox.Show(Msg, cd0ae8e3ba78a411d849ed496e5266f0b);
+
+                if (cb8a273365661024d38e0a583297734c2 == true)
+                {
+                    string Message = "\t\t   DONE\n\n";
+                    Message += "If you like this tool, pls. see more products here at https://www.vendor.example/" + "\n\n";
+                    Message += "Do you wish to clear the selections now for next Transfer?";
+                    // The answer to the clear-selections question is not read here.
+                    DialogResult dialogResult = TopMostMessageBox.Show(Message, cd0ae8e3ba78a411d849ed496e5266f0b);
+                }
+
+                // strInstallationPath is joined without a separator, so it must already end with
+                // one.
+                string strEXEpath = strInstallationPath + "Acrobat.exe";
+
+                if (File.Exists(strEXEpath))
+                {
+                    System.Diagnostics.Process proc = System.Diagnostics.Process.Start("explorer.exe", strEXEpath);
+                }
+
+                // Explorer is opened only if the output folder exists. Nothing is opened if the
+                // folder could not be created.
+                if (Directory.Exists(outputFolder))
+                {
+                    System.Diagnostics.Process proc = System.Diagnostics.Process.Start("explorer.exe", outputFolder);
+                }
+            }
+            else
+            {
+                try
+                {
+                    // This must be cleared before the recursive call. Otherwise the new run would
+                    // take this branch again and never reach the summary.
+                    cf2c51b23b6c0746dd33236c43c5520a9 = false;
+                    caf5f75f209e15e90e94ac73d07cddcc0 = true;
+
+                    try
+                    {
+                        // Without the recursive flag, Directory.Delete removes only an empty
+                        // folder. A non-empty folder throws, the error is ignored, and the rerun
+                        // writes into the existing contents.
+                        Directory.Delete(ca56451a33cef7e67a4cd8d721b11baf7.Text);
+                    }
+                    catch
+                    {
+
+                    }
+
+                    // Each restart adds one call level on the stack. The outer loop starts again
+                    // from index 0.
+                    StartConversion16();
+                }
+                catch
+                {
+                    // If the rerun throws out of its own handlers, the finish state is still set
+                    // so the wizard does not stay in a running state.
+                    ConversionfinishMsg();
+                }
+            }
+        }
+        catch (Exception ex)
+        {
+            // Only errors outside the per-file handler get here, such as a failure while building
+            // the summary or starting explorer.
+            MessageBox.Show(ex.Message);
+        }
+    }
+
+    /// <summary>
+    /// Same flow as StartConversion16, with 17 passed to the folder readers.
+    /// </summary>
+    private void StartConversion17()
+    {
+        try
+        {
+            for (int Index = 0; Index < srcMboxFiles.Count; Index++)
+            {
+                try
+                {
+                    try
+                    {
+                        string nm = "Processing: " + srcMboxFiles[Index];
+                        FormLogs(nm);
+                    }
+                    catch
+                    {
+
+                    }
+                    // When set, nothing at or after this index is processed.
+                    if (ce10489e5b3f9028d2886f18182e3d2cb)
+                    {
+                        break;
+                    }
+
+                    string strFileName = "";
+
+                    // detects the last occurrence of the path separator
+                    int pos = srcMboxFiles[Index].ToString().LastIndexOf('\\');
+                    // Without a backslash, the output goes directly into the output folder.
+                    if (pos != -1)
+                    {
+                        strFileName = srcMboxFiles[Index].ToString().Substring(pos + 1);
+                    }
+
+                    string strFilePath = "";
+
+                    if (ccd0015f803a63f23c0338071a66b9f62.Checked == true)
+                    {
+                        strFilePath = ca56451a33cef7e67a4cd8d721b11baf7.Text;
+                    }
+                    else
+                    {
+                        strFilePath = ca56451a33cef7e67a4cd8d721b11baf7.Text + "\\" + strFileName;
+                        System.IO.DirectoryInfo Dir = System.IO.Directory.CreateDirectory(strFilePath);
+                    }
+
+                    // The extension test is case-insensitive. Any other extension is read as
+                    // personal storage.
+                    if (srcMboxFiles[Index].ToString().ToLower().EndsWith(".mbox") || srcMboxFiles[Index].ToString().ToLower().EndsWith(".ab") || srcMboxFiles[Index].ToString().ToLower().EndsWith(".imb"))
+                    {
+                        ReadFolderStructure_MBOX(17, null, strFilePath, srcMboxFiles[Index].ToString(), "", null, null, null, null);
+                    }
+                    else
+                    {
+
+                        PersonalStorage pst = null;
+                        pst = PersonalStorage.FromFile(srcMboxFiles[Index].ToString());
+
+                        ReadFolderStructure(17, pst.RootFolder, pst, null, strFilePath, srcMboxFiles[Index].ToString(), "", null, null, null, null);
+                        // Dispose is skipped if the reader throws.
+                        pst.Dispose();
+
+                        // When set, the remaining files are skipped and the list is rerun below.
+                        if (cf2c51b23b6c0746dd33236c43c5520a9)
+                        {
+                            break;
+                        }
+                    }
+                }
+                catch
+                {
+
+                }
+            }
+
+            if (cf2c51b23b6c0746dd33236c43c5520a9 == false)
+            {
+                string Msg;
+
+                if (ce10489e5b3f9028d2886f18182e3d2cb == true)
+                    Msg = " NOTE : Evaluation Mode, Upgrade your Purchased Serial Code To Convert Without Any Limitations." + "\n\nYour Output Files Are @ \n";
+                else
+                    Msg = "Your Output Files Are @";
+
+                Msg = Msg + "\n" + ca56451a33cef7e67a4cd8d721b11baf7.Text.Trim();
+
+                try
+                {
+                    string contents = " - " + ca56451a33cef7e67a4cd8d721b11baf7.Text.Trim();
+                    FormLogs(contents);
+
+                    if (ce10489e5b3f9028d2886f18182e3d2cb == true)
+                        FormLogs("Mode: Evaluation");
+                    else
+                        FormLogs("Mode: Full");
+                }
+                catch { }
+
+                string outputFolder = ca56451a33cef7e67a4cd8d721b11baf7.Text;
+
+                ConversionfinishMsg();
+
+                // The result of this box is not used afterwards.
+                DialogResult dialogResult = TopMostMessageBox.Show(Msg, cd0ae8e3ba78a411d849ed496e5266f0b);
+
+                if (cb8a273365661024d38e0a583297734c2 == true)
+                {
+                    string Message = "\t\t   DONE\n\n";
+                    Message += "If you like this tool, pls. see more products here at https://www.vendor.example/" + "\n\n";
+                    Message += "Do you wish to clear the selections now for next Transfer?";
+                    TopMostMessageBox.Show(Message, cd0ae8e3ba78a411d849ed496e5266f0b);
+                }
+
+                // strInstallationPath must end with a separator.
+                string strEXEpath = strInstallationPath + "Acrobat.exe";
+
+                if (File.Exists(strEXEpath))
+                {
+                    System.Diagnostics.Process.Start("explorer.exe", strEXEpath);
+                }
+
+                if (Directory.Exists(outputFolder))
+                {
+                    System.Diagnostics.Process.Start("explorer.exe", outputFolder);
+                }
+            }
+            else
+            {
+                try
+                {
+                    // This must be cleared before recursing, or the rerun would restart again.
+                    cf2c51b23b6c0746dd33236c43c5520a9 = false;
+                    caf5f75f209e15e90e94ac73d07cddcc0 = true;
+
+                    try
+                    {
+                        // Only an empty folder is removed. Failures are ignored.
+                        Directory.Delete(ca56451a33cef7e67a4cd8d721b11baf7.Text);
+                    }
+                    catch
+                    {
+
+                    }
+
+                    StartConversion17();
+                }
+                catch
+                {
+                    ConversionfinishMsg();
+                }
+            }
+        }
+        catch (Exception ex)
+        {
+            MessageBox.Show(ex.Message);
+        }
+    }
+
+    /// <summary>
+    /// Same flow as StartConversion16, with 18 passed to the folder readers.
+    /// </summary>
+    private void StartConversion18()
+    {
+        try
+        {
+            for (int Index = 0; Index < srcMboxFiles.Count; Index++)
+            {
+                try
+                {
+                    try
+                    {
+                        string nm = "Processing: " + srcMboxFiles[Index];
+                        FormLogs(nm);
+                    }
+                    catch
+                    {
+
+                    }
+                    // When set, nothing at or after this index is processed.
+                    if (ce10489e5b3f9028d2886f18182e3d2cb)
+                    {
+                        break;
+                    }
+
+                    string strFileName = "";
+
+                    // detects the last occurrence of the path separator
+                    int pos = srcMboxFiles[Index].ToString().LastIndexOf('\\');
+                    // Without a backslash, the output goes directly into the output folder.
+                    if (pos != -1)
+                    {
+                        strFileName = srcMboxFiles[Index].ToString().Substring(pos + 1);
+                    }
+
+                    string strFilePath = "";
+
+                    if (ccd0015f803a63f23c0338071a66b9f62.Checked == true)
+                    {
+                        strFilePath = ca56451a33cef7e67a4cd8d721b11baf7.Text;
+                    }
+                    else
+                    {
+                        strFilePath = ca56451a33cef7e67a4cd8d721b11baf7.Text + "\\" + strFileName;
+                        System.IO.DirectoryInfo Dir = System.IO.Directory.CreateDirectory(strFilePath);
+                    }
+
+                    // The extension test is case-insensitive. Any other extension is read as
+                    // personal storage.
+                    if (srcMboxFiles[Index].ToString().ToLower().EndsWith(".mbox") || srcMboxFiles[Index].ToString().ToLower().EndsWith(".ab") || srcMboxFiles[Index].ToString().ToLower().EndsWith(".imb"))
+                    {
+                        ReadFolderStructure_MBOX(18, null, strFilePath, srcMboxFiles[Index].ToString(), "", null, null, null, null);
+                    }
+                    else
+                    {
+
+                        PersonalStorage pst = null;
+                        pst = PersonalStorage.FromFile(srcMboxFiles[Index].ToString());
+
+                        ReadFolderStructure(18, pst.RootFolder, pst, null, strFilePath, srcMboxFiles[Index].ToString(), "", null, null, null, null);
+                        // Dispose is skipped if the reader throws.
+                        pst.Dispose();
+
+                        // When set, the remaining files are skipped and the list is rerun below.
+                        if (cf2c51b23b6c0746dd33236c43c5520a9)
+                        {
+                            break;
+                        }
+                    }
+                }
+                catch
+                {
+
+                }
+            }
+
+            if (cf2c51b23b6c0746dd33236c43c5520a9 == false)
+            {
+                string Msg;
+
+                if (ce10489e5b3f9028d2886f18182e3d2cb == true)
+                    Msg = " NOTE : Evaluation Mode, Upgrade your Purchased Serial Code To Convert Without Any Limitations." + "\n\nYour Output Files Are @ \n";
+                else
+                    Msg = "Your Output Files Are @";
+
+                Msg = Msg + "\n" + ca56451a33cef7e67a4cd8d721b11baf7.Text.Trim();
+
+                try
+                {
+                    string contents = " - " + ca56451a33cef7e67a4cd8d721b11baf7.Text.Trim();
+                    FormLogs(contents);
+
+                    if (ce10489e5b3f9028d2886f18182e3d2cb == true)
+                        FormLogs("Mode: Evaluation");
+                    else
+                        FormLogs("Mode: Full");
+                }
+                catch { }
+
+                string outputFolder = ca56451a33cef7e67a4cd8d721b11baf7.Text;
+
+                ConversionfinishMsg();
+
+                DialogResult dialogResult = TopMostMessageBox.Show(Msg, cd0ae8e3ba78a411d849ed496e5266f0b);
+
+                if (cb8a273365661024d38e0a583297734c2 == true)
+                {
+                    string Message = "\t\t   DONE\n\n";
+                    Message += "If you like this tool, pls. see more products here at https://www.vendor.example/" + "\n\n";
+                    Message += "Do you wish to clear the selections now for next Transfer?";
+                    // This overwrites the earlier result, and neither value is read afterwards.
+                    dialogResult = TopMostMessageBox.Show(Message, cd0ae8e3ba78a411d849ed496e5266f0b);
+                }
+
+                // strInstallationPath must end with a separator.
+                string strEXEpath = strInstallationPath + "Acrobat.exe";
+
+                if (File.Exists(strEXEpath))
+                {
+                    System.Diagnostics.Process.Start("explorer.exe", strEXEpath);
+                }
+
+                if (Directory.Exists(outputFolder))
+                {
+                    System.Diagnostics.Process proc = System.Diagnostics.Process.Start("explorer.exe", outputFolder);
+                }
+            }
+            else
+            {
+                try
+                {
+                    // This must be cleared before recursing, or the rerun would restart again.
+                    cf2c51b23b6c0746dd33236c43c5520a9 = false;
+                    caf5f75f209e15e90e94ac73d07cddcc0 = true;
+
+                    try
+                    {
+                        // Only an empty folder is removed. Failures are ignored.
+                        Directory.Delete(ca56451a33cef7e67a4cd8d721b11baf7.Text);
+                    }
+                    catch
+                    {
+
+                    }
+
+                    StartConversion18();
+                }
+                catch
+                {
+                    ConversionfinishMsg();
+                }
+            }
+        }
+        catch (Exception ex)
+        {
+            MessageBox.Show(ex.Message);
+        }
+    }
+
+    /// <summary>
+    /// Same flow as StartConversion16, with 19 passed to the folder readers.
+    /// </summary>
+    private void StartConversion19()
+    {
+        try
+        {
+            for (int Index = 0; Index < srcMboxFiles.Count; Index++)
+            {
+                try
+                {
+                    try
+                    {
+                        string nm = "Processing: " + srcMboxFiles[Index];
+                        FormLogs(nm);
+                    }
+                    catch
+                    {
+
+                    }
+                    // When set, nothing at or after this index is processed.
+                    if (ce10489e5b3f9028d2886f18182e3d2cb)
+                    {
+                        break;
+                    }
+
+                    string strFileName = "";
+
+                    // detects the last occurrence of the path separator
+                    int pos = srcMboxFiles[Index].ToString().LastIndexOf('\\');
+                    // Without a backslash, the output goes directly into the output folder.
+                    if (pos != -1)
+                    {
+                        strFileName = srcMboxFiles[Index].ToString().Substring(pos + 1);
+                    }
+
+                    string strFilePath = "";
+
+                    if (ccd0015f803a63f23c0338071a66b9f62.Checked == true)
+                    {
+                        strFilePath = ca56451a33cef7e67a4cd8d721b11baf7.Text;
+                    }
+                    else
+                    {
+                        strFilePath = ca56451a33cef7e67a4cd8d721b11baf7.Text + "\\" + strFileName;
+                        System.IO.DirectoryInfo Dir = System.IO.Directory.CreateDirectory(strFilePath);
+                    }
+
+                    // The extension test is case-insensitive. Any other extension is read as
+                    // personal storage.
+                    if (srcMboxFiles[Index].ToString().ToLower().EndsWith(".mbox") || srcMboxFiles[Index].ToString().ToLower().EndsWith(".ab") || srcMboxFiles[Index].ToString().ToLower().EndsWith(".imb"))
+                    {
+                        ReadFolderStructure_MBOX(19, null, strFilePath, srcMboxFiles[Index].ToString(), "", null, null, null, null);
+                    }
+                    else
+                    {
+
+                        PersonalStorage pst = null;
+                        pst = PersonalStorage.FromFile(srcMboxFiles[Index].ToString());
+
+                        ReadFolderStructure(19, pst.RootFolder, pst, null, strFilePath, srcMboxFiles[Index].ToString(), "", null, null, null, null);
+                        // Dispose is skipped if the reader throws.
+                        pst.Dispose();
+
+                        // When set, the remaining files are skipped and the list is rerun below.
+                        if (cf2c51b23b6c0746dd33236c43c5520a9)
+                        {
+                            break;
+                        }
+                    }
+                }
+                catch
+                {
+
+                }
+            }
+
+            if (cf2c51b23b6c0746dd33236c43c5520a9 == false)
+            {
+                string Msg;
+
+                if (ce10489e5b3f9028d2886f18182e3d2cb == true)
+                    Msg = " NOTE : Evaluation Mode, Upgrade your Purchased Serial Code To Convert Without Any Limitations." + "\n\nYour Output Files Are @ \n";
+                else
+                    Msg = "Your Output Files Are @";
+
+                Msg = Msg + "\n" + ca56451a33cef7e67a4cd8d721b11baf7.Text.Trim();
+
+                try
+                {
+                    string contents = " - " + ca56451a33cef7e67a4cd8d721b11baf7.Text.Trim();
+                    FormLogs(contents);
+
+                    if (ce10489e5b3f9028d2886f18182e3d2cb == true)
+                        FormLogs("Mode: Evaluation");
+                    else
+                        FormLogs("Mode: Full");
+                }
+                catch { }
+
+                string outputFolder = ca56451a33cef7e67a4cd8d721b11baf7.Text;
+
+                ConversionfinishMsg();
+
+                TopMostMessageBox.Show(Msg, cd0ae8e3ba78a411d849ed496e5266f0b);
+
+                if (cb8a273365661024d38e0a583297734c2 == true)
+                {
+                    string Message = "\t\t   DONE\n\n";
+                    Message += "If you like this tool, pls. see more products here at https://www.vendor.example/" + "\n\n";
+                    Message += "Do you wish to clear the selections now for next Transfer?";
+                    DialogResult dialogResult = TopMostMessageBox.Show(Message, cd0ae8e3ba78a411d849ed496e5266f0b);
+                }
+
+                // strInstallationPath must end with a separator.
+                string strEXEpath = strInstallationPath + "Acrobat.exe";
+
+                if (File.Exists(strEXEpath))
+                {
+                    System.Diagnostics.Process.Start("explorer.exe", strEXEpath);
+                }
+
+                if (Directory.Exists(outputFolder))
+                {
+                    System.Diagnostics.Process proc = System.Diagnostics.Process.Start("explorer.exe", outputFolder);
+                }
+            }
+            else
+            {
+                try
+                {
+                    // This must be cleared before recursing, or the rerun would restart again.
+                    cf2c51b23b6c0746dd33236c43c5520a9 = false;
+                    caf5f75f209e15e90e94ac73d07cddcc0 = true;
+
+                    try
+                    {
+                        // Only an empty folder is removed. Failures are ignored.
+                        Directory.Delete(ca56451a33cef7e67a4cd8d721b11baf7.Text);
+                    }
+                    catch
+                    {
+
+                    }
+
+                    StartConversion19();
+                }
+                catch
+                {
+                    ConversionfinishMsg();
+                }
+            }
+        }
+        catch (Exception ex)
+        {
+            MessageBox.Show(ex.Message);
+        }
+    }
+
+    /// <summary>
+    /// Same flow as StartConversion16, with 2 passed to the folder readers.
+    /// </summary>
+    private void StartConversion2()
+    {
+        try
+        {
+            for (int Index = 0; Index < srcMboxFiles.Count; Index++)
+            {
+                try
+                {
+                    try
+                    {
+                        string nm = "Processing: " + srcMboxFiles[Index];
+                        FormLogs(nm);
+                    }
+                    catch
+                    {
+
+                    }
+                    // When set, nothing at or after this index is processed.
+                    if (ce10489e5b3f9028d2886f18182e3d2cb)
+                    {
+                        break;
+                    }
+
+                    string strFileName = "";
+
+                    // detects the last occurrence of the path separator
+                    int pos = srcMboxFiles[Index].ToString().LastIndexOf('\\');
+                    // Without a backslash, the output goes directly into the output folder.
+                    if (pos != -1)
+                    {
+                        strFileName = srcMboxFiles[Index].ToString().Substring(pos + 1);
+                    }
+
+                    string strFilePath = "";
+
+                    if (ccd0015f803a63f23c0338071a66b9f62.Checked == true)
+                    {
+                        strFilePath = ca56451a33cef7e67a4cd8d721b11baf7.Text;
+                    }
+                    else
+                    {
+                        strFilePath = ca56451a33cef7e67a4cd8d721b11baf7.Text + "\\" + strFileName;
+                        System.IO.DirectoryInfo Dir = System.IO.Directory.CreateDirectory(strFilePath);
+                    }
+
+                    // The extension test is case-insensitive. Any other extension is read as
+                    // personal storage.
+                    if (srcMboxFiles[Index].ToString().ToLower().EndsWith(".mbox") || srcMboxFiles[Index].ToString().ToLower().EndsWith(".ab") || srcMboxFiles[Index].ToString().ToLower().EndsWith(".imb"))
+                    {
+                        ReadFolderStructure_MBOX(2, null, strFilePath, srcMboxFiles[Index].ToString(), "", null, null, null, null);
+                    }
+                    else
+                    {
+
+                        PersonalStorage pst = null;
+                        pst = PersonalStorage.FromFile(srcMboxFiles[Index].ToString());
+
+                        ReadFolderStructure(2, pst.RootFolder, pst, null, strFilePath, srcMboxFiles[Index].ToString(), "", null, null, null, null);
+                        // Dispose is skipped if the reader throws.
+                        pst.Dispose();
+
+                        // When set, the remaining files are skipped and the list is rerun below.
+                        if (cf2c51b23b6c0746dd33236c43c5520a9)
+                        {
+                            break;
+                        }
+                    }
+                }
+                catch
+                {
+
+                }
+            }
+
+            if (cf2c51b23b6c0746dd33236c43c5520a9 == false)
+            {
+                string Msg;
+
+                if (ce10489e5b3f9028d2886f18182e3d2cb == true)
+                    Msg = " NOTE : Evaluation Mode, Upgrade your Purchased Serial Code To Convert Without Any Limitations." + "\n\nYour Output Files Are @ \n";
+                else
+                    Msg = "Your Output Files Are @";
+
+                Msg = Msg + "\n" + ca56451a33cef7e67a4cd8d721b11baf7.Text.Trim();
+
+                try
+                {
+                    string contents = " - " + ca56451a33cef7e67a4cd8d721b11baf7.Text.Trim();
+                    FormLogs(contents);
+
+                    if (ce10489e5b3f9028d2886f18182e3d2cb == true)
+                        FormLogs("Mode: Evaluation");
+                    else
+                        FormLogs("Mode: Full");
+                }
+                catch { }
+
+                string outputFolder = ca56451a33cef7e67a4cd8d721b11baf7.Text;
+
+                ConversionfinishMsg();
+
+                TopMostMessageBox.Show(Msg, cd0ae8e3ba78a411d849ed496e5266f0b);
+
+                if (cb8a273365661024d38e0a583297734c2 == true)
+                {
+                    string Message = "\t\t   DONE\n\n";
+                    Message += "If you like this tool, pls. see more products here at https://www.vendor.example/" + "\n\n";
+                    Message += "Do you wish to clear the selections now for next Transfer?";
+                    TopMostMessageBox.Show(Message, cd0ae8e3ba78a411d849ed496e5266f0b);
+                }
+
+                // strInstallationPath must end with a separator.
+                string strEXEpath = strInstallationPath + "Acrobat.exe";
+
+                if (File.Exists(strEXEpath))
+                {
+                    System.Diagnostics.Process proc = System.Diagnostics.Process.Start("explorer.exe", strEXEpath);
+                }
+
+                if (Directory.Exists(outputFolder))
+                {
+                    System.Diagnostics.Process proc = System.Diagnostics.Process.Start("explorer.exe", outputFolder);
+                }
+            }
+            else
+            {
+                try
+                {
+                    // This must be cleared before recursing, or the rerun would restart again.
+                    cf2c51b23b6c0746dd33236c43c5520a9 = false;
+                    caf5f75f209e15e90e94ac73d07cddcc0 = true;
+
+                    try
+                    {
+                        // Only an empty folder is removed. Failures are ignored.
+                        Directory.Delete(ca56451a33cef7e67a4cd8d721b11baf7.Text);
+                    }
+                    catch
+                    {
+
+                    }
+
+                    StartConversion2();
+                }
+                catch
+                {
+                    ConversionfinishMsg();
+                }
+            }
+        }
+        catch (Exception ex)
+        {
+            MessageBox.Show(ex.Message);
+        }
+    }
+}
+}

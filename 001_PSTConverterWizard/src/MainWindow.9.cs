@@ -1,0 +1,598 @@
+using System;
+using System.Windows.Forms;
+using Aspose.Email.Storage.Pst;
+using System.Diagnostics;
+using System.IO;
+
+namespace PSTConverterWizard
+{
+    public partial class MainWindow : System.Windows.Forms.Form
+    {
+        /// <summary>
+        /// Runs one conversion pass over every file in srcMboxFiles, passing code 26 to both folder
+        /// readers. Each file is handled in its own try block, so an exception in one file skips
+        /// only that file and the loop goes on to the next. After the loop, the value of
+        /// cf2c51b23b6c0746dd33236c43c5520a9 decides between the completion path and the stop path.
+        /// </summary>
+        private void Execute_Click_MBOX_EML_EMLH()
+        {
+            try
+            {
+                for (int i = 0; i < srcMboxFiles.Count; i++)
+                {
+                    try
+                    {
+                        try
+                        {
+                            string msg = ("\r\nSource :" + srcMboxFiles[i]);
+                            UpdateStatus(msg);
+                        }
+                        catch { }
+
+                        // This check comes after the status line, so the source path is logged
+                        // even for the file where the loop stops. Once this flag is true, no later
+                        // file is started.
+                        if (ce10489e5b3f9028d2886f18182e3d2cb == true) break;
+                        string s = string.Empty;
+                        // Takes the file name after the last backslash, for example
+                        // "C:\mail\box.mbox" gives "box.mbox". A path with no backslash leaves s
+                        // empty, so the per-file folder becomes the output text plus a trailing
+                        // backslash.
+                        int j = srcMboxFiles[i].ToString().LastIndexOf('\\');
+                        if (j != -1)
+                        {
+                            s = srcMboxFiles[i].ToString().Substring(j + 1);
+                        }
+                        string outputstr;
+                        // When this box is checked, every file writes straight into the chosen
+                        // output folder. Otherwise each file gets its own subfolder named after
+                        // the source file. CreateDirectory does nothing if that folder already
+                        // exists.
+                        if (ccd0015f803a63f23c0338071a66b9f62.Checked == true)
+                            outputstr = ca56451a33cef7e67a4cd8d721b11baf7.Text;
+                        else
+                        {
+                            outputstr = (ca56451a33cef7e67a4cd8d721b11baf7.Text + "\\" + s);
+                            DirectoryInfo dir = Directory.CreateDirectory(outputstr);
+                        }
+
+                        // The extension test ignores case, so ".EML" counts the same as ".eml".
+                        // Any other extension is opened as personal storage through
+                        // PersonalStorage.FromFile.
+                        if (srcMboxFiles[i].ToString().ToLower().EndsWith(".eml") || srcMboxFiles[i].ToString().ToLower().EndsWith(".emlx") || srcMboxFiles[i].ToString().ToLower().EndsWith(".emlh"))
+                        {
+                            ReadFolderStructure_MBOX(26, null, outputstr, srcMboxFiles[i].ToString(), "", null, null, null, null);
+                        }
+                        else
+                        {
+                            PersonalStorage personalStorage = null;
+                            // Load PST file
+                            personalStorage = PersonalStorage.FromFile(srcMboxFiles[i].ToString());
+
+                            // Parse PST folders
+                            ReadFolderStructure(26, personalStorage.RootFolder, personalStorage, null, outputstr, srcMboxFiles[i].ToString(), "", null, null, null, null);
+
+                            // Dispose runs only when ReadFolderStructure returns normally.
+                            personalStorage.Dispose();
+                            // This stop check sits only in the storage branch, so message files
+                            // are not checked here between files.
+                            if (cf2c51b23b6c0746dd33236c43c5520a9 == true) break;
+                        }
+                    }
+                    catch { }
+                }
+
+                // The completion path runs only when the stop flag is still false after the loop.
+                if (cf2c51b23b6c0746dd33236c43c5520a9 == false)
+                {
+                    string strMsg;
+                    if (ce10489e5b3f9028d2886f18182e3d2cb == true)
+                        strMsg = "Finished successfully!\r\n";
+                    else
+                        strMsg = "Finished.\r\n";
+                    // The summary names the text of the output box with its whitespace trimmed.
+                    strMsg += "Converted .CSV File is :" + ca56451a33cef7e67a4cd8d721b11baf7.Text.Trim();
+
+                    try
+                    {
+                        string msg = ("\r\nFinished Successfully!\r\n" + "Target File(s) :" + ca56451a33cef7e67a4cd8d721b11baf7.Text.Trim());
+                        UpdateStatus(msg);
+
+                        if (ce10489e5b3f9028d2886f18182e3d2cb == true)
+                        {
+                            UpdateStatus("All selected PST files are successfully converted to CSV format!");
+                        }
+                        else
+                        {
+                            UpdateStatus("PST file(s) is/are not converted to CSV format!");
+                        }
+                    }
+                    catch { }
+                    string strOutputFileCSV = ca56451a33cef7e67a4cd8d721b11baf7.Text;
+                    // The counters are stopped before the modal message box, so the time spent
+                    // waiting on the user is not included.
+                    StopCPUAndMemoryCounter();
+
+                    System.Windows.Forms.DialogResult result = TopMostMessageBox.Show(strMsg, cd0ae8e3ba78a411d849ed496e5266f0b);
+
+                    // When this flag is true, a second message box follows the first one.
+                    if (cb8a273365661024d38e0a583297734c2 == true)
+                    {
+                        strMsg = "\r\nFinished Successfully! \r\n";
+                        result = TopMostMessageBox.Show(strMsg, cd0ae8e3ba78a411d849ed496e5266f0b);
+                    }
+
+                    // The log path is built by plain concatenation, so strInstallationPath must
+                    // already end with a separator.
+                    string spath = strInstallationPath + @"PSTConverterWizardLogFile.txt";
+                    if (System.IO.File.Exists(spath))
+                    {
+                        System.Diagnostics.Process reader = System.Diagnostics.Process.Start("notepad", spath);
+                    }
+                    // Notepad is started only when the output folder exists.
+                    if (System.IO.Directory.Exists(strOutputFileCSV))
+                    {
+                        System.Diagnostics.Process reader = System.Diagnostics.Process.Start("notepad", strOutputFileCSV);
+                    }
+                }
+                else
+                {
+                    // Stop path. The stop flag is reset and caf5f75f209e15e90e94ac73d07cddcc0 is
+                    // set before any cleanup, so both values are in place even if the cleanup
+                    // throws.
+                    try
+                    {
+                        cf2c51b23b6c0746dd33236c43c5520a9 = false;
+                        caf5f75f209e15e90e94ac73d07cddcc0 = true;
+
+                        //-------------Delete the directory if conversion is stopped-------------------F2301
+                        try
+                        {
+                            // Directory.Delete without the recursive flag removes only an empty
+                            // folder. Otherwise it throws, and the empty catch leaves the folder
+                            // where it is.
+                            System.IO.Directory.Delete(ca56451a33cef7e67a4cd8d721b11baf7.Text);
+                        }
+                        catch
+                        {
+                        }
+                        // This method finishes by calling stopEmail, while the other variants here
+                        // call themselves again.
+                        stopEmail();
+                    }
+                    catch
+                    {
+                        // The counters are stopped here only if the stop handling throws.
+                        StopCPUAndMemoryCounter();
+                    }
+                }
+            }
+            catch (System.Exception f)
+            {
+                MessageBox.Show(f.Message);
+            }
+        }
+
+        /// <summary>
+        /// Same pass as the first variant, with code 25 given to both readers.
+        /// </summary>
+        private void Execute_Click_MBOX_JSON()
+        {
+            try
+            {
+                for (int i = 0; i < srcMboxFiles.Count; i++)
+                {
+                    try
+                    {
+                        try
+                        {
+                            string msg = ("\r\nSource :" + srcMboxFiles[i]);
+                            UpdateStatus(msg);
+                        }
+                        catch { }
+
+                        // Checked at the start of each file, after its status line is written.
+                        if (ce10489e5b3f9028d2886f18182e3d2cb == true) break;
+                        string s = string.Empty;
+                        int j = srcMboxFiles[i].ToString().LastIndexOf('\\');
+                        if (j != -1)
+                        {
+                            s = srcMboxFiles[i].ToString().Substring(j + 1);
+                        }
+                        string outputstr;
+                        // With the box checked, all files share one output folder. Otherwise each
+                        // file's output goes into a subfolder named after the file.
+                        if (ccd0015f803a63f23c0338071a66b9f62.Checked == true)
+                            outputstr = ca56451a33cef7e67a4cd8d721b11baf7.Text;
+                        else
+                        {
+                            outputstr = (ca56451a33cef7e67a4cd8d721b11baf7.Text + "\\" + s);
+                            DirectoryInfo dir = Directory.CreateDirectory(outputstr);
+                        }
+
+                        if (srcMboxFiles[i].ToString().ToLower().EndsWith(".eml") || srcMboxFiles[i].ToString().ToLower().EndsWith(".emlx") || srcMboxFiles[i].ToString().ToLower().EndsWith(".emlh"))
+                        {
+                            ReadFolderStructure_MBOX(25, null, outputstr, srcMboxFiles[i].ToString(), "", null, null, null, null);
+                        }
+                        else
+                        {
+                            PersonalStorage personalStorage = null;
+                            // Load PST file
+                            personalStorage = PersonalStorage.FromFile(srcMboxFiles[i].ToString());
+
+                            // Parse PST folders
+                            ReadFolderStructure(25, personalStorage.RootFolder, personalStorage, null, outputstr, srcMboxFiles[i].ToString(), "", null, null, null, null);
+
+                            personalStorage.Dispose();
+                            // Stops the loop after a storage file once the stop flag has been set.
+                            if (cf2c51b23b6c0746dd33236c43c5520a9 == true) break;
+                        }
+                    }
+                    catch { }
+                }
+
+                if (cf2c51b23b6c0746dd33236c43c5520a9 == false)
+                {
+                    string strMsg;
+                    if (ce10489e5b3f9028d2886f18182e3d2cb == true)
+                        strMsg = "Finished successfully!\r\n";
+                    else
+                        strMsg = "Finished.\r\n";
+                    strMsg += "Converted .CSV File is :" + ca56451a33cef7e67a4cd8d721b11baf7.Text.Trim();
+
+                    try
+                    {
+                        string msg = ("\r\nFinished Successfully!\r\n" + "Target File(s) :" + ca56451a33cef7e67a4cd8d721b11baf7.Text.Trim());
+                        UpdateStatus(msg);
+
+                        if (ce10489e5b3f9028d2886f18182e3d2cb == true)
+                        {
+                            UpdateStatus("All selected PST files are successfully converted to CSV format!");
+                        }
+                        else
+                        {
+                            UpdateStatus("PST file(s) is/are not converted to CSV format!");
+                        }
+                    }
+                    catch { }
+                    string strOutputFileCSV = ca56451a33cef7e67a4cd8d721b11baf7.Text;
+                    // The counters stop before the summary box opens.
+                    StopCPUAndMemoryCounter();
+
+                    System.Windows.Forms.DialogResult result = TopMostMessageBox.Show(strMsg, cd0ae8e3ba78a411d849ed496e5266f0b);
+
+                    if (cb8a273365661024d38e0a583297734c2 == true)
+                    {
+                        strMsg = "\r\nFinished Successfully! \r\n";
+                        result = TopMostMessageBox.Show(strMsg, cd0ae8e3ba78a411d849ed496e5266f0b);
+                    }
+
+                    string spath = strInstallationPath + @"PSTConverterWizardLogFile.txt";
+                    if (System.IO.File.Exists(spath))
+                    {
+                        System.Diagnostics.Process.Start("notepad", spath);
+                    }
+                    if (System.IO.Directory.Exists(strOutputFileCSV))
+                    {
+                        System.Diagnostics.Process reader = System.Diagnostics.Process.Start("notepad", strOutputFileCSV);
+                    }
+                }
+                else
+                {
+                    try
+                    {
+                        // The stop flag is reset before this method calls itself again. The second
+                        // run therefore walks the file list again and ends in the completion path,
+                        // unless the flag is set once more.
+                        cf2c51b23b6c0746dd33236c43c5520a9 = false;
+                        caf5f75f209e15e90e94ac73d07cddcc0 = true;
+
+                        //-------------Delete the directory if conversion is stopped-------------------F2301
+                        try
+                        {
+                            // A folder that still holds files makes this call throw, and the empty
+                            // catch ignores it.
+                            System.IO.Directory.Delete(ca56451a33cef7e67a4cd8d721b11baf7.Text);
+                        }
+                        catch
+                        {
+                        }
+                        // This runs the whole method again from the top.
+                        Execute_Click_MBOX_JSON();
+                    }
+                    catch
+                    {
+                        StopCPUAndMemoryCounter();
+                    }
+                }
+            }
+            catch (System.Exception f)
+            {
+                MessageBox.Show(f.Message);
+            }
+        }
+
+        /// <summary>
+        /// Same pass again, with code 1 given to both readers.
+        /// </summary>
+        private void Execute_Click_MBOX_EXCH()
+        {
+            try
+            {
+                for (int i = 0; i < srcMboxFiles.Count; i++)
+                {
+                    try
+                    {
+                        try
+                        {
+                            string msg = ("\r\nSource :" + srcMboxFiles[i]);
+                            UpdateStatus(msg);
+                        }
+                        catch { }
+
+                        // Once this flag is set, no further file is started.
+                        if (ce10489e5b3f9028d2886f18182e3d2cb == true) break;
+                        string s = string.Empty;
+                        int j = srcMboxFiles[i].ToString().LastIndexOf('\\');
+                        if (j != -1)
+                        {
+                            s = srcMboxFiles[i].ToString().Substring(j + 1);
+                        }
+                        string outputstr;
+                        // Unchecked means one subfolder per source file. For example, an output of
+                        // "D:\out" and a source "a.pst" give "D:\out\a.pst".
+                        if (ccd0015f803a63f23c0338071a66b9f62.Checked == true)
+                            outputstr = ca56451a33cef7e67a4cd8d721b11baf7.Text;
+                        else
+                        {
+                            outputstr = (ca56451a33cef7e67a4cd8d721b11baf7.Text + "\\" + s);
+                            DirectoryInfo dir = Directory.CreateDirectory(outputstr);
+                        }
+
+                        if (srcMboxFiles[i].ToString().ToLower().EndsWith(".eml") || srcMboxFiles[i].ToString().ToLower().EndsWith(".emlx") || srcMboxFiles[i].ToString().ToLower().EndsWith(".emlh"))
+                        {
+                            ReadFolderStructure_MBOX(1, null, outputstr, srcMboxFiles[i].ToString(), "", null, null, null, null);
+                        }
+                        else
+                        {
+                            PersonalStorage personalStorage = null;
+                            // Load PST file
+                            personalStorage = PersonalStorage.FromFile(srcMboxFiles[i].ToString());
+
+                            // Parse PST folders
+                            ReadFolderStructure(1, personalStorage.RootFolder, personalStorage, null, outputstr, srcMboxFiles[i].ToString(), "", null, null, null, null);
+
+                            personalStorage.Dispose();
+                            // The stop check between storage files.
+                            if (cf2c51b23b6c0746dd33236c43c5520a9 == true) break;
+                        }
+                    }
+                    catch { }
+                }
+
+                if (cf2c51b23b6c0746dd33236c43c5520a9 == false)
+                {
+                    string strMsg;
+                    if (ce10489e5b3f9028d2886f18182e3d2cb == true)
+                        strMsg = "Finished successfully!\r\n";
+                    else
+                        strMsg = "Finished.\r\n";
+                    strMsg += "Converted .CSV File is :" + ca56451a33cef7e67a4cd8d721b11baf7.Text.Trim();
+
+                    try
+                    {
+                        string msg = ("\r\nFinished Successfully!\r\n" + "Target File(s) :" + ca56451a33cef7e67a4cd8d721b11baf7.Text.Trim());
+                        UpdateStatus(msg);
+
+                        if (ce10489e5b3f9028d2886f18182e3d2cb == true)
+                        {
+                            UpdateStatus("All selected PST files are successfully converted to CSV format!");
+                        }
+                        else
+                        {
+                            UpdateStatus("PST file(s) is/are not converted to CSV format!");
+                        }
+                    }
+                    catch { }
+                    string strOutputFileCSV = ca56451a33cef7e67a4cd8d721b11baf7.Text;
+                    StopCPUAndMemoryCounter();
+
+                    System.Windows.Forms.DialogResult result = TopMostMessageBox.Show(strMsg, cd0ae8e3ba78a411d849ed496e5266f0b);
+
+                    if (cb8a273365661024d38e0a583297734c2 == true)
+                    {
+                        strMsg = "\r\nFinished Successfully! \r\n";
+                        // The result of the second box is not kept.
+                        TopMostMessageBox.Show(strMsg, cd0ae8e3ba78a411d849ed496e5266f0b);
+                    }
+
+                    string spath = strInstallationPath + @"PSTConverterWizardLogFile.txt";
+                    if (System.IO.File.Exists(spath))
+                    {
+                        System.Diagnostics.Process reader = System.Diagnostics.Process.Start("notepad", spath);
+                    }
+                    if (System.IO.Directory.Exists(strOutputFileCSV))
+                    {
+                        System.Diagnostics.Process reader = System.Diagnostics.Process.Start("notepad", strOutputFileCSV);
+                    }
+                }
+                else
+                {
+                    try
+                    {
+                        // The stop flag is reset first, so the call below reaches the completion
+                        // path unless a stop comes again.
+                        cf2c51b23b6c0746dd33236c43c5520a9 = false;
+                        caf5f75f209e15e90e94ac73d07cddcc0 = true;
+
+                        //-------------Delete the directory if conversion is stopped-------------------F2301
+                        try
+                        {
+                            System.IO.Directory.Delete(ca56451a33cef7e67a4cd8d721b11baf7.Text);
+                        }
+                        catch
+                        {
+                        }
+                        // Runs this method again over all the source files.
+                        Execute_Click_MBOX_EXCH();
+                    }
+                    catch
+                    {
+                        StopCPUAndMemoryCounter();
+                    }
+                }
+            }
+            catch (System.Exception f)
+            {
+                MessageBox.Show(f.Message);
+            }
+        }
+
+        /// <summary>
+        /// Builds one PdfVision instance before the loop, with automatic page sizing, and then runs
+        /// the same pass with code 5. The empty catch lets the loop run even if this setup throws.
+        /// </summary>
+        private void Execute_Click_MBOX_PDF()
+        {
+            try
+            {
+                try
+                {
+                    // The instance is stored in a field rather than a local, so it stays reachable
+                    // after this method returns.
+                    c40e501e172c67145766e9779ee57c0ce = new SautinSoft.PdfVision();
+                    c40e501e172c67145766e9779ee57c0ce.Serial = "YOUR-PDFVISION-SERIAL";
+                    c40e501e172c67145766e9779ee57c0ce.PageStyle.PageSize.Auto();
+                }
+                catch { }
+                for (int i = 0; i < srcMboxFiles.Count; i++)
+                {
+                    try
+                    {
+                        try
+                        {
+                            string msg = ("\r\nSource :" + srcMboxFiles[i]);
+                            UpdateStatus(msg);
+                        }
+                        catch { }
+
+                        // Checked after each file's status line.
+                        if (ce10489e5b3f9028d2886f18182e3d2cb == true) break;
+                        string s = string.Empty;
+                        int j = srcMboxFiles[i].ToString().LastIndexOf('\\');
+                        if (j != -1)
+                        {
+                            s = srcMboxFiles[i].ToString().Substring(j + 1);
+                        }
+                        // Starts empty and is then set on both branches below.
+                        string outputstr = string.Empty;
+                        if (ccd0015f803a63f23c0338071a66b9f62.Checked == true)
+                            outputstr = ca56451a33cef7e67a4cd8d721b11baf7.Text;
+                        else
+                        {
+                            outputstr = (ca56451a33cef7e67a4cd8d721b11baf7.Text + "\\" + s);
+                            DirectoryInfo dir = Directory.CreateDirectory(outputstr);
+                        }
+
+                        if (srcMboxFiles[i].ToString().ToLower().EndsWith(".eml") || srcMboxFiles[i].ToString().ToLower().EndsWith(".emlx") || srcMboxFiles[i].ToString().ToLower().EndsWith(".emlh"))
+                        {
+                            ReadFolderStructure_MBOX(5, null, outputstr, srcMboxFiles[i].ToString(), "", null, null, null, null);
+                        }
+                        else
+                        {
+                            PersonalStorage personalStorage = null;
+                            // Load PST file
+                            personalStorage = PersonalStorage.FromFile(srcMboxFiles[i].ToString());
+
+                            // Parse PST folders
+                            ReadFolderStructure(5, personalStorage.RootFolder, personalStorage, null, outputstr, srcMboxFiles[i].ToString(), "", null, null, null, null);
+
+                            personalStorage.Dispose();
+                            // The stop check after a storage file.
+                            if (cf2c51b23b6c0746dd33236c43c5520a9 == true) break;
+                        }
+                    }
+                    catch { }
+                }
+
+                if (cf2c51b23b6c0746dd33236c43c5520a9 == false)
+                {
+                    string strMsg;
+                    if (ce10489e5b3f9028d2886f18182e3d2cb == true)
+                        strMsg = "Finished successfully!\r\n";
+                    else
+                        strMsg = "Finished.\r\n";
+                    strMsg += "Converted .CSV File is :" + ca56451a33cef7e67a4cd8d721b11baf7.Text.Trim();
+
+                    try
+                    {
+                        string msg = ("\r\nFinished Successfully!\r\n" + "Target File(s) :" + ca56451a33cef7e67a4cd8d721b11baf7.Text.Trim());
+                        UpdateStatus(msg);
+
+                        if (ce10489e5b3f9028d2886f18182e3d2cb == true)
+                        {
+                            UpdateStatus("All selected PST files are successfully converted to CSV format!");
+                        }
+                        else
+                        {
+                            UpdateStatus("PST file(s) is/are not converted to CSV format!");
+                        }
+                    }
+                    catch { }
+                    string strOutputFileCSV = ca56451a33cef7e67a4cd8d721b11baf7.Text;
+                    // The counters stop before the user is asked anything.
+                    StopCPUAndMemoryCounter();
+
+                    System.Windows.Forms.DialogResult result = TopMostMessageBox.Show(strMsg, cd0ae8e3ba78a411d849ed496e5266f0b);
+
+                    if (cb8a273365661024d38e0a583297734c2 == true)
+                    {
+                        strMsg = "\r\nFinished Successfully! \r\n";
+                        result = TopMostMessageBox.Show(strMsg, cd0ae8e3ba78a411d849ed496e5266f0b);
+                    }
+
+                    string spath = strInstallationPath + @"PSTConverterWizardLogFile.txt";
+                    if (System.IO.File.Exists(spath))
+                    {
+                        System.Diagnostics.Process reader = System.Diagnostics.Process.Start("notepad", spath);
+                    }
+                    if (System.IO.Directory.Exists(strOutputFileCSV))
+                    {
+                        System.Diagnostics.Process reader = System.Diagnostics.Process.Start("notepad", strOutputFileCSV);
+                    }
+                }
+                else
+                {
+                    try
+                    {
+                        // The stop flag is reset before this method runs again. The PdfVision
+                        // instance is also rebuilt on that run.
+                        cf2c51b23b6c0746dd33236c43c5520a9 = false;
+                        caf5f75f209e15e90e94ac73d07cddcc0 = true;
+
+                        //-------------Delete the directory if conversion is stopped-------------------F2301
+                        try
+                        {
+                            // Only an empty output folder is removed. Otherwise the exception is
+                            // swallowed.
+                            System.IO.Directory.Delete(ca56451a33cef7e67a4cd8d721b11baf7.Text);
+                        }
+                        catch
+                        {
+                        }
+                        // Runs this method again from the top.
+                        Execute_Click_MBOX_PDF();
+                    }
+                    catch
+                    {
+                        StopCPUAndMemoryCounter();
+                    }
+                }
+            }
+            catch (System.Exception f)
+            {
+                MessageBox.Show(f.Message);
+            }
+        }
+    }
+}
