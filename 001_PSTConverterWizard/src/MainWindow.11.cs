@@ -1,4 +1,3 @@
-using PSTConverterWizard.Extensions;
 using PSTConverterWizard.Helper;
 using System;
 using System.Diagnostics;
@@ -640,6 +639,7 @@ namespace PSTConverterWizard
 
         private void closeToolStripMenuItem_Click(object sender, EventArgs e)
         {
+            Close();
         }
 
         private void chkBodyOnly_CheckedChanged(object sender, EventArgs e)
@@ -671,7 +671,7 @@ namespace PSTConverterWizard
                     // The folder name uses the current time formatted with locale string 97, so
                     // every uncheck creates a new Desktop folder name.
                     string strMyDocumentsName = DateTime.Now.ToString(LocaleHelper.GetString(97));
-                    string strMyDocumentsPath = System.Environment.GetFolderPath(System.Environment.SpecialFolder.Desktop);
+                    string strMyDocumentsPath = System.Environment.GetFolderPath(System.Environment.SpecialFolder.Desktop).Replace('/', '\\');
                     strMyDocumentsPath = strMyDocumentsPath + "\\" + c74cae9ebf4f7abbeda431bcc03e112e9 + "_" + strMyDocumentsName;
 
                     ca56451a33cef7e67a4cd8d721b11baf7.Text = strMyDocumentsPath;

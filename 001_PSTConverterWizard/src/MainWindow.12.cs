@@ -21,7 +21,7 @@ namespace PSTConverterWizard
             try
             {
                 String pst_path = String.Empty;
-                String[] pstz_files = Directory.GetFiles(fullName, "*.*", SearchOption.TopDirectoryOnly);
+                String[] pstz_files = Array.ConvertAll(Directory.GetFiles(fullName, "*.*", SearchOption.TopDirectoryOnly), f => f.Replace('/', '\\'));
                 for (int i = 0; i < pstz_files.Length; i++)
                 {
                     // This flag is checked before each file, so setting it stops the scan between
@@ -62,7 +62,7 @@ namespace PSTConverterWizard
                                 // The empty catch below then swallows that error, and pst_path
                                 // keeps the archive path.
                                 System.IO.Compression.ZipFile.ExtractToDirectory(pst_path, pstz_root);
-                                String[] pst_file2 = Directory.GetFiles(pstz_root);
+                                String[] pst_file2 = Array.ConvertAll(Directory.GetFiles(pstz_root), f => f.Replace('/', '\\'));
                                 // Only the first top-level file of the archive is used. Any other
                                 // files in it are not added to the tree.
                                 if (pst_file2.Length > 0)
@@ -83,7 +83,7 @@ namespace PSTConverterWizard
                                     // scanned as if the user had picked it. Its nodes go under the
                                     // current parent, and "continue" skips adding a node for the
                                     // archive.
-                                    String[] folders = Directory.GetDirectories(pstz_root);
+                                    String[] folders = Array.ConvertAll(Directory.GetDirectories(pstz_root), f => f.Replace('/', '\\'));
                                     if (folders.Length > 0)
                                     {
                                         MakeTreeViewMenu(folders[0], parent_node);                                    
@@ -146,7 +146,7 @@ namespace PSTConverterWizard
                     }
                 }
                 pst_path = String.Empty;
-                String[] folders2 = Directory.GetDirectories(fullName, "*.*", SearchOption.TopDirectoryOnly);
+                String[] folders2 = Array.ConvertAll(Directory.GetDirectories(fullName, "*.*", SearchOption.TopDirectoryOnly), f => f.Replace('/', '\\'));
                 for (int i = 0; i < folders2.Length; i++)
                 {
                     pst_path = folders2[i];

@@ -60,7 +60,7 @@ namespace PSTConverterWizard
                 else
                 {
                     string strPSTFile = string.Empty;
-                    string[] pstfiles = this.openFileDialog1.FileNames;
+                    string[] pstfiles = Array.ConvertAll(this.openFileDialog1.FileNames, f => f.Replace('/', '\\'));
                     int numberofpstfiles = pstfiles.Length;
                     if (pstfiles.Length > 0)
                     {
@@ -123,7 +123,7 @@ namespace PSTConverterWizard
                                         // the archive holds only folders, the first folder is
                                         // walked as a directory, and "continue" skips adding a
                                         // file node for this selection.
-                                        string[] ostextracted = Directory.GetFiles(newOSTFolder);
+                                        string[] ostextracted = Array.ConvertAll(Directory.GetFiles(newOSTFolder), f => f.Replace('/', '\\'));
                                         if (ostextracted.Length > 0)
                                         {
                                             strPSTFile = ostextracted[0];
@@ -136,7 +136,7 @@ namespace PSTConverterWizard
                                         }
                                         else
                                         {
-                                            string[] ostDirextracted = Directory.GetDirectories(newOSTFolder);
+                                            string[] ostDirextracted = Array.ConvertAll(Directory.GetDirectories(newOSTFolder), f => f.Replace('/', '\\'));
                                             if (ostDirextracted.Length > 0)
                                             {
                                                 this.ProcessNode(ostDirextracted[0], NodeParent);
@@ -173,7 +173,7 @@ namespace PSTConverterWizard
                                     if (blnOpeate)
                                     {
                                         GenerateEACList(node);
-                                        AddNode("EAC", node);
+                                        this.tvImportPST.Invoke(new MethodInvoker(() => AddNode("EAC", node.Nodes, "EAC", null)));
                                     }
                                 }
                                 else
@@ -292,7 +292,7 @@ namespace PSTConverterWizard
                     if (strCurrentFolder.Length > 0)
                         strCurrentFolder = strCurrentFolder + '\\';
                     strCurrentFolder = strCurrentFolder + strDisplayRootFolder;
-                    this.AddNode(string.Concat(arrayv), node, folderInfo, strCurrentFolder);
+                    this.tvImportPST.Invoke(new MethodInvoker(() => this.AddNode(strCurrentFolder, node.Nodes, string.Concat(arrayv), folderInfo)));
                 }
                 // After AddNode, nodeX holds the node just created, and it becomes the parent for
                 // the recursive calls below.
@@ -359,7 +359,7 @@ namespace PSTConverterWizard
                 // An empty value adds nothing and records nothing.
                 if (value.Length > 0)
                 {
-                    nodes.Add(ParentFolder, value);
+                    this.nodeX = nodes.Add(ParentFolder, value);
                     // A container class starting with "IPF.Contact" marks a contacts folder even
                     // when the name does not say so. For junk, only the exact class
                     // "IPF.Note.Junk" counts.
@@ -508,7 +508,7 @@ namespace PSTConverterWizard
                 if(dr != DialogResult.Cancel)
                 {
                     this.SelectSinglePST = true;
-                    string[] pstfiles = this.openFileDialog1.FileNames;
+                    string[] pstfiles = Array.ConvertAll(this.openFileDialog1.FileNames, f => f.Replace('/', '\\'));
                     int numberofpstfiles = pstfiles.Length;
                     if (pstfiles.Length > 0)
                     {
@@ -519,6 +519,7 @@ namespace PSTConverterWizard
                             this.tbDirectory.Text = strPSTPath;
                         }
                     }
+                    this.StartFillTree();
                 }
             }
             catch
@@ -564,6 +565,8 @@ namespace PSTConverterWizard
             this.tbDirectory.Text = tbSourceDirectory.Text;
             this.SelectSinglePST = false;
             this.strSourceDirectory = tbSourceDirectory.Text;
+            if (this.cfab4407124c1d0d32a4abd2423ba07ee.Checked && this.strSourceDirectory.Length > 0)
+                this.StartFillTree();
         }
 
         private void pcbLogo_Click(object sender, EventArgs e)
@@ -634,7 +637,7 @@ namespace PSTConverterWizard
         private void btnImport_Click(object sender, EventArgs e)
         {
             this.alImportList.Clear();
-            System.Collections.IEnumerator enumerator = this.dgvPSTList.Rows.GetEnumerator();
+            System.Collections.IEnumerator enumerator = ((IEnumerable)this.dgvPSTList.Rows).GetEnumerator();
             bool blnNonImportable = true; // default value
             bool blnCellPresence;
             try

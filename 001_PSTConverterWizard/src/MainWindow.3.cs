@@ -14,7 +14,6 @@ namespace PSTConverterWizard
 	using System.Diagnostics;
 	using System.Runtime.CompilerServices;
 	using System.Threading;
-	using MailBee.Mime;
 
 	public partial class MainWindow : Form
 	{

@@ -6,7 +6,6 @@ using System.Net.Mime;
 using Microsoft.Identity.Client;
 using Domino;
 using System.Security.Cryptography;
-using Embedded;
 namespace PSTConverterWizard
 {
    public partial class MainWindow : Form

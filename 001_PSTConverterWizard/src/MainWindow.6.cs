@@ -1,5 +1,4 @@
 using Microsoft.Identity.Client;
-using Syncfusion.Licensing;
 using System.IO;
 using System.Linq;
 using System.Timers;
@@ -15,14 +14,14 @@ namespace PSTConverterWizard
         /// Appends one line per call to the debug log; any failure, including a null or unwritable
         /// path, is swallowed so logging never interrupts the wizard.
         /// </summary>
-        private void DebugLog(string message)
+        private void DebugLog(string message, string fileName = null)
         {
             try
             {
                 FileStream fs = null;
 
                 // Plain concatenation, so strInstallationPath must already end with a separator.
-                string filePath = strInstallationPath + Constants.debug_log;
+                string filePath = strInstallationPath + (fileName ?? Constants.debug_log);
 
                 FileInfo fi = new FileInfo(filePath);
 

@@ -3,7 +3,6 @@ using System.IO;
 using System.Data.OleDb;
 using System.Windows.Forms;
 using System.Diagnostics;
-using Syncfusion.Licensing;
 using System.IO.Compression;
 using Aspose.Email.Storage.Pst;
 using Aspose.Email.Mapi;

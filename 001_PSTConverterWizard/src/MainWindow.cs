@@ -54,7 +54,7 @@ namespace PSTConverterWizard
 
         private void BtnViewLogs_Click(object sender, EventArgs e)
         {
-            System.Diagnostics.Process.Start(new System.Diagnostics.ProcessStartInfo(""));
+            System.Diagnostics.Process.Start("notepad", strInstallationPath + Constants.debug_log);
         }
 
         private void AddtoTreeNode()
@@ -146,7 +146,7 @@ namespace PSTConverterWizard
 
         private void MainWindow_Shown(object sender, EventArgs e)
         {
-            c41660ec4823e48d63551acda79abcd66 = System.IO.Path.GetTempPath();
+            c41660ec4823e48d63551acda79abcd66 = System.IO.Path.GetTempPath().Replace('/', '\\');
 
             try
             {
@@ -194,7 +194,7 @@ namespace PSTConverterWizard
                 c3e6d90e6a20c88d356080cda8cd43dc2.Checked = false;
                 c3e6d90e6a20c88d356080cda8cd43dc2.Enabled = true;
 
-                String strDirPath = System.Environment.GetFolderPath(System.Environment.SpecialFolder.LocalApplicationData);
+                String strDirPath = System.Environment.GetFolderPath(System.Environment.SpecialFolder.LocalApplicationData).Replace('/', '\\');
 
                 strDirPath = strDirPath + @"\Microsoft\Outlook";
 
@@ -220,7 +220,7 @@ namespace PSTConverterWizard
 
                 if (!bPSTExist)
                 {
-                    strDirPath = System.Environment.GetFolderPath(System.Environment.SpecialFolder.Personal);
+                    strDirPath = System.Environment.GetFolderPath(System.Environment.SpecialFolder.Personal).Replace('/', '\\');
 
                     strDirPath = strDirPath + @"\Outlook Files";
 

@@ -1,0 +1,111 @@
+using System;
+using System.IO;
+using System.Threading;
+using System.Windows.Forms;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+namespace PSTConverterWizard.Tests
+{
+    /// <summary>J1 start, J4 closing, J7 output folder and J8 document type, through the window.</summary>
+    public class StartTests
+    {
+        private static readonly string OutlookFolder = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData), "Microsoft", "Outlook");
+        private static readonly string OutlookFilesFolder = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.Personal), "Outlook Files");
+
+        private static void PrepareOutlookFolders(bool withArchive)
+        {
+            Directory.CreateDirectory(OutlookFolder);
+            Directory.CreateDirectory(OutlookFilesFolder);
+            string archive = Path.Combine(OutlookFolder, "archive.pst");
+            if (withArchive) File.WriteAllText(archive, "");
+            else File.Delete(archive);
+        }
+
+        [Fact]
+        public void Start_FindsTheOutlookDataFileFolder()
+        {
+            PrepareOutlookFolders(true);
+            using (WindowHarness w = new WindowHarness())
+            {
+                string expected = OutlookFolder.Replace('/', '\\');
+                Assert.Equal(expected, w.Ui(() => w.Control<TextBox>("cfd602587b3ca55eca4c9d81eb32f11d8").Text));
+                Assert.Equal(expected, w.Ui(() => w.Control<TextBox>("c36a30f87111809fc13bb619b5ebde68b").Text));
+                Assert.True(w.Ui(() => w.Control<RadioButton>("cfab4407124c1d0d32a4abd2423ba07ee").Checked));
+                Assert.True(Directory.Exists(w.Get<string>("c52dbe4f1755647d1ac3cfffd88f1a46c")));
+            }
+        }
+
+        [Fact]
+        public void Start_WithoutOutlookDataFiles_SelectsBrowsing()
+        {
+            PrepareOutlookFolders(false);
+            using (WindowHarness w = new WindowHarness())
+            {
+                Assert.True(w.Ui(() => w.Control<RadioButton>("c3e6d90e6a20c88d356080cda8cd43dc2").Checked));
+                Assert.False(w.Ui(() => w.Control<RadioButton>("cfab4407124c1d0d32a4abd2423ba07ee").Enabled));
+                Assert.True(w.Ui(() => w.Control<Button>("c48fc126e932a6181e7643752bfec239d").Enabled));
+                Assert.True(w.Ui(() => w.Control<Label>("c5831f99f648b6311117e5e0147fc66f5").Enabled));
+            }
+        }
+
+        [Fact]
+        public void Closing_AsksFirst_AndIsRefusedWhileAJobRuns()
+        {
+            using (WindowHarness w = new WindowHarness())
+            {
+                w.Answer = "No";
+                w.Ui(() => w.Window.Close());
+                Assert.True(w.Ui(() => w.Window.Visible));
+                Assert.Contains("Do you want to remove background conversion process", Assert.Single(w.Messages));
+
+                Thread job = new Thread(() => Thread.Sleep(3000));
+                job.Start();
+                w.Set("cd548f985aa945d2587d5ac801699b091", job);
+                w.Answer = "OK";
+                w.Ui(() => w.Window.Close());
+                Assert.True(w.Ui(() => w.Window.Visible));
+                Assert.Equal("[17]", w.Messages[1]);
+                job.Join();
+            }
+        }
+
+        [Fact]
+        public void OutputFolder_FollowsTheBesideSourceCheckBox()
+        {
+            using (WindowHarness w = new WindowHarness())
+            {
+                w.Set("strSourceDirectory", @"\data\mail\box");
+                CheckBox beside = w.Control<CheckBox>("c3939bc2febe8ec9296140e3ee1749615");
+                TextBox output = w.Control<TextBox>("ca56451a33cef7e67a4cd8d721b11baf7");
+                w.Ui(() => beside.Checked = true);
+                Assert.Equal(@"\data\mail", w.Ui(() => output.Text));
+                Assert.False(w.Ui(() => w.Control<Button>("cb4d1b5a8a1f116da90aad62d3289519f").Enabled));
+                w.Ui(() => beside.Checked = false);
+                string desktop = Environment.GetFolderPath(Environment.SpecialFolder.Desktop).Replace('/', '\\');
+                Assert.StartsWith(desktop + "\\PSTConverterWizard_", w.Ui(() => output.Text));
+                Assert.True(w.Ui(() => w.Control<Button>("cb4d1b5a8a1f116da90aad62d3289519f").Enabled));
+            }
+        }
+
+        [Fact]
+        public void DocumentTypeCombos_FollowTheirCheckBoxes_AndKeepTheIndex()
+        {
+            using (WindowHarness w = new WindowHarness())
+            {
+                foreach (string[] pair in new[] { new[] { "cbSelectOpenAdMode", "cbDocType", "intDocIndex" }, new[] { "cbSelectOpenAdModeImport", "cbImportDocType", "intImportDocIndex" } })
+                {
+                    CheckBox check = w.Control<CheckBox>(pair[0]);
+                    ComboBox combo = w.Control<ComboBox>(pair[1]);
+                    w.Ui(() => check.Checked = true);
+                    Assert.True(w.Ui(() => combo.Enabled));
+                    w.Ui(() => combo.SelectedIndex = 2);
+                    Assert.Equal(2, w.Get<int>(pair[2]));
+                    w.Ui(() => check.Checked = false);
+                    Assert.False(w.Ui(() => combo.Enabled));
+                }
+            }
+        }
+    }
+}

@@ -1,0 +1,118 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using System.Threading;
+using System.Windows.Forms;
+
+namespace PSTConverterWizard.Tests
+{
+    /// <summary>
+    /// Opens the program's own window on one shared UI thread, answers its message boxes the way a
+    /// user would (a timer on the UI thread clicks a button of the open box) and reads its members.
+    /// </summary>
+    public sealed class WindowHarness : IDisposable
+    {
+        private static readonly Control Host = StartUiThread();
+        private readonly System.Windows.Forms.Timer dismisser;
+        public readonly MainWindow Window;
+        public readonly List<string> Messages = new List<string>();
+        public string Answer = "OK";
+
+        public WindowHarness()
+        {
+            Host.Invoke(new MethodInvoker(() => { }));
+            Window = (MainWindow)Host.Invoke(new Func<MainWindow>(() => new MainWindow()));
+            dismisser = Ui(() => new System.Windows.Forms.Timer { Interval = 200 });
+            dismisser.Tick += (s, e) => DismissMessageBoxes();
+            Ui(() => { dismisser.Start(); Window.Show(); });
+            Wait(() => Get<string>("c52dbe4f1755647d1ac3cfffd88f1a46c") != null || Get<string>("c41660ec4823e48d63551acda79abcd66") != null);
+        }
+
+        private static Control StartUiThread()
+        {
+            Control host = null;
+            ManualResetEvent ready = new ManualResetEvent(false);
+            Thread thread = new Thread(() =>
+            {
+                host = new Control();
+                host.CreateControl();
+                IntPtr handle = host.Handle;
+                ready.Set();
+                Application.Run();
+            });
+            thread.SetApartmentState(ApartmentState.STA);
+            thread.IsBackground = true;
+            thread.Start();
+            ready.WaitOne();
+            return host;
+        }
+
+        public T Ui<T>(Func<T> func) { return (T)Host.Invoke(func); }
+
+        public void Ui(Action action) { Host.Invoke(action); }
+
+        public T Get<T>(string name)
+        {
+            Type type = typeof(MainWindow);
+            FieldInfo field = type.GetField(name, BindingFlags.Instance | BindingFlags.Static | BindingFlags.NonPublic | BindingFlags.Public);
+            if (field != null) return (T)field.GetValue(Window);
+            return (T)type.GetProperty(name, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public).GetValue(Window);
+        }
+
+        public void Set(string name, object value)
+        {
+            Type type = typeof(MainWindow);
+            FieldInfo field = type.GetField(name, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public);
+            if (field != null) field.SetValue(Window, value);
+            else type.GetProperty(name, BindingFlags.Instance | BindingFlags.NonPublic).SetValue(Window, value);
+        }
+
+        public object Call(string name, params object[] args)
+        {
+            return typeof(MainWindow).GetMethod(name, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public, null, args.Select(a => a.GetType()).ToArray(), null).Invoke(Window, args);
+        }
+
+        public T Control<T>(string name) where T : Control { return Get<T>(name); }
+
+        /// <summary>Waits until the condition holds, for at most the given seconds.</summary>
+        public static void Wait(Func<bool> condition, int seconds = 30)
+        {
+            DateTime end = DateTime.Now.AddSeconds(seconds);
+            while (!condition())
+            {
+                if (DateTime.Now > end) throw new TimeoutException("The window did not get there in time.");
+                Thread.Sleep(100);
+            }
+        }
+
+        private void DismissMessageBoxes()
+        {
+            foreach (Form form in Application.OpenForms.Cast<Form>().ToList())
+            {
+                if (form.GetType().Name != "MessageBoxForm" || form.Tag as string == "answered") continue;
+                form.Tag = "answered";
+                FieldInfo textField = form.GetType().GetField("msgbox_text", BindingFlags.Instance | BindingFlags.NonPublic);
+                lock (Messages) Messages.Add(textField != null ? (string)textField.GetValue(form) : form.Text);
+                Button button = AllControls(form).OfType<Button>().FirstOrDefault(b => b.Text.Replace("&", "") == Answer)
+                    ?? AllControls(form).OfType<Button>().First();
+                form.BeginInvoke(new MethodInvoker(button.PerformClick));
+            }
+        }
+
+        private static IEnumerable<Control> AllControls(Control parent)
+        {
+            foreach (Control child in parent.Controls)
+            {
+                yield return child;
+                foreach (Control grandChild in AllControls(child)) yield return grandChild;
+            }
+        }
+
+        public void Dispose()
+        {
+            Ui(() => { dismisser.Stop(); Window.Hide(); });
+        }
+    }
+}

@@ -1,0 +1,27 @@
+#!/usr/bin/env bash
+# Builds the program and its tests and runs the tests under Mono and Xvfb, installing first what
+# a clean Debian machine lacks. Usage: bash tests/run.sh
+set -euo pipefail
+cd "$(dirname "$0")/.."
+need=()
+for pkg in mono-complete xvfb xauth fonts-dejavu-core; do
+    dpkg -s "$pkg" >/dev/null 2>&1 || need+=("$pkg")
+done
+if [ ${#need[@]} -gt 0 ]; then
+    apt-get update -qq && DEBIAN_FRONTEND=noninteractive apt-get install -y -qq "${need[@]}" >/dev/null
+fi
+dotnet build tests/PSTConverterWizard.Tests.csproj -nologo -v q
+packages=$(dotnet nuget locals global-packages -l | sed 's/^global-packages: //')
+home=$(mktemp -d)
+export PATH="$PWD/stubs/bin:$PATH" MONO_IOMAP=all STUB_OPEN_LOG="$home/stub-open.log"
+status=0
+HOME="$home" xvfb-run -a -s "-screen 0 1280x900x24" mono "$packages/xunit.runner.console/2.9.3/tools/net48/xunit.console.exe" \
+    tests/bin/Debug/net48/PSTConverterWizard.Tests.dll -noshadow -xml "$home/results.xml" || status=$?
+if [ -f "$home/results.xml" ]; then
+    python3 - "$home/results.xml" <<'PY'
+import sys, xml.etree.ElementTree as ET
+a = ET.parse(sys.argv[1]).getroot().find('assembly')
+print(f"{a.get('passed')} passed, {a.get('failed')} failed, {a.get('skipped')} skipped")
+PY
+fi
+exit $status
