@@ -19,6 +19,7 @@ namespace PSTConverterWizard.Tests
         public readonly MainWindow Window;
         public readonly List<string> Messages = new List<string>();
         public string Answer = "OK";
+        public string OpenFiles;
 
         public WindowHarness()
         {
@@ -91,6 +92,14 @@ namespace PSTConverterWizard.Tests
         {
             foreach (Form form in Application.OpenForms.Cast<Form>().ToList())
             {
+                Button open = AllControls(form).OfType<Button>().FirstOrDefault(b => b.Text.Replace("&", "") == "Open");
+                if (open != null && OpenFiles != null && form.Visible)
+                {
+                    AllControls(form).OfType<ComboBox>().First(c => c.Name == "fileNameComboBox" || c.DropDownStyle == ComboBoxStyle.DropDown).Text = OpenFiles;
+                    OpenFiles = null;
+                    form.BeginInvoke(new MethodInvoker(open.PerformClick));
+                    continue;
+                }
                 if (form.GetType().Name != "MessageBoxForm" || form.Tag as string == "answered") continue;
                 form.Tag = "answered";
                 FieldInfo textField = form.GetType().GetField("msgbox_text", BindingFlags.Instance | BindingFlags.NonPublic);

@@ -14,18 +14,31 @@ namespace Aspose.Email.Storage.Mbox
         private readonly Stream stream;
         private readonly bool leaveOpen;
         private readonly MimeParser parser;
+        private readonly bool mbox;
+        private bool read;
 
         public MboxrdStorageReader(Stream stream, bool leaveOpen)
         {
             this.stream = stream;
             this.leaveOpen = leaveOpen;
-            parser = new MimeParser(stream, MimeFormat.Mbox);
+            mbox = StartsWithFromLine(stream);
+            parser = new MimeParser(stream, mbox ? MimeFormat.Mbox : MimeFormat.Entity);
+        }
+
+        // A file without the mbox "From " line is read as a file of one message.
+        private static bool StartsWithFromLine(Stream stream)
+        {
+            byte[] start = new byte[5];
+            int read = stream.Read(start, 0, start.Length);
+            stream.Seek(-read, SeekOrigin.Current);
+            return Encoding.ASCII.GetString(start, 0, read) == "From ";
         }
 
         /// <summary>The next message, or null at the end of the file.</summary>
         public MailMessage ReadNextMessage()
         {
-            if (parser.IsEndOfStream) return null;
+            if (parser.IsEndOfStream || (!mbox && read)) return null;
+            read = true;
             return new MailMessage(parser.ParseMessage());
         }
 

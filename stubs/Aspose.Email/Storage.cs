@@ -31,7 +31,7 @@ namespace Aspose.Email.Storage.Pst
 
         public static PersonalStorage Create(string path, FileFormatVersion version)
         {
-            using (ZipArchive zip = ZipFile.Open(path, ZipArchiveMode.Create))
+            using (ZipArchive zip = new ZipArchive(File.Create(path), ZipArchiveMode.Update))
                 Write(zip, FolderEntry, "IPF.Note");
             return new PersonalStorage(path, true);
         }

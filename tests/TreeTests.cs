@@ -1,0 +1,108 @@
+using System;
+using System.IO;
+using System.Linq;
+using System.Threading;
+using System.Windows.Forms;
+using Xunit;
+
+namespace PSTConverterWizard.Tests
+{
+    /// <summary>J2 and J5: loading sources into the tree, and the rules the loading rests on.</summary>
+    public class TreeTests
+    {
+        private static void WaitForLoad(WindowHarness w)
+        {
+            WindowHarness.Wait(() => w.Ui(() => !w.Control<Button>("btnCancel").Visible && !w.Get<System.ComponentModel.BackgroundWorker>("backgroundWorker1").IsBusy));
+        }
+
+        [Fact]
+        public void LoadFolder_ListsEachFileWithItsFolders()
+        {
+            string dir = TestData.NewFolder();
+            TestData.MakePst(Path.Combine(dir, "mail.pst"));
+            File.WriteAllText(Path.Combine(dir, "broken.pst"), "not a storage file");
+            string inner = TestData.MakePst(Path.Combine(TestData.NewFolder(), "inner.pst"));
+            TestData.Zip(Path.Combine(dir, "zipped.pstz"), inner);
+            using (WindowHarness w = new WindowHarness())
+            {
+                w.Ui(() => w.Control<TextBox>("c36a30f87111809fc13bb619b5ebde68b").Text = dir);
+                w.Ui(() => w.Control<Button>("btnLoadSource").PerformClick());
+                WaitForLoad(w);
+
+                string machine = Environment.MachineName;
+                Assert.NotNull(TestData.Find(w, machine, dir, "mail.pst", "My Mail (0)", "Inbox (2)", "Projects (1)"));
+                Assert.NotNull(TestData.Find(w, machine, dir, "mail.pst", "My Mail (0)", "Calendar (0)"));
+                Assert.NotNull(TestData.Find(w, machine, dir, "mail.pst", "My Mail (0)", "Sent Items (1)"));
+                Assert.NotNull(TestData.Find(w, machine, dir, "broken.pst"));
+                Assert.Contains(w.Messages, m => m.Contains("broken.pst") && m.Contains("it is not valid"));
+                // The .pstz is unzipped into the converter temp folder and its store listed.
+                TreeNode unzipped = TestData.Find(w, machine, dir, "inner.pst");
+                Assert.NotNull(TestData.Find(w, machine, dir, "inner.pst", "My Mail (0)", "Inbox (2)"));
+                Assert.True(File.Exists(((string)unzipped.Tag).Replace('\\', '/')));
+                Assert.StartsWith(w.Get<string>("c52dbe4f1755647d1ac3cfffd88f1a46c"), (string)unzipped.Tag);
+            }
+        }
+
+        [Fact]
+        public void ChosenFolder_IsLoadedOnTheWorker_AndOfficesLeavesOutSystemFolders()
+        {
+            string dir = TestData.NewFolder();
+            TestData.MakePst(Path.Combine(dir, "mail.pst"));
+            using (WindowHarness w = new WindowHarness())
+            {
+                w.Ui(() =>
+                {
+                    w.Control<CheckBox>("cbOffices").Checked = true;
+                    w.Control<TextBox>("cfd602587b3ca55eca4c9d81eb32f11d8").Text = dir;
+                    w.Control<RadioButton>("c3e6d90e6a20c88d356080cda8cd43dc2").Checked = true;
+                    w.Control<RadioButton>("cfab4407124c1d0d32a4abd2423ba07ee").Checked = true;
+                });
+                WaitForLoad(w);
+
+                string machine = Environment.MachineName;
+                Assert.NotNull(TestData.Find(w, machine, dir, "mail.pst", "My Mail (0)", "Inbox (2)", "Projects (1)"));
+                Assert.NotNull(TestData.Find(w, machine, dir, "mail.pst", "My Mail (0)", "Sent Items (1)"));
+                Assert.Null(TestData.Find(w, machine, dir, "mail.pst", "My Mail (0)", "Calendar (0)"));
+            }
+        }
+
+        [Fact]
+        public void ChosenFiles_ListTheFoldersTheirMarkerHeadersName()
+        {
+            string dir = TestData.NewFolder();
+            string eml = Path.Combine(dir, "note.eml");
+            File.WriteAllText(eml, TestData.Eml("Converted", "body", headers: "X-PSTCONVERTER: Inbox/Work,Archive\r\n"));
+            using (WindowHarness w = new WindowHarness())
+            {
+                w.OpenFiles = eml;
+                w.Ui(() => w.Control<RadioButton>("c3e6d90e6a20c88d356080cda8cd43dc2").Checked = true);
+                w.Ui(() => w.Control<Button>("c48fc126e932a6181e7643752bfec239d").PerformClick());
+                WaitForLoad(w);
+
+                string machine = Environment.MachineName;
+                string folder = dir.Replace('/', '\\');
+                Assert.Equal(folder, w.Ui(() => w.Control<TextBox>("c36a30f87111809fc13bb619b5ebde68b").Text));
+                Assert.NotNull(TestData.Find(w, machine, folder, "note.eml", "Inbox", "Work"));
+                Assert.NotNull(TestData.Find(w, machine, folder, "note.eml", "Archive"));
+                Assert.NotNull(TestData.Find(w, machine, folder, "note.eml", "EAC"));
+            }
+        }
+
+        [Fact]
+        public void CancelFlag_StopsTheFolderWalk()
+        {
+            string dir = TestData.NewFolder();
+            TestData.MakePst(Path.Combine(dir, "mail.pst"));
+            using (WindowHarness w = new WindowHarness())
+            {
+                TreeNode parent = new TreeNode("parent");
+                w.Ui(() => w.Get<TreeView>("c200dc2b7dda7a43f58b1459465cc63a8").Nodes.Add(parent));
+                w.Set("CancelJob", true);
+                Thread walk = new Thread(() => w.Call("MakeTreeViewMenu", dir, parent));
+                walk.Start();
+                walk.Join();
+                Assert.Equal(0, w.Ui(() => parent.Nodes.Count));
+            }
+        }
+    }
+}
