@@ -421,7 +421,7 @@ namespace PSTConverterWizard
                             {
                                 System.IO.DirectoryInfo objDirInfo = System.IO.Directory.CreateDirectory(strFolderPath);
                                 // If mbox file create it as a file
-                                c560b80aa6ceef6bf3dc0edc9f24fd83a = ca56451a33cef7e67a4cd8d721b11baf7.Text + "\\" + strCurrentFolderName;
+                                c560b80aa6ceef6bf3dc0edc9f24fd83a = strFolderPath + strCurrentFolderName;
                                 if (srcMboxFiles[iParse].ToString().ToLower().EndsWith(@".mbox") == true ||
                                     srcMboxFiles[iParse].ToString().ToLower().EndsWith(@".mbx") == true ||
                                         srcMboxFiles[iParse].ToString().ToLower().EndsWith(@".mbs") == true)

@@ -37,6 +37,8 @@ namespace PSTConverterWizard
         private CheckBox c4d3dd133789879b7483f71fe52ae7d9c;
         private CheckBox cbc2bfbf38d4f7235f9509ca278a69351;
         private CheckBox cbSelectOpenAdMode;
+        private ComboBox cmbOutputFormat;
+        private ComboBox cmbSplitSize;
         private ComboBox cbDocType;
         private Button btnSubmit;
         private Button btnStop;
@@ -99,6 +101,8 @@ namespace PSTConverterWizard
             this.c4d3dd133789879b7483f71fe52ae7d9c = new CheckBox();
             this.cbc2bfbf38d4f7235f9509ca278a69351 = new CheckBox();
             this.cbSelectOpenAdMode = new CheckBox();
+            this.cmbOutputFormat = new ComboBox();
+            this.cmbSplitSize = new ComboBox();
             this.cbDocType = new ComboBox();
             this.btnSubmit = new Button();
             this.btnStop = new Button();
@@ -177,6 +181,10 @@ namespace PSTConverterWizard
             Setup(this.ccd0015f803a63f23c0338071a66b9f62, "All sources into one folder", 250);
             Setup(this.c4d3dd133789879b7483f71fe52ae7d9c, "One PST file per source", 200);
             Setup(this.cbc2bfbf38d4f7235f9509ca278a69351, "One PST file per year", 200);
+            Setup(this.cmbSplitSize, "", 150);
+            this.cmbSplitSize.DropDownStyle = ComboBoxStyle.DropDownList;
+            this.cmbSplitSize.Items.AddRange(new object[] { "Do not split", "Split at 2 GB", "Split at 5 GB", "Split at 10 GB", "Split at 20 GB" });
+            this.cmbSplitSize.SelectedIndex = 0;
             Setup(this.c0e47dde7b734bbdf709295125bf26913, "Folders under the mailbox root", 250);
             Setup(this.c806d5967fc8dee505d364d897b5326d5, "Into the mailbox root itself", 220);
             Setup(this.ce07b53e56fe21513dfd8dcfb831e8157, "Map folders to mailboxes", 200);
@@ -187,6 +195,12 @@ namespace PSTConverterWizard
             this.cbDocType.Items.AddRange(new object[] { "Mail", "Contacts", "Tasks" });
             this.cbDocType.Enabled = false;
             this.cbDocType.SelectedIndexChanged += new System.EventHandler(this.cbDocType_SelectedIndexChanged);
+            Setup(new Label(), "Output:", 60);
+            Setup(this.cmbOutputFormat, "", 250);
+            this.cmbOutputFormat.DropDownStyle = ComboBoxStyle.DropDownList;
+            foreach (var choice in OutputChoices())
+                this.cmbOutputFormat.Items.Add(choice.Key);
+            this.cmbOutputFormat.SelectedIndex = 0;
             Setup(this.btnSubmit, "Convert", 90);
             this.btnSubmit.Click += new System.EventHandler(this.btnSubmit_Click);
             Setup(this.btnStop, "Stop", 90);

@@ -91,8 +91,8 @@ namespace PSTConverterWizard
                     {
                         FileAttributes attr = 0;
 
-                        if (System.IO.Directory.Exists(tnNode.FullPath))
-                            attr = System.IO.File.GetAttributes(tnNode.FullPath);
+                        if (System.IO.Directory.Exists(Convert.ToString(tnNode.Tag)))
+                            attr = System.IO.File.GetAttributes(Convert.ToString(tnNode.Tag));
                         string rutRaiz = string.Empty;
                         string rutTrans = string.Empty;
                         if ((attr & FileAttributes.Directory) != FileAttributes.Directory)
