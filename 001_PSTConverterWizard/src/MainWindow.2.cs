@@ -88,21 +88,18 @@ namespace PSTConverterWizard
                             NBrand = null;
                             NDest = null;
                             m_dest_filename = (tb.Text + "\\" + tmp_ndest_filename + ".nsf");
-                            string strFilename = tb.Text + "\\" + tmp_ndest_filename + ".ntf";
                             // The template path depends on the short version, so "90" reads
                             // template\v90\mail.ntf; a Notes install without that folder fails
                             // here and stops the loop through the catch below.
                             string strTemplate = "\\template\\v" + strShortversion + "\\" + "mail.ntf";
                             Domino.NotesDatabase NTempl = NSession.GetDatabase("", strTemplate, true);
-                            // The new database is created with an .ntf name, while m_dest_filename
-                            // records the .nsf name.
-                            NDest = NTempl.CreateFromTemplate("", strFilename, true, 0);
+                            NDest = NTempl.CreateFromTemplate("", m_dest_filename, true, 0);
                             NDest.GrantAccess("Anonymous", Domino.ACLLEVEL.ACLLEVEL_NOACCESS);
 
-                            // The extension check is case-insensitive; .pst, .ost and .eml go
-                            // through ReadFolderStructure_MBOX, and every other extension is
-                            // opened as PersonalStorage.
-                            if (srcMboxFiles[countLoop].ToString().ToLower().EndsWith(".pst") || srcMboxFiles[countLoop].ToString().ToLower().EndsWith(".ost") || srcMboxFiles[countLoop].ToString().ToLower().EndsWith(".eml"))
+                            // The extension check is case-insensitive; .pst and .ost are opened as
+                            // PersonalStorage, and every other file goes through
+                            // ReadFolderStructure_MBOX.
+                            if (!(srcMboxFiles[countLoop].ToString().ToLower().EndsWith(".pst") || srcMboxFiles[countLoop].ToString().ToLower().EndsWith(".ost")))
                             {
                                 ReadFolderStructure_MBOX(10, null, "", srcMboxFiles[countLoop].ToString(), tmp_ndest_filename, null, null, null, null);
                             }

@@ -7,6 +7,8 @@ namespace PSTConverterWizard
     using System.Text;
     using System.Threading;
     using System.Web.Script.Serialization;
+    using System.Windows.Forms;
+    using Aspose.Email.Clients.Exchange.WebService;
     using Aspose.Email;
     using Aspose.Email.Clients.Exchange;
     using Aspose.Email.Mapi;
@@ -62,6 +64,18 @@ namespace PSTConverterWizard
             c83fd0c66ddfb0e59afd90c7d488cebd7 = cmbSplitSize.SelectedIndex - 1;
             ce10489e5b3f9028d2886f18182e3d2cb = false;
             cb1bbe43092b24992f8475d439f3e0fe9 = false;
+            if (c226713bf3510b4d8c39991fb8df0262d >= 30)
+            {
+                try
+                {
+                    cc922bd3caca49fa19d6edebdfeded9e3();
+                }
+                catch (Exception ex)
+                {
+                    MessageBox.Show(ex.Message, cd0ae8e3ba78a411d849ed496e5266f0b, MessageBoxButtons.OK, MessageBoxIcon.Exclamation);
+                    return;
+                }
+            }
             cd548f985aa945d2587d5ac801699b091 = new Thread(choice.Key) { IsBackground = true };
             cd548f985aa945d2587d5ac801699b091.Start();
         }
@@ -260,9 +274,29 @@ namespace PSTConverterWizard
             return text.ToString();
         }
 
+        /// <summary>Connects the Exchange client from the window's server fields.</summary>
         private void cc922bd3caca49fa19d6edebdfeded9e3()
         {
-            throw new NotImplementedException();
+            Client = EWSClient.GetEWSClient(txtServer.Text, txtUser.Text, txtPassword.Text);
+            c942ba594a830c8d52268398f9a8c4979 = Client.GetMailboxInfo();
+        }
+
+        /// <summary>Fills the folder-to-mailbox lists from a plain two-column file the user picks.</summary>
+        private void btnMappingFile_Click(object sender, EventArgs e)
+        {
+            if (openFileDialog1.ShowDialog() == DialogResult.Cancel)
+                return;
+            c06904d24f51f83c1edbdc72e323f7c4d.Clear();
+            c4e9cdf52e518edbba52642991ada4942.Clear();
+            foreach (string line in File.ReadAllLines(openFileDialog1.FileName))
+            {
+                string[] columns = line.Split(new[] { ',', '\t', ';' }, 2);
+                if (columns.Length == 2)
+                {
+                    c06904d24f51f83c1edbdc72e323f7c4d.Add(columns[0].Trim());
+                    c4e9cdf52e518edbba52642991ada4942.Add(columns[1].Trim());
+                }
+            }
         }
 
         private void ImportPSTFileToOutlook()

@@ -59,8 +59,8 @@ namespace PSTConverterWizard
         private string appDataFolder;
         private string Taget_Folder;
         private bool SelectSinglePST;
-        private bool allversions;
-        private bool bcreateLogFile;
+        private bool allversions { get { return chkAllVersions.Checked; } }
+        private bool bcreateLogFile { get { return chkCreateLogFile.Checked; } }
         private TreeNode c304e45b2ee1c5be3c6837f1f911993fc;
         private TreeNode ccb870856e9217f647b40c87eaa0d8f31;
         private List<TreeNode> c2ed544edeb6cb71327e1864e48332065 = new List<TreeNode>();

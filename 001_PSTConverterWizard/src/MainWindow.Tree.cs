@@ -9,6 +9,7 @@ namespace PSTConverterWizard
         /// <summary>Loads the source folder into the tree (the folder walk runs on a worker).</summary>
         private void btnLoadSource_Click(object sender, EventArgs e)
         {
+            strSourceDirectory = c36a30f87111809fc13bb619b5ebde68b.Text;
             ShowLoading();
             new Thread(AddtoTreeNode) { IsBackground = true }.Start();
         }
