@@ -4,7 +4,7 @@
 set -euo pipefail
 cd "$(dirname "$0")/.."
 need=()
-for pkg in mono-complete xvfb xauth fonts-dejavu-core; do
+for pkg in mono-complete xvfb xauth fonts-dejavu-core dovecot-imapd; do
     dpkg -s "$pkg" >/dev/null 2>&1 || need+=("$pkg")
 done
 if [ ${#need[@]} -gt 0 ]; then
@@ -13,7 +13,9 @@ fi
 dotnet build tests/PSTConverterWizard.Tests.csproj -nologo -v q
 packages=$(dotnet nuget locals global-packages -l | sed 's/^global-packages: //')
 home=$(mktemp -d)
-export PATH="$PWD/stubs/bin:$PATH" MONO_IOMAP=all STUB_OPEN_LOG="$home/stub-open.log"
+export PATH="$PWD/stubs/bin:$PATH" MONO_IOMAP=all STUB_OPEN_LOG="$home/stub-open.log" IMAP_TEST_PORT=10143
+imap=$(bash tests/imap.sh "$IMAP_TEST_PORT")
+trap 'kill "$(cat "$imap/run/master.pid")" 2>/dev/null' EXIT
 status=0
 HOME="$home" xvfb-run -a -s "-screen 0 1280x900x24" mono "$packages/xunit.runner.console/2.9.3/tools/net48/xunit.console.exe" \
     tests/bin/Debug/net48/PSTConverterWizard.Tests.dll -noshadow -xml "$home/results.xml" || status=$?

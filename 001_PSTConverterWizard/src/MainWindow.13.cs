@@ -638,7 +638,7 @@ namespace PSTConverterWizard
         {
             this.alImportList.Clear();
             System.Collections.IEnumerator enumerator = ((IEnumerable)this.dgvPSTList.Rows).GetEnumerator();
-            bool blnNonImportable = true; // default value
+            bool blnNonImportable = false; // default value
             bool blnCellPresence;
             try
             {
@@ -652,14 +652,14 @@ namespace PSTConverterWizard
                         string strPSTPath = row.Cells[1].Value.ToString();
                         try
                         {
-                            // Cell text that contains " (" is trimmed to the part from the "("
-                            // onward, and the "[OST] -" marker and ")" characters are removed from
-                            // it. Text without " (" is used as it is.
+                            // Cell text that contains " (" is trimmed to the part after the "(",
+                            // and the "[OST] -" marker and ")" characters are removed from it.
+                            // Text without " (" is used as it is.
                             int iPosition = strPSTPath.IndexOf(" (", 0);
                             blnCellPresence = (iPosition == -1 ? false : true);
                             if (blnCellPresence)
                             {
-                                strPSTPath = strPSTPath.Remove(0, iPosition + 1);
+                                strPSTPath = strPSTPath.Remove(0, iPosition + 2);
                                 strPSTPath = strPSTPath.Replace("[OST] -", "");
                                 strPSTPath = strPSTPath.Replace(")", "");
                             }
@@ -669,12 +669,12 @@ namespace PSTConverterWizard
                         }
 
                         alImportList.Add(strPSTPath);
-                        // blnNonImportable is cleared when any row's text equals exactly "Entire
+                        // blnNonImportable is set when any row's text equals exactly "Entire
                         // Repository".
                         blnCellPresence = (strPSTPath != "Entire Repository") ? false : true;
                         if (blnCellPresence)
                         {
-                            blnNonImportable = false;
+                            blnNonImportable = true;
                         }
                     }
                     catch

@@ -61,6 +61,8 @@ namespace PSTConverterWizard
         private DataGridView dgvPSTList;
         private ContextMenuStrip cmsPSTList;
         private ComboBox coBoImportpst;
+        private ComboBox cmbImportTarget;
+        private ToolStripMenuItem removeToolStripMenuItem;
         private Button btnBrowse;
         private CheckBox cbSelectOpenAdModeImport;
         private ComboBox cbImportDocType;
@@ -132,6 +134,8 @@ namespace PSTConverterWizard
             this.dgvPSTList = new DataGridView();
             this.cmsPSTList = new ContextMenuStrip(this.c1d316d6be88dd9fa0ecebe7f15122759);
             this.coBoImportpst = new ComboBox();
+            this.cmbImportTarget = new ComboBox();
+            this.removeToolStripMenuItem = new ToolStripMenuItem("Remove");
             this.btnBrowse = new Button();
             this.cbSelectOpenAdModeImport = new CheckBox();
             this.cbImportDocType = new ComboBox();
@@ -150,6 +154,7 @@ namespace PSTConverterWizard
             this.c200dc2b7dda7a43f58b1459465cc63a8.CheckBoxes = true;
             this.c200dc2b7dda7a43f58b1459465cc63a8.Dock = DockStyle.Left;
             this.c200dc2b7dda7a43f58b1459465cc63a8.Width = 380;
+            this.c200dc2b7dda7a43f58b1459465cc63a8.AfterCheck += new TreeViewEventHandler(this.tvImportPST_AfterCheck);
 
             this.panelRight.Dock = DockStyle.Fill;
             this.panelRight.AutoScroll = true;
@@ -256,7 +261,12 @@ namespace PSTConverterWizard
             this.dgvPSTList.Columns.Add("colRemove", "Remove");
             this.dgvPSTList.Columns[1].Width = 400;
             this.dgvPSTList.CellClick += new DataGridViewCellEventHandler(this.dgvPSTList_CellClick);
-            this.dgvPSTList.ContextMenuStrip = null;
+            this.cmsPSTList.Items.Add(this.removeToolStripMenuItem);
+            this.removeToolStripMenuItem.Click += new System.EventHandler(this.removeToolStripMenuItem_Click);
+            Setup(this.cmbImportTarget, "", 180);
+            this.cmbImportTarget.DropDownStyle = ComboBoxStyle.DropDownList;
+            this.cmbImportTarget.Items.AddRange(new object[] { "Outlook", "IMAP account", "IMAP account (SSL)" });
+            this.cmbImportTarget.SelectedIndex = 0;
             Setup(this.coBoImportpst, "", 150);
             this.coBoImportpst.DropDownStyle = ComboBoxStyle.DropDownList;
             this.coBoImportpst.Items.Add("Listed PSTs");

@@ -298,15 +298,5 @@ namespace PSTConverterWizard
                 }
             }
         }
-
-        private void ImportPSTFileToOutlook()
-        {
-            throw new NotImplementedException();
-        }
-
-        private void ImportFolderToIMap()
-        {
-            throw new NotImplementedException();
-        }
     }
 }

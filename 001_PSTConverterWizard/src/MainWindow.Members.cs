@@ -38,7 +38,6 @@ namespace PSTConverterWizard
         private int outputType;
         private int intDocIndex;
         private int intImportDocIndex;
-        private int OutlookList;
         private string c41660ec4823e48d63551acda79abcd66;
         private string c52dbe4f1755647d1ac3cfffd88f1a46c;
         private string c44bafb6c0ac03c332884d1835a2b5257;

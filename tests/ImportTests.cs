@@ -1,0 +1,135 @@
+using System;
+using System.IO;
+using System.Linq;
+using System.Windows.Forms;
+using Aspose.Email.Storage.Pst;
+using MailKit;
+using MailKit.Net.Imap;
+using Xunit;
+
+namespace PSTConverterWizard.Tests
+{
+    /// <summary>J6: the import list and the import into Outlook's data file or an IMAP account.</summary>
+    public class ImportTests
+    {
+        /// <summary>Loads two PSTs into the tree, which lists them; the folder's own row is removed through its menu.</summary>
+        private static WindowHarness LoadTwoPsts()
+        {
+            string source = TestData.NewFolder();
+            TestData.MakePst(Path.Combine(source, "first.pst"));
+            TestData.MakePst(Path.Combine(source, "second.pst"));
+            WindowHarness w = new WindowHarness();
+            w.Ui(() => w.Control<TextBox>("c36a30f87111809fc13bb619b5ebde68b").Text = source.Replace('/', '\\'));
+            w.Ui(() => w.Control<Button>("btnLoadSource").PerformClick());
+            WindowHarness.Wait(() => w.Ui(() => !w.Control<Button>("btnCancel").Visible));
+            DataGridView grid = w.Control<DataGridView>("dgvPSTList");
+            w.Ui(() =>
+            {
+                w.Call("dgvPSTList_CellClick", grid, new DataGridViewCellEventArgs(2, 0));
+                w.Get<ToolStripMenuItem>("removeToolStripMenuItem").PerformClick();
+                w.Get<ContextMenuStrip>("cmsPSTList").Close();
+            });
+            Assert.Equal(new[] { "first.pst", "second.pst" }, w.Ui(() => grid.Rows.Cast<DataGridViewRow>().Select(r => ((string)r.Cells[1].Value).Split(' ')[0]).OrderBy(n => n).ToArray()));
+            return w;
+        }
+
+        [Fact]
+        public void Outlook_ReceivesTheListedPstsFoldersAndMessages()
+        {
+            string outlook = TestData.NewFolder();
+            using (WindowHarness w = LoadTwoPsts())
+            {
+                w.Ui(() => w.Control<TextBox>("cfd602587b3ca55eca4c9d81eb32f11d8").Text = outlook);
+                w.Ui(() => w.Control<Button>("btnImport").PerformClick());
+                using (PersonalStorage pst = PersonalStorage.FromFile(Path.Combine(outlook, "Outlook.pst")))
+                {
+                    Assert.Equal(4, pst.RootFolder.GetSubFolder("Inbox").ContentCount);
+                    Assert.Equal(2, pst.RootFolder.GetSubFolder("Inbox").GetSubFolder("Projects").ContentCount);
+                    Assert.Equal(2, pst.RootFolder.GetSubFolder("Sent Items").ContentCount);
+                }
+                Assert.Contains(w.Messages, m => m.EndsWith(outlook + "\\Outlook.pst"));
+            }
+        }
+
+        [Fact]
+        public void Rows_AreParsedToTheirPaths_AndEntireRepositoryIsRefused()
+        {
+            using (WindowHarness w = new WindowHarness())
+            {
+                DataGridView grid = w.Control<DataGridView>("dgvPSTList");
+                w.Ui(() =>
+                {
+                    grid.Rows.Add(1, @"a.pst (\mail\a.pst)", "Remove");
+                    grid.Rows.Add(2, @"b.ost ([OST] -\mail\b.ost)", "Remove");
+                    w.Control<TextBox>("cfd602587b3ca55eca4c9d81eb32f11d8").Text = TestData.NewFolder();
+                    w.Control<Button>("btnImport").PerformClick();
+                });
+                Assert.Equal(new object[] { @"\mail\a.pst", @"\mail\b.ost" }, w.Get<System.Collections.ArrayList>("alImportList").ToArray());
+
+                w.Ui(() =>
+                {
+                    TreeNode root = w.Get<TreeView>("c200dc2b7dda7a43f58b1459465cc63a8").Nodes.Add("machine");
+                    root.Checked = true;
+                    w.Control<Button>("btnImport").PerformClick();
+                });
+                Assert.Equal("Entire Repository", w.Ui(() => grid.Rows[2].Cells[1].Value));
+                Assert.StartsWith("Entire Repository is intended only for export/convert", w.Messages.Last());
+            }
+        }
+
+        private static ImapClient Connect()
+        {
+            ImapClient client = new ImapClient();
+            client.Connect("127.0.0.1", int.Parse(Environment.GetEnvironmentVariable("IMAP_TEST_PORT")), MailKit.Security.SecureSocketOptions.None);
+            client.Authenticate("tester", "secret");
+            return client;
+        }
+
+        private static void ChooseImap(WindowHarness w, string password)
+        {
+            w.Ui(() =>
+            {
+                w.Control<ComboBox>("cmbImportTarget").SelectedIndex = 1;
+                w.Control<TextBox>("txtServer").Text = "127.0.0.1";
+                w.Control<TextBox>("txtPort").Text = Environment.GetEnvironmentVariable("IMAP_TEST_PORT");
+                w.Control<TextBox>("txtUser").Text = "tester";
+                w.Control<TextBox>("txtPassword").Text = password;
+            });
+        }
+
+        [Fact]
+        public void Imap_ReceivesTheMessagesInFoldersOfTheSameNames()
+        {
+            using (WindowHarness w = LoadTwoPsts())
+            {
+                ChooseImap(w, "secret");
+                w.Ui(() => w.Control<Button>("btnImport").PerformClick());
+                Assert.Contains("8 messages were imported to the IMAP account tester.", w.Messages);
+            }
+            using (ImapClient client = Connect())
+            {
+                IMailFolder inbox = client.Inbox;
+                inbox.Open(FolderAccess.ReadOnly);
+                Assert.Equal(4, inbox.Count);
+                IMailFolder projects = inbox.GetSubfolder("Projects");
+                projects.Open(FolderAccess.ReadOnly);
+                Assert.Equal("Project plan", projects.GetMessage(0).Subject);
+                IMailFolder sent = client.GetFolder(client.PersonalNamespaces[0]).GetSubfolder("Sent Items");
+                sent.Open(FolderAccess.ReadOnly);
+                Assert.Equal(2, sent.Count);
+            }
+        }
+
+        [Fact]
+        public void Imap_ARefusedLoginIsToldToTheUser()
+        {
+            using (WindowHarness w = LoadTwoPsts())
+            {
+                ChooseImap(w, "wrong");
+                w.Ui(() => w.Control<Button>("btnImport").PerformClick());
+                Assert.Contains(w.Messages, m => m.Contains("Authentication failed"));
+                Assert.True(w.Ui(() => w.Control<Button>("btnBrowse").Enabled));
+            }
+        }
+    }
+}
