@@ -45,7 +45,7 @@ namespace Domino
 
     public class NotesDatabase
     {
-        public string FilePath { get; private set; }
+        internal string FilePath { get; private set; }
 
         internal NotesDatabase(string path) { FilePath = path; }
 

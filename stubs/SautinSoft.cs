@@ -61,9 +61,8 @@ namespace SautinSoft
 
         public class PageSizeOptions
         {
-            public bool IsAuto { get; private set; }
-
-            public void Auto() { IsAuto = true; }
+            /// <summary>Lets the page size follow the text: every page here is A4 portrait.</summary>
+            public void Auto() { }
         }
 
         private class DejaVuFontResolver : IFontResolver

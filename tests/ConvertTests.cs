@@ -68,7 +68,7 @@ namespace PSTConverterWizard.Tests
                     Assert.Equal(0, pst.RootFolder.GetSubFolder("broken").ContentCount);
                 }
                 Assert.Contains(w.Messages, m => m.Contains("Successfully Converted") && m.Contains(output.Replace('/', '\\')));
-                WindowHarness.Wait(() => File.ReadAllLines(Environment.GetEnvironmentVariable("STUB_OPEN_LOG")).Contains("explorer.exe " + output.Replace('/', '\\')));
+                WindowHarness.Wait(() => TestData.Opened().Contains("explorer.exe " + output.Replace('/', '\\')));
             }
         }
 
@@ -173,12 +173,16 @@ namespace PSTConverterWizard.Tests
         {
             string source = SourceWithPst();
             string output = TestData.NewFolder();
-            using (Convert(source, output, "EML"))
+            using (WindowHarness w = Convert(source, output, "EML"))
             {
                 string inbox = Path.Combine(output, "mail.pst", "Inbox");
                 Assert.Contains("First body", Text(Path.Combine(inbox, "Hello one.eml")));
                 Assert.Contains("Subject: Project plan", Text(Path.Combine(inbox, "Projects", "Project plan.eml")));
                 Assert.Equal(2, Directory.GetFiles(inbox).Length);
+                // The job's log lines reach the log it opens at its end.
+                string log = w.Get<string>("strInstallationPath") + "PSTConverterWizardLogFile.txt";
+                Assert.Contains("Source :" + source.Replace('/', '\\') + "\\mail.pst", Text(log.Replace('\\', '/')));
+                WindowHarness.Wait(() => TestData.Opened().Any(l => l.StartsWith("notepad ") && l.EndsWith("PSTConverterWizardLogFile.txt")));
             }
         }
 

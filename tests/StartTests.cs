@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Linq;
 using System.Threading;
 using System.Windows.Forms;
 using Xunit;
@@ -68,6 +69,17 @@ namespace PSTConverterWizard.Tests
                 Assert.True(w.Ui(() => w.Window.Visible));
                 Assert.Equal("[17]", w.Messages[1]);
                 job.Join();
+            }
+        }
+
+        [Fact]
+        public void ViewLogs_OpensTheProgramsLog()
+        {
+            using (WindowHarness w = new WindowHarness())
+            {
+                w.Ui(() => w.Control<Button>("BtnViewLogs").PerformClick());
+                string expected = "notepad " + w.Get<string>("strInstallationPath") + Constants.debug_log;
+                WindowHarness.Wait(() => TestData.Opened().Contains(expected));
             }
         }
 

@@ -5,6 +5,7 @@ using System.Linq;
 using System.Windows.Forms;
 using Aspose.Email;
 using Aspose.Email.Mapi;
+using Aspose.Email.Storage.Mbox;
 using Aspose.Email.Storage.Pst;
 
 namespace PSTConverterWizard.Tests
@@ -25,11 +26,8 @@ namespace PSTConverterWizard.Tests
 
         public static MapiMessage Message(string subject, string body, string date = "Mon, 1 Jan 2024 10:00:00 +0000", string headers = "")
         {
-            string path = Path.GetTempFileName();
-            File.WriteAllText(path, Eml(subject, body, date, headers));
-            MapiMessage message = MapiMessage.FromMailMessage(MailMessage.Load(path));
-            File.Delete(path);
-            return message;
+            using (MboxrdStorageReader reader = new MboxrdStorageReader(new MemoryStream(System.Text.Encoding.UTF8.GetBytes(Eml(subject, body, date, headers))), false))
+                return MapiMessage.FromMailMessage(reader.ReadNextMessage());
         }
 
         /// <summary>A store "My Mail": Inbox (2, with Projects (1)), Calendar (0), Sent Items (1).</summary>
@@ -52,6 +50,13 @@ namespace PSTConverterWizard.Tests
         {
             using (ZipArchive zip = ZipFile.Open(zipPath, ZipArchiveMode.Create))
                 zip.CreateEntryFromFile(file, Path.GetFileName(file));
+        }
+
+        /// <summary>What the stand-ins of the Windows programs were asked to open so far.</summary>
+        public static string[] Opened()
+        {
+            string log = Environment.GetEnvironmentVariable("STUB_OPEN_LOG");
+            return File.Exists(log) ? File.ReadAllLines(log) : new string[0];
         }
 
         /// <summary>The node reached from the tree's roots by the given texts, or null.</summary>

@@ -54,7 +54,7 @@ namespace PSTConverterWizard
 
         private void BtnViewLogs_Click(object sender, EventArgs e)
         {
-            System.Diagnostics.Process.Start("notepad", strInstallationPath + Constants.debug_log);
+            System.Diagnostics.Process.Start("notepad", "\"" + strInstallationPath + Constants.debug_log + "\"");
         }
 
         private void AddtoTreeNode()

@@ -20,7 +20,7 @@ namespace Aspose.Email.Clients.Exchange
 
 namespace Aspose.Email.Clients.Exchange.WebService
 {
-    public interface IEWSClient : IDisposable
+    public interface IEWSClient
     {
         void ImpersonateUser(ItemChoice choice, string user);
         ExchangeMailboxInfo GetMailboxInfo();
@@ -91,8 +91,6 @@ namespace Aspose.Email.Clients.Exchange.WebService
                 message.Mime.WriteTo(path);
                 return path;
             }
-
-            public void Dispose() { }
 
             // A relative folder address lies in the current mailbox.
             private string Resolve(string uri)

@@ -15,8 +15,6 @@ namespace Aspose.Email
         internal MailMessage(MimeMessage mime) { Mime = mime; }
 
         public Mime.HeaderCollection Headers { get { return new Mime.HeaderCollection(Mime.Headers); } }
-
-        public static MailMessage Load(string path) { return new MailMessage(MimeMessage.Load(path)); }
     }
 
     public enum ItemChoice { PrimarySmtpAddress }
@@ -57,21 +55,9 @@ namespace Aspose.Email.Mapi
 
         internal MapiMessage(MimeMessage mime) { Mime = mime; }
 
-        public MapiMessage(string from, string to, string subject, string body)
-        {
-            Mime = new MimeMessage();
-            Mime.From.Add(MailboxAddress.Parse(from));
-            if (!string.IsNullOrEmpty(to)) Mime.To.Add(MailboxAddress.Parse(to));
-            Mime.Subject = subject;
-            Mime.Date = DateTimeOffset.Now;
-            Mime.Body = new TextPart("plain") { Text = body };
-        }
-
         public static MapiMessage FromMailMessage(MailMessage message) { return new MapiMessage(message.Mime); }
 
-        public static MapiMessage Load(Stream stream) { return new MapiMessage(MimeMessage.Load(stream)); }
-
-        public static MapiMessage FromFile(string path) { return new MapiMessage(MimeMessage.Load(path)); }
+        internal static MapiMessage Load(Stream stream) { return new MapiMessage(MimeMessage.Load(stream)); }
 
         public MailMessage ToMailMessage() { return new MailMessage(Mime); }
 
@@ -99,7 +85,6 @@ namespace Aspose.Email.Mapi
         public string MessageClass
         {
             get { return Mime.Headers["X-Message-Class"] ?? "IPM.Note"; }
-            set { Mime.Headers["X-Message-Class"] = value; }
         }
     }
 
