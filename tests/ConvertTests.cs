@@ -157,8 +157,6 @@ namespace PSTConverterWizard.Tests
                 Assert.Contains("Plan body", Text(Path.Combine(output, "mail.pst", "Inbox", "Projects.mbox")));
             }
             source = SourceWithMbox();
-            File.Move(Path.Combine(source, "box.mbx"), Path.Combine(source, "box.mbs"));
-            File.Copy(Path.Combine(source, "box.mbs"), Path.Combine(source, "box.mbx"));
             output = TestData.NewFolder();
             using (Convert(source, output, "MBOX download file"))
             {
@@ -237,13 +235,13 @@ namespace PSTConverterWizard.Tests
         public void Pdf_TarGzStaysBehindTheUnlockCheck()
         {
             string source = SourceWithMbox();
-            File.Move(Path.Combine(source, "box.mbx"), Path.Combine(source, "box.mbs"));
-            File.Copy(Path.Combine(source, "box.mbs"), Path.Combine(source, "box.mbx"));
             string output = TestData.NewFolder();
-            using (Convert(source, output, "PDF packed as tar.gz"))
+            using (WindowHarness w = Convert(source, output, "PDF packed as tar.gz"))
             {
                 Assert.True(File.Exists(Path.Combine(output, "box.mbx", "box", "Boxed two.pdf")));
                 Assert.Empty(Directory.GetFiles(output, "*.tar.gz"));
+                string log = (w.Get<string>("strInstallationPath") + "\\output.log").Replace('\\', '/');
+                Assert.Contains("Processing MBOX File: " + source.Replace('/', '\\') + "\\box.mbx", File.ReadAllText(log));
             }
         }
 

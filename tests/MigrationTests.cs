@@ -32,6 +32,9 @@ namespace PSTConverterWizard.Tests
                 }
                 Assert.Contains(w.Messages, m => m.StartsWith("Finished converting your selected Mail Archives to the Notes application."));
                 Assert.Empty(Directory.GetFiles(output, "*.ntf"));
+                string log = (w.Get<string>("strInstallationPath") + "\\ConversionLog.txt").Replace('\\', '/');
+                Assert.Contains("Processing MB File : " + source.Replace('/', '\\') + "\\first.pst", File.ReadAllText(log));
+                WindowHarness.Wait(() => TestData.Opened().Any(l => l.StartsWith("explorer.exe ") && l.EndsWith("ConversionLog.txt")));
             }
         }
 

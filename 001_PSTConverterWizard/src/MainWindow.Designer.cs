@@ -165,7 +165,7 @@ namespace PSTConverterWizard
             this.groupBoxConversion.Enter += new System.EventHandler(this.groupBoxConversion_Enter);
             this.panelConversion.Dock = DockStyle.Fill;
             this.groupBoxImport.Text = "Import";
-            this.groupBoxImport.Size = new System.Drawing.Size(690, 260);
+            this.groupBoxImport.Size = new System.Drawing.Size(690, 200);
             this.groupBoxImport.Controls.Add(this.panelImport);
             this.groupBoxImport.Enter += new System.EventHandler(this.groupBoxImport_Enter);
             this.panelImport.Dock = DockStyle.Fill;
@@ -286,7 +286,7 @@ namespace PSTConverterWizard
             this.openFileDialog1.Filter = "Mail files|*.pst;*.ost;*.pstz;*.msg;*.eml;*.sbex|All files|*.*";
             this.backgroundWorker1.DoWork += new System.ComponentModel.DoWorkEventHandler(this.MiddleWare);
 
-            this.ClientSize = new System.Drawing.Size(1100, 760);
+            this.ClientSize = new System.Drawing.Size(1100, 800);
             this.Controls.Add(this.panelRight);
             this.Controls.Add(this.c200dc2b7dda7a43f58b1459465cc63a8);
             this.Controls.Add(this.menuStrip1);

@@ -131,6 +131,7 @@ namespace PSTConverterWizard
         private void ResetControls()
         {
             cd548f985aa945d2587d5ac801699b091 = null;
+            SetProgress(0);
         }
         private void ConversionfinishMsg() { ResetControls(); }
         private void ResetAppStatus() { ResetControls(); }
@@ -158,7 +159,7 @@ namespace PSTConverterWizard
         /// <summary>Logs go to the program's folder; the temp and profile folders are noted.</summary>
         private void AddLogging()
         {
-            strInstallationPath = AppDomain.CurrentDomain.BaseDirectory.Replace('/', '\\');
+            strInstallationPath = AppDomain.CurrentDomain.BaseDirectory.Replace('/', '\\').TrimEnd('\\') + "\\";
             appDataFolder = Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData).Replace('/', '\\');
         }
 
