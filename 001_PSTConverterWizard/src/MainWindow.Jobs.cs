@@ -116,15 +116,8 @@ namespace PSTConverterWizard
                 mboxWriter = c0d177c6db0a0c8ae9f3578a50ec078df;
             using (FileStream stream = new FileStream(sourceFile, FileMode.Open, FileAccess.Read))
             using (MboxrdStorageReader reader = new MboxrdStorageReader(stream, false))
-            {
-                if (code == 6)
-                {
-                    using (MboxrdStorageWriter writer = new MboxrdStorageWriter(FolderFile(outputPath, "", sourceFile, ".mbox"), false))
-                        WriteFolder(code, ReadAll(reader), null, destFolder, outputPath, sourceFile, code == 0 ? "" : name, exchangeFolder, writer);
-                }
-                else
-                    WriteFolder(code, ReadAll(reader), null, destFolder, outputPath, sourceFile, code == 0 ? "" : name, exchangeFolder, mboxWriter);
-            }
+            using (MboxrdStorageWriter writer = code == 6 ? new MboxrdStorageWriter(FolderFile(outputPath, "", sourceFile, ".mbox"), false) : null)
+                WriteFolder(code, ReadAll(reader), null, destFolder, outputPath, sourceFile, code == 0 ? "" : name, exchangeFolder, writer ?? mboxWriter);
         }
 
         private static IEnumerable<MapiMessage> ReadAll(MboxrdStorageReader reader)
