@@ -92,7 +92,7 @@ namespace PSTConverterWizard
                             using (PersonalStorage pst = PersonalStorage.FromFile(source.Key))
                             {
                                 FolderInfo from = SourceFolder(pst, source.Value);
-                                CopyFolder(pst, from, source.Value.Length == 0 ? target.RootFolder : target.RootFolder.GetSubFolder(from.DisplayName) ?? target.RootFolder.AddSubFolder(from.DisplayName, from.ContainerClass));
+                                CopyFolder(pst, from, source.Value.Length == 0 ? target.RootFolder : SubFolder(target.RootFolder, from.DisplayName, from.ContainerClass));
                             }
                             WriteTextToStatusFile("Imported " + entry + " into " + dataFile);
                         }
@@ -112,7 +112,7 @@ namespace PSTConverterWizard
             foreach (MessageInfo message in from.GetContents())
                 to.AddMessage(pst.ExtractMessage(message));
             foreach (FolderInfo subFolder in from.GetSubFolders())
-                CopyFolder(pst, subFolder, to.GetSubFolder(subFolder.DisplayName) ?? to.AddSubFolder(subFolder.DisplayName, subFolder.ContainerClass));
+                CopyFolder(pst, subFolder, SubFolder(to, subFolder.DisplayName, subFolder.ContainerClass));
         }
 
         /// <summary>Appends the listed folders' messages to the same-named folders of the IMAP account in the window's fields.</summary>

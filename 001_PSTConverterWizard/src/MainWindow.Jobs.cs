@@ -135,7 +135,8 @@ namespace PSTConverterWizard
             List<Dictionary<string, object>> jsonItems = new List<Dictionary<string, object>>();
             MboxrdStorageWriter folderWriter = null;
             FolderInfo folderWrite = null;
-            if (code == 0 && !cbc2bfbf38d4f7235f9509ca278a69351.Checked)
+            bool yearWise = cbc2bfbf38d4f7235f9509ca278a69351.Checked;
+            if (code == 0 && !yearWise)
                 folderWrite = PstFolder(cb1bbe43092b24992f8475d439f3e0fe9 ? c174de96ed7d7c025c7ffba358ea9e58b : destFolder, strCurrentFolder, folderInfo);
             try
             {
@@ -144,7 +145,7 @@ namespace PSTConverterWizard
                     switch (code)
                     {
                         case 0:
-                            if (cbc2bfbf38d4f7235f9509ca278a69351.Checked)
+                            if (yearWise)
                             {
                                 int year = message.DeliveryTime.Year;
                                 if (year != c5faa5005739ff0998c05b05e6064c2d7 || folderWrite == null)
@@ -154,7 +155,7 @@ namespace PSTConverterWizard
                                 }
                             }
                             folderWrite.AddMessage(message);
-                            if (c83fd0c66ddfb0e59afd90c7d488cebd7 >= 0 && !cbc2bfbf38d4f7235f9509ca278a69351.Checked)
+                            if (c83fd0c66ddfb0e59afd90c7d488cebd7 >= 0 && !yearWise)
                                 CheckPstSize(ref folderWrite, sourceFile, strCurrentFolder, folderInfo ?? destFolder);
                             break;
                         case 1:
@@ -228,8 +229,14 @@ namespace PSTConverterWizard
         {
             FolderInfo folder = baseFolder;
             foreach (string name in strCurrentFolder.Split(new[] { '\\' }, StringSplitOptions.RemoveEmptyEntries))
-                folder = folder.GetSubFolder(name) ?? folder.AddSubFolder(name, source == null ? "IPF.Note" : source.ContainerClass);
+                folder = SubFolder(folder, name, source == null ? "IPF.Note" : source.ContainerClass);
             return folder;
+        }
+
+        /// <summary>The named subfolder, added with the given class where it is missing.</summary>
+        private static FolderInfo SubFolder(FolderInfo parent, string name, string containerClass)
+        {
+            return parent.GetSubFolder(name) ?? parent.AddSubFolder(name, containerClass);
         }
 
         /// <summary>The file that holds a whole folder: named after the folder, or after the source for its root.</summary>
