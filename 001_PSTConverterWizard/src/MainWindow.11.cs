@@ -410,8 +410,8 @@ namespace PSTConverterWizard
                         if (iLastSlash != -1)
                         {
                             strCurrentFolderName = srcMboxFiles[iParse].ToString().Substring(iLastSlash + 1);
-                            // The trailing backslash makes this a folder path; the same path
-                            // without it is kept in the field below.
+                            // The trailing backslash makes this a folder path; the field below
+                            // holds the file of the same name inside that folder.
                             strFolderPath = ca56451a33cef7e67a4cd8d721b11baf7.Text + "\\" + strCurrentFolderName + "\\";
 
                             // The folder and the target are only set up when the folder does not
