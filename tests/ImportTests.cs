@@ -12,35 +12,64 @@ namespace PSTConverterWizard.Tests
     /// <summary>J6: the import list and the import into Outlook's data file or an IMAP account.</summary>
     public class ImportTests
     {
-        /// <summary>Loads two PSTs into the tree, which lists them; the folder's own row is removed through its menu.</summary>
-        private static WindowHarness LoadTwoPsts()
+        /// <summary>
+        /// Loads a folder holding a store, a second store zipped as .pstz and a broken store. The
+        /// grid lists the folder and each file; the .pstz's row names the store unzipped from it.
+        /// </summary>
+        private static WindowHarness LoadSources()
         {
             string source = TestData.NewFolder();
+            string folder = source.Replace('/', '\\');
             TestData.MakePst(Path.Combine(source, "first.pst"));
-            TestData.MakePst(Path.Combine(source, "second.pst"));
+            string zipped = Path.GetFileName(source) + ".pstz";
+            TestData.Zip(Path.Combine(source, zipped), TestData.MakePst(Path.Combine(TestData.NewFolder(), "second.pst")));
+            File.WriteAllText(Path.Combine(source, "broken.pst"), "not a storage file");
             WindowHarness w = new WindowHarness();
-            w.Ui(() => w.Control<TextBox>("c36a30f87111809fc13bb619b5ebde68b").Text = source.Replace('/', '\\'));
+            w.Ui(() => w.Control<TextBox>("c36a30f87111809fc13bb619b5ebde68b").Text = folder);
             w.Ui(() => w.Control<Button>("btnLoadSource").PerformClick());
             WindowHarness.Wait(() => w.Ui(() => !w.Control<Button>("btnCancel").Visible));
-            DataGridView grid = w.Control<DataGridView>("dgvPSTList");
-            w.Ui(() =>
-            {
-                w.Call("dgvPSTList_CellClick", grid, new DataGridViewCellEventArgs(2, 0));
-                w.Get<ToolStripMenuItem>("removeToolStripMenuItem").PerformClick();
-                w.Get<ContextMenuStrip>("cmsPSTList").Close();
-            });
-            Assert.Equal(new[] { "first.pst", "second.pst" }, w.Ui(() => grid.Rows.Cast<DataGridViewRow>().Select(r => ((string)r.Cells[1].Value).Split(' ')[0]).OrderBy(n => n).ToArray()));
+            string unzipped = w.Get<string>("c52dbe4f1755647d1ac3cfffd88f1a46c") + "\\" + zipped + "\\second.pst";
+            Assert.Equal(new[] { "broken.pst (" + folder + "\\broken.pst)", "first.pst (" + folder + "\\first.pst)", Path.GetFileName(source) + " (" + folder + ")", "second.pst (" + unzipped + ")" },
+                w.Ui(() => w.Control<DataGridView>("dgvPSTList").Rows.Cast<DataGridViewRow>().Select(r => (string)r.Cells[1].Value).OrderBy(n => n, StringComparer.Ordinal).ToArray()));
             return w;
         }
 
+        private static string[] ImportLog(WindowHarness w)
+        {
+            string log = (w.Get<string>("strInstallationPath") + "ImportSummary.txt").Replace('\\', '/');
+            return File.Exists(log) ? File.ReadAllLines(log) : new string[0];
+        }
+
         [Fact]
-        public void Outlook_ReceivesTheListedPstsFoldersAndMessages()
+        public void Rows_FollowTheirNodes_AndTheRemoveMenu()
+        {
+            using (WindowHarness w = LoadSources())
+            {
+                DataGridView grid = w.Control<DataGridView>("dgvPSTList");
+                TreeNode folder = w.Ui(() => w.Get<TreeView>("c200dc2b7dda7a43f58b1459465cc63a8").Nodes[0].Nodes[0]);
+                w.Ui(() => folder.Nodes.Cast<TreeNode>().First(n => n.Text == "second.pst").Checked = false);
+                w.Ui(() =>
+                {
+                    w.Call("dgvPSTList_CellClick", grid, new DataGridViewCellEventArgs(2, 0));
+                    w.Get<ToolStripMenuItem>("removeToolStripMenuItem").PerformClick();
+                    w.Get<ContextMenuStrip>("cmsPSTList").Close();
+                });
+                Assert.Equal(new[] { "broken.pst", "first.pst" }, w.Ui(() => grid.Rows.Cast<DataGridViewRow>().Select(r => ((string)r.Cells[1].Value).Split(' ')[0]).OrderBy(n => n).ToArray()));
+            }
+        }
+
+        [Fact]
+        public void Outlook_ReceivesEachListedMessageOnce_AndLogsWhatDoesNotOpen()
         {
             string outlook = TestData.NewFolder();
-            using (WindowHarness w = LoadTwoPsts())
+            using (WindowHarness w = LoadSources())
             {
+                // A store folder listed under its listed file and folder is not copied again.
+                w.Ui(() => w.Get<TreeView>("c200dc2b7dda7a43f58b1459465cc63a8").Nodes[0].Nodes[0].Nodes.Cast<TreeNode>().First(n => n.Text == "first.pst").Nodes[0].Nodes[0].Checked = true);
                 w.Ui(() => w.Control<TextBox>("cfd602587b3ca55eca4c9d81eb32f11d8").Text = outlook);
+                int logged = ImportLog(w).Length;
                 w.Ui(() => w.Control<Button>("btnImport").PerformClick());
+                Assert.Single(ImportLog(w).Skip(logged), l => l.StartsWith("Not imported ") && l.Contains("broken.pst"));
                 using (PersonalStorage pst = PersonalStorage.FromFile(Path.Combine(outlook, "Outlook.pst")))
                 {
                     Assert.Equal(4, pst.RootFolder.GetSubFolder("Inbox").ContentCount);
@@ -98,13 +127,15 @@ namespace PSTConverterWizard.Tests
         }
 
         [Fact]
-        public void Imap_ReceivesTheMessagesInFoldersOfTheSameNames()
+        public void Imap_ReceivesEachListedMessageOnce_AndGoesOnPastWhatDoesNotOpen()
         {
-            using (WindowHarness w = LoadTwoPsts())
+            using (WindowHarness w = LoadSources())
             {
                 ChooseImap(w, "secret");
+                int logged = ImportLog(w).Length;
                 w.Ui(() => w.Control<Button>("btnImport").PerformClick());
                 Assert.Contains("8 messages were imported to the IMAP account tester.", w.Messages);
+                Assert.Single(ImportLog(w).Skip(logged), l => l.StartsWith("Not imported ") && l.Contains("broken.pst"));
             }
             using (ImapClient client = Connect())
             {
@@ -123,7 +154,7 @@ namespace PSTConverterWizard.Tests
         [Fact]
         public void Imap_ARefusedLoginIsToldToTheUser()
         {
-            using (WindowHarness w = LoadTwoPsts())
+            using (WindowHarness w = LoadSources())
             {
                 ChooseImap(w, "wrong");
                 w.Ui(() => w.Control<Button>("btnImport").PerformClick());

@@ -101,6 +101,8 @@ namespace PSTConverterWizard
                         // The tag holds the full path of the file, or the path of the extracted
                         // file for an archive. Later steps open the file through this tag.
                         nodet.Tag = (string)pst_path;
+                        // Its import row is named again from the tag.
+                        c200dc2b7dda7a43f58b1459465cc63a8.Invoke(new TreeViewEventHandler(tvImportPST_AfterCheck), c200dc2b7dda7a43f58b1459465cc63a8, new TreeViewEventArgs(nodet));
                         PersonalStorage personalStorage;
                         if (pst_path.ToLower().EndsWith(AppUtils.mbx_string) || pst_path.ToLower().EndsWith(AppUtils.msg_string)
                             || pst_path.ToLower().EndsWith(AppUtils.eml_string) || pst_path.ToLower().EndsWith(AppUtils.emlx_string))

@@ -160,6 +160,8 @@ namespace PSTConverterWizard
                                 object objFillerNode = this.tvImportPST.Invoke(new MainWindow.Add(Add1), new object[] { NodeParent, strpstName, 23, 23 });
                                 TreeNode node = this.nodeX;
                                 node.Tag = strPSTFile;
+                                // Its import row is named again from the tag.
+                                this.tvImportPST.Invoke(new TreeViewEventHandler(tvImportPST_AfterCheck), this.tvImportPST, new TreeViewEventArgs(node));
 
                                 // Single-message files (.sbex, .msg, .eml) go through OpenEACPST.
                                 // When it returns true, their listing is generated under the file

@@ -16,14 +16,18 @@ namespace PSTConverterWizard
         /// <summary>The import target chosen in the window: 32 Outlook, 33 and 34 IMAP accounts.</summary>
         private int OutlookList { get { return 32 + Math.Max(0, cmbImportTarget.SelectedIndex); } }
 
-        /// <summary>A node checked in the source tree is listed for import; unchecked, it leaves the list.</summary>
+        /// <summary>
+        /// A node checked in the source tree is listed for import in a row of its own, which is
+        /// named again when the node is listed again; unchecked, the node's row leaves the list.
+        /// </summary>
         private void tvImportPST_AfterCheck(object sender, TreeViewEventArgs e)
         {
-            string text = PstListText(e.Node);
-            DataGridViewRow row = dgvPSTList.Rows.Cast<DataGridViewRow>().FirstOrDefault(r => text.Equals(r.Cells[1].Value));
+            DataGridViewRow row = dgvPSTList.Rows.Cast<DataGridViewRow>().FirstOrDefault(r => r.Tag == e.Node);
             if (e.Node.Checked && row == null)
-                dgvPSTList.Rows.Add(dgvPSTList.Rows.Count + 1, text, "Remove");
-            else if (!e.Node.Checked && row != null)
+                dgvPSTList.Rows[dgvPSTList.Rows.Add(dgvPSTList.Rows.Count + 1, PstListText(e.Node), "Remove")].Tag = e.Node;
+            else if (e.Node.Checked)
+                row.Cells[1].Value = PstListText(e.Node);
+            else if (row != null)
                 dgvPSTList.Rows.Remove(row);
         }
 
@@ -32,7 +36,8 @@ namespace PSTConverterWizard
         {
             if (node.Parent == null)
                 return "Entire Repository";
-            // A file node is checked as it is added, before its path is put in its tag.
+            // A file node is checked as it is added, before its path is put in its tag; the
+            // loader lists it again once the tag is set.
             string path = node.Tag as string ?? node.Name;
             if (path.IndexOf('\\') < 0 && node.Parent.Tag is string)
                 path = node.Parent.Tag + "\\" + path;
@@ -52,7 +57,7 @@ namespace PSTConverterWizard
         private IEnumerable<KeyValuePair<string, string[]>> ImportSources(string entry)
         {
             if (Directory.Exists(entry))
-                return Directory.GetFiles(entry, "*.*", SearchOption.AllDirectories)
+                return Array.ConvertAll(Directory.GetFiles(entry, "*.*", SearchOption.AllDirectories), f => f.Replace('/', '\\'))
                     .Where(f => f.ToLower().EndsWith(".pst") || f.ToLower().EndsWith(".ost"))
                     .Select(f => new KeyValuePair<string, string[]>(f, new string[0]));
             List<string> inside = new List<string>();
@@ -63,6 +68,44 @@ namespace PSTConverterWizard
                 file = file.Substring(0, file.LastIndexOf('\\'));
             }
             return new[] { new KeyValuePair<string, string[]>(file, inside.Skip(1).ToArray()) };
+        }
+
+        /// <summary>
+        /// The sources of every listed entry, each once: a source that another listed source of
+        /// the same store holds (the whole store, or a folder above it) is left out.
+        /// </summary>
+        private List<KeyValuePair<string, string[]>> ImportSources()
+        {
+            List<KeyValuePair<string, string[]>> all = alImportList.Cast<string>().SelectMany(ImportSources).ToList();
+            return all.Where((source, i) => !all.Where((other, j) => j != i && Holds(other, source) && (j < i || !Holds(source, other))).Any()).ToList();
+        }
+
+        private static bool Holds(KeyValuePair<string, string[]> outer, KeyValuePair<string, string[]> inner)
+        {
+            return outer.Key.Equals(inner.Key, StringComparison.OrdinalIgnoreCase) && outer.Value.Length <= inner.Value.Length
+                && outer.Value.SequenceEqual(inner.Value.Take(outer.Value.Length));
+        }
+
+        /// <summary>
+        /// Opens each listed source once and hands on its folder, and whether that is the store's
+        /// root; a source that does not open is logged and the others go on.
+        /// </summary>
+        private void ImportEachSource(string target, Action<PersonalStorage, FolderInfo, bool> import)
+        {
+            foreach (KeyValuePair<string, string[]> source in ImportSources())
+            {
+                string name = string.Join("\\", new[] { source.Key }.Concat(source.Value));
+                try
+                {
+                    using (PersonalStorage pst = PersonalStorage.FromFile(source.Key))
+                        import(pst, SourceFolder(pst, source.Value), source.Value.Length == 0);
+                    WriteTextToStatusFile("Imported " + name + " into " + target);
+                }
+                catch (Exception ex)
+                {
+                    WriteTextToStatusFile("Not imported " + name + ": " + ex.Message);
+                }
+            }
         }
 
         private static FolderInfo SourceFolder(PersonalStorage pst, string[] path)
@@ -83,25 +126,7 @@ namespace PSTConverterWizard
             string dataFile = dataFiles.Length > 0 ? folder + "\\" + Path.GetFileName(dataFiles[0]) : folder + @"\Outlook.pst";
             using (PersonalStorage target = dataFiles.Length > 0 ? PersonalStorage.FromFile(dataFile, true) : PersonalStorage.Create(dataFile, FileFormatVersion.Unicode))
             {
-                foreach (string entry in alImportList)
-                {
-                    foreach (KeyValuePair<string, string[]> source in ImportSources(entry))
-                    {
-                        try
-                        {
-                            using (PersonalStorage pst = PersonalStorage.FromFile(source.Key))
-                            {
-                                FolderInfo from = SourceFolder(pst, source.Value);
-                                CopyFolder(pst, from, source.Value.Length == 0 ? target.RootFolder : SubFolder(target.RootFolder, from.DisplayName, from.ContainerClass));
-                            }
-                            WriteTextToStatusFile("Imported " + entry + " into " + dataFile);
-                        }
-                        catch (Exception ex)
-                        {
-                            WriteTextToStatusFile("Not imported " + entry + ": " + ex.Message);
-                        }
-                    }
-                }
+                ImportEachSource(dataFile, (pst, from, root) => CopyFolder(pst, from, root ? target.RootFolder : SubFolder(target.RootFolder, from.DisplayName, from.ContainerClass)));
             }
             btnBrowse.Enabled = true;
             MessageBox.Show("The selected items were imported into the Outlook data file:\n" + dataFile, appName, MessageBoxButtons.OK, MessageBoxIcon.Information);
@@ -126,19 +151,12 @@ namespace PSTConverterWizard
                     client.ServerCertificateValidationCallback = ValidateServerCertificate;
                     client.Connect(txtServer.Text, int.Parse(txtPort.Text), OutlookList == 34 ? SecureSocketOptions.SslOnConnect : SecureSocketOptions.Auto);
                     client.Authenticate(txtUser.Text, txtPassword.Text);
-                    foreach (string entry in alImportList)
+                    ImportEachSource(txtUser.Text + " on " + txtServer.Text, (pst, from, root) =>
                     {
-                        foreach (KeyValuePair<string, string[]> source in ImportSources(entry))
-                        {
-                            using (PersonalStorage pst = PersonalStorage.FromFile(source.Key))
-                            {
-                                FolderInfo from = SourceFolder(pst, source.Value);
-                                IEnumerable<FolderInfo> folders = source.Value.Length == 0 ? from.GetSubFolders() : new[] { from };
-                                foreach (FolderInfo folder in folders)
-                                    count += AppendFolder(client, pst, folder, new[] { folder.DisplayName });
-                            }
-                        }
-                    }
+                        IEnumerable<FolderInfo> folders = root ? from.GetSubFolders() : new[] { from };
+                        foreach (FolderInfo folder in folders)
+                            count += AppendFolder(client, pst, folder, new[] { folder.DisplayName });
+                    });
                     client.Disconnect(true);
                 }
                 WriteTextToStatusFile("Imported " + count + " messages to " + txtUser.Text + " on " + txtServer.Text);
