@@ -46,8 +46,8 @@ namespace PSTConverterWizard.Tests
             using (WindowHarness w = LoadSources())
             {
                 DataGridView grid = w.Control<DataGridView>("dgvPSTList");
-                TreeNode folder = w.Ui(() => w.Get<TreeView>("c200dc2b7dda7a43f58b1459465cc63a8").Nodes[0].Nodes[0]);
-                w.Ui(() => folder.Nodes.Cast<TreeNode>().First(n => n.Text == "second.pst").Checked = false);
+                TreeNode zipped = TestData.Find(w, Environment.MachineName, w.Ui(() => w.Control<TextBox>("c36a30f87111809fc13bb619b5ebde68b").Text), "second.pst");
+                w.Ui(() => zipped.Checked = false);
                 w.Ui(() =>
                 {
                     w.Call("dgvPSTList_CellClick", grid, new DataGridViewCellEventArgs(2, 0));
@@ -65,7 +65,8 @@ namespace PSTConverterWizard.Tests
             using (WindowHarness w = LoadSources())
             {
                 // A store folder listed under its listed file and folder is not copied again.
-                w.Ui(() => w.Get<TreeView>("c200dc2b7dda7a43f58b1459465cc63a8").Nodes[0].Nodes[0].Nodes.Cast<TreeNode>().First(n => n.Text == "first.pst").Nodes[0].Nodes[0].Checked = true);
+                TreeNode inbox = TestData.Find(w, Environment.MachineName, w.Ui(() => w.Control<TextBox>("c36a30f87111809fc13bb619b5ebde68b").Text), "first.pst", "My Mail (0)", "Inbox (2)");
+                w.Ui(() => inbox.Checked = true);
                 w.Ui(() => w.Control<TextBox>("cfd602587b3ca55eca4c9d81eb32f11d8").Text = outlook);
                 int logged = ImportLog(w).Length;
                 w.Ui(() => w.Control<Button>("btnImport").PerformClick());
