@@ -4,7 +4,7 @@
 set -euo pipefail
 cd "$(dirname "$0")/.."
 need=()
-for pkg in mono-complete xvfb xauth fonts-dejavu-core dovecot-imapd; do
+for pkg in mono-complete xvfb xauth fonts-dejavu-core dovecot-imapd gcc libc6-dev; do
     dpkg -s "$pkg" >/dev/null 2>&1 || need+=("$pkg")
 done
 if [ ${#need[@]} -gt 0 ]; then
@@ -13,7 +13,11 @@ fi
 dotnet build tests/PSTConverterWizard.Tests.csproj -nologo -v q
 packages=$(dotnet nuget locals global-packages -l | sed 's/^global-packages: //')
 home=$(mktemp -d)
-export PATH="$PWD/stubs/bin:$PATH" MONO_IOMAP=all STUB_OPEN_LOG="$home/stub-open.log" IMAP_TEST_PORT=10143
+# libgdiplus's text calls go through one lock (see tests/gdiplus-lock.c for what that avoids).
+gcc -shared -fPIC -o "$home/libgdiplus-lock.so" tests/gdiplus-lock.c -Wl,--no-as-needed -L/usr/lib -l:libgdiplus.so.0 -ldl -lpthread
+sed "s#target=\"libgdiplus.so.0\"#target=\"$home/libgdiplus-lock.so\"#" /etc/mono/config > "$home/mono.config"
+grep -q libgdiplus-lock "$home/mono.config"
+export PATH="$PWD/stubs/bin:$PATH" MONO_IOMAP=all STUB_OPEN_LOG="$home/stub-open.log" IMAP_TEST_PORT=10143 MONO_CONFIG="$home/mono.config"
 imap=$(bash tests/imap.sh "$IMAP_TEST_PORT")
 trap 'kill "$(cat "$imap/run/master.pid")" 2>/dev/null' EXIT
 status=0
