@@ -27,8 +27,13 @@ namespace PSTConverterWizard.Tests
             });
             if (options != null) options(w);
             w.Answer = "Yes";
-            w.Ui(() => w.Control<Button>("btnSubmit").PerformClick());
-            Thread job = w.Get<Thread>("cd548f985aa945d2587d5ac801699b091");
+            // The job's field is read on the window's thread as the click returns: a short job
+            // clears it when it ends, so a later read could find it gone.
+            Thread job = w.Ui(() =>
+            {
+                w.Control<Button>("btnSubmit").PerformClick();
+                return w.Get<Thread>("cd548f985aa945d2587d5ac801699b091");
+            });
             Assert.True(job.Join(TimeSpan.FromSeconds(60)));
             return w;
         }

@@ -15,6 +15,9 @@ namespace PSTConverterWizard.Tests
     public sealed class WindowHarness : IDisposable
     {
         private static readonly Control Host = StartUiThread();
+        // Only the newest window's harness answers message boxes: one left by a failed test
+        // would otherwise answer the next test's questions with its own answer.
+        private static WindowHarness current;
         private readonly System.Windows.Forms.Timer dismisser;
         public readonly MainWindow Window;
         public readonly List<string> Messages = new List<string>();
@@ -23,6 +26,7 @@ namespace PSTConverterWizard.Tests
 
         public WindowHarness()
         {
+            current = this;
             Host.Invoke(new MethodInvoker(() => { }));
             Window = (MainWindow)Host.Invoke(new Func<MainWindow>(() => new MainWindow()));
             dismisser = Ui(() => new System.Windows.Forms.Timer { Interval = 200 });
@@ -47,6 +51,21 @@ namespace PSTConverterWizard.Tests
             thread.IsBackground = true;
             thread.Start();
             ready.WaitOne();
+            // When the run ends (the test domain unloads, or the process exits), the UI thread's
+            // forms are disposed and its loop ends before the unload's finalizer frees their fonts
+            // under a thread that still runs.
+            EventHandler end = (s, e) =>
+            {
+                if (!thread.IsAlive) return;
+                host.Invoke(new MethodInvoker(() =>
+                {
+                    foreach (Form form in Application.OpenForms.Cast<Form>().Where(f => !f.InvokeRequired).ToList()) form.Dispose();
+                    Application.ExitThread();
+                }));
+                thread.Join();
+            };
+            AppDomain.CurrentDomain.DomainUnload += end;
+            AppDomain.CurrentDomain.ProcessExit += end;
             return host;
         }
 
@@ -90,6 +109,7 @@ namespace PSTConverterWizard.Tests
 
         private void DismissMessageBoxes()
         {
+            if (current != this) return;
             foreach (Form form in Application.OpenForms.Cast<Form>().ToList())
             {
                 Button open = AllControls(form).OfType<Button>().FirstOrDefault(b => b.Text.Replace("&", "") == "Open");
@@ -121,7 +141,7 @@ namespace PSTConverterWizard.Tests
 
         public void Dispose()
         {
-            Ui(() => { dismisser.Stop(); Window.Hide(); });
+            Ui(() => { dismisser.Dispose(); Window.Dispose(); });
         }
     }
 }
