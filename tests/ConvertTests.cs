@@ -27,13 +27,16 @@ namespace PSTConverterWizard.Tests
             });
             if (options != null) options(w);
             w.Answer = "Yes";
-            // The job's field is read on the window's thread as the click returns: a short job
-            // clears it when it ends, so a later read could find it gone.
+            // The job's field is read on the window's thread as the click returns. A short job
+            // clears it before it shows its closing box, so then the job is that box's thread.
+            int boxes = 0;
             Thread job = w.Ui(() =>
             {
                 w.Control<Button>("btnSubmit").PerformClick();
+                lock (w.BoxThreads) boxes = w.BoxThreads.Count;
                 return w.Get<Thread>("cd548f985aa945d2587d5ac801699b091");
             });
+            if (job == null) WindowHarness.Wait(() => { lock (w.BoxThreads) return (job = w.BoxThreads.Skip(boxes).FirstOrDefault()) != null; });
             Assert.True(job.Join(TimeSpan.FromSeconds(60)));
             return w;
         }

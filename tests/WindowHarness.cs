@@ -21,6 +21,8 @@ namespace PSTConverterWizard.Tests
         private readonly System.Windows.Forms.Timer dismisser;
         public readonly MainWindow Window;
         public readonly List<string> Messages = new List<string>();
+        // The threads of the message boxes answered, in the order the answers reached them.
+        public readonly List<Thread> BoxThreads = new List<Thread>();
         public string Answer = "OK";
         public string OpenFiles;
 
@@ -126,7 +128,11 @@ namespace PSTConverterWizard.Tests
                 lock (Messages) Messages.Add(textField != null ? (string)textField.GetValue(form) : form.Text);
                 Button button = AllControls(form).OfType<Button>().FirstOrDefault(b => b.Text.Replace("&", "") == Answer)
                     ?? AllControls(form).OfType<Button>().First();
-                form.BeginInvoke(new MethodInvoker(button.PerformClick));
+                form.BeginInvoke(new MethodInvoker(() =>
+                {
+                    lock (BoxThreads) BoxThreads.Add(Thread.CurrentThread);
+                    button.PerformClick();
+                }));
             }
         }
 
@@ -141,7 +147,7 @@ namespace PSTConverterWizard.Tests
 
         public void Dispose()
         {
-            Ui(() => { dismisser.Dispose(); Window.Dispose(); });
+            Ui(() => { dismisser.Stop(); Window.Hide(); });
         }
     }
 }

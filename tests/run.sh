@@ -13,8 +13,10 @@ fi
 dotnet build tests/PSTConverterWizard.Tests.csproj -nologo -v q
 packages=$(dotnet nuget locals global-packages -l | sed 's/^global-packages: //')
 home=$(mktemp -d)
-# libgdiplus's text calls go through one lock (see tests/gdiplus-lock.c for what that avoids).
-gcc -shared -fPIC -o "$home/libgdiplus-lock.so" tests/gdiplus-lock.c -Wl,--no-as-needed -L/usr/lib -l:libgdiplus.so.0 -ldl -lpthread
+# libgdiplus's calls go through one lock (see tests/gdiplus-lock.c for what that avoids).
+nm -D --defined-only /usr/lib/libgdiplus.so.0 | awk '$2 == "T" && $3 ~ /^Gdip/ { print "LOCKED(" $3 ")" }' > "$home/gdiplus-names.h"
+gcc -shared -fPIC -o "$home/libgdiplus-lock.so" -DNAMES="\"$home/gdiplus-names.h\"" tests/gdiplus-lock.c \
+    -Wl,--no-as-needed -L/usr/lib -l:libgdiplus.so.0 -ldl -lpthread
 sed "s#target=\"libgdiplus.so.0\"#target=\"$home/libgdiplus-lock.so\"#" /etc/mono/config > "$home/mono.config"
 grep -q libgdiplus-lock "$home/mono.config"
 export PATH="$PWD/stubs/bin:$PATH" MONO_IOMAP=all STUB_OPEN_LOG="$home/stub-open.log" IMAP_TEST_PORT=10143 MONO_CONFIG="$home/mono.config"

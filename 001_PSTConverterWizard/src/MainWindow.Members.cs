@@ -113,6 +113,17 @@ namespace PSTConverterWizard
             }
         }
 
+        // Mono's ShowDialog disables every other open form from the dialog's own thread, so a job's
+        // message box would disable and repaint this window's controls while the window's thread
+        // paints them, and free a control's paint region under it. The window's own thread does it.
+        protected override void OnEnabledChanged(EventArgs e)
+        {
+            if (InvokeRequired && IsHandleCreated)
+                BeginInvoke(new MethodInvoker(() => base.OnEnabledChanged(e)));
+            else
+                base.OnEnabledChanged(e);
+        }
+
         // The log writers: each job's lines go to the log file that job opens at its end; jobs
         // that open none write to the program's log.
         private void FormLogs(string text) { DebugLog(text); }
