@@ -1,4 +1,5 @@
 using System;
+using System.Collections;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
@@ -46,6 +47,8 @@ namespace PSTConverterWizard.Tests
                 host = new Control();
                 host.CreateControl();
                 IntPtr handle = host.Handle;
+                FieldInfo queues = typeof(Control).Assembly.GetType("System.Windows.Forms.XplatUIX11").GetField("MessageQueues", BindingFlags.Static | BindingFlags.NonPublic);
+                queues.SetValue(null, new QueueTable((IDictionary)queues.GetValue(null)));
                 ready.Set();
                 Application.Run();
             });
@@ -69,6 +72,59 @@ namespace PSTConverterWizard.Tests
             AppDomain.CurrentDomain.DomainUnload += end;
             AppDomain.CurrentDomain.ProcessExit += end;
             return host;
+        }
+
+        // Mono's X11 driver keeps a list of started timers for each thread and walks it in that
+        // thread's loop, but takes a stopped timer out of the list of the thread that last started
+        // it, from whichever thread stops it. Its hover timer is shared by all threads: a job's
+        // message box under the pointer starts and stops it on the job's thread, so the window's
+        // loop, or the box's, found its list changed under its walk and ended. Here a list leaves
+        // a removal from another thread to its own thread, which makes it before its next walk.
+        private sealed class TimerList : ArrayList
+        {
+            private readonly Thread owner;
+            private readonly ArrayList removed = new ArrayList();
+
+            public TimerList(Thread owner, ICollection timers) : base(timers) { this.owner = owner; }
+
+            public override void Remove(object timer)
+            {
+                if (Thread.CurrentThread == owner) base.Remove(timer);
+                else lock (removed) removed.Add(timer);
+            }
+
+            public override int Count { get { TakeOutRemoved(); return base.Count; } }
+
+            // A walk goes over a copy: the enumerator reads Count, which may take out removals.
+            public override IEnumerator GetEnumerator() { TakeOutRemoved(); return ToArray().GetEnumerator(); }
+
+            private void TakeOutRemoved()
+            {
+                if (Thread.CurrentThread != owner) return;
+                lock (removed)
+                {
+                    foreach (object timer in removed) base.Remove(timer);
+                    removed.Clear();
+                }
+            }
+        }
+
+        /// <summary>The driver's table of the threads' queues: each queue filed in it gets a TimerList.</summary>
+        private sealed class QueueTable : Hashtable
+        {
+            public QueueTable(IDictionary queues) { foreach (DictionaryEntry queue in queues) this[queue.Key] = queue.Value; }
+
+            public override object this[object thread]
+            {
+                // A timer stopped on two threads at once has no thread left when the second asks.
+                get { return thread == null ? null : base[thread]; }
+                set
+                {
+                    FieldInfo timers = value.GetType().GetField("timer_list", BindingFlags.Instance | BindingFlags.NonPublic);
+                    timers.SetValue(value, new TimerList((Thread)thread, (ICollection)timers.GetValue(value)));
+                    lock (SyncRoot) base[thread] = value;
+                }
+            }
         }
 
         public T Ui<T>(Func<T> func) { return (T)Host.Invoke(func); }
@@ -112,7 +168,10 @@ namespace PSTConverterWizard.Tests
         private void DismissMessageBoxes()
         {
             if (current != this) return;
-            foreach (Form form in Application.OpenForms.Cast<Form>().ToList())
+            List<Form> forms;
+            // Mono changes the list under this lock as another thread's box opens or closes.
+            lock (Application.OpenForms) forms = Application.OpenForms.Cast<Form>().ToList();
+            foreach (Form form in forms)
             {
                 Button open = AllControls(form).OfType<Button>().FirstOrDefault(b => b.Text.Replace("&", "") == "Open");
                 if (open != null && OpenFiles != null && form.Visible)
