@@ -64,7 +64,7 @@ namespace PSTConverterWizard.Tests
                 if (!thread.IsAlive) return;
                 host.Invoke(new MethodInvoker(() =>
                 {
-                    foreach (Form form in Application.OpenForms.Cast<Form>().Where(f => !f.InvokeRequired).ToList()) form.Dispose();
+                    foreach (Form form in OpenForms().Where(f => !f.InvokeRequired)) form.Dispose();
                     Application.ExitThread();
                 }));
                 thread.Join();
@@ -168,10 +168,7 @@ namespace PSTConverterWizard.Tests
         private void DismissMessageBoxes()
         {
             if (current != this) return;
-            List<Form> forms;
-            // Mono changes the list under this lock as another thread's box opens or closes.
-            lock (Application.OpenForms) forms = Application.OpenForms.Cast<Form>().ToList();
-            foreach (Form form in forms)
+            foreach (Form form in OpenForms())
             {
                 Button open = AllControls(form).OfType<Button>().FirstOrDefault(b => b.Text.Replace("&", "") == "Open");
                 if (open != null && OpenFiles != null && form.Visible)
@@ -193,6 +190,12 @@ namespace PSTConverterWizard.Tests
                     button.PerformClick();
                 }));
             }
+        }
+
+        private static List<Form> OpenForms()
+        {
+            // Mono changes the list under this lock as another thread's box opens or closes.
+            lock (Application.OpenForms) return Application.OpenForms.Cast<Form>().ToList();
         }
 
         private static IEnumerable<Control> AllControls(Control parent)
