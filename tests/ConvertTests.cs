@@ -41,10 +41,12 @@ namespace PSTConverterWizard.Tests
             return w;
         }
 
+        /// <summary>A store, and beside it a file that does not open as one.</summary>
         private static string SourceWithPst()
         {
             string dir = TestData.NewFolder();
             TestData.MakePst(Path.Combine(dir, "mail.pst"));
+            File.WriteAllText(Path.Combine(dir, "unreadable.pst"), "not a storage file");
             return dir;
         }
 
@@ -53,7 +55,14 @@ namespace PSTConverterWizard.Tests
             string dir = TestData.NewFolder();
             File.WriteAllText(Path.Combine(dir, "box.mbx"), "From alice@example.com Mon Jan  1 10:00:00 2024\n" + TestData.Eml("Boxed one", "Mbox body one").Replace("\r\n", "\n")
                 + "\nFrom bob@example.com Mon Jan  1 11:00:00 2024\n" + TestData.Eml("Boxed two", "Mbox body two").Replace("\r\n", "\n"));
+            File.WriteAllText(Path.Combine(dir, "unreadable.pst"), "not a storage file");
             return dir;
+        }
+
+        /// <summary>A source that does not convert is named to the user; the job goes on with the others.</summary>
+        private static void AssertToldNotConverted(WindowHarness w, string file = "unreadable.pst")
+        {
+            Assert.Contains(w.Messages, m => m.StartsWith("Not converted: ") && m.Contains(file));
         }
 
         private static string Text(string path) { return File.ReadAllText(path); }
@@ -66,6 +75,7 @@ namespace PSTConverterWizard.Tests
             string output = TestData.NewFolder();
             using (WindowHarness w = Convert(source, output, "PST"))
             {
+                AssertToldNotConverted(w, "broken.pst");
                 string merged = Path.Combine(output, "broken.pst");
                 using (PersonalStorage pst = PersonalStorage.FromFile(merged))
                 {
@@ -89,7 +99,7 @@ namespace PSTConverterWizard.Tests
             File.WriteAllText(Path.Combine(output, "mail-1.pst"), "taken");
             using (Convert(source, output, "PST", w => w.Ui(() => w.Control<CheckBox>("c4d3dd133789879b7483f71fe52ae7d9c").Checked = true)))
             {
-                Assert.True(File.Exists(Path.Combine(output, "mail-1-2.pst")));
+                Assert.True(File.Exists(Path.Combine(output, "mail-2.pst")));
                 Assert.True(File.Exists(Path.Combine(output, "more-1.pst")));
                 using (PersonalStorage pst = PersonalStorage.FromFile(Path.Combine(output, "more-1.pst")))
                     Assert.Equal(2, pst.RootFolder.GetSubFolder("Inbox").ContentCount);
@@ -145,8 +155,9 @@ namespace PSTConverterWizard.Tests
         {
             string source = SourceWithPst();
             string output = TestData.NewFolder();
-            using (Convert(source, output, "MBOX (one file per source)"))
+            using (WindowHarness w = Convert(source, output, "MBOX (one file per source)"))
             {
+                AssertToldNotConverted(w);
                 string mbox = Text(Path.Combine(output, "mail.pst", "mail.mbox"));
                 Assert.Equal(4, mbox.Split('\n').Count(l => l.StartsWith("From ")));
                 Assert.Contains("Subject: Project plan", mbox);
@@ -159,15 +170,17 @@ namespace PSTConverterWizard.Tests
         {
             string source = SourceWithPst();
             string output = TestData.NewFolder();
-            using (Convert(source, output, "MBOX (one file per folder)"))
+            using (WindowHarness w = Convert(source, output, "MBOX (one file per folder)"))
             {
+                AssertToldNotConverted(w);
                 Assert.Contains("Subject: Hello two", Text(Path.Combine(output, "mail.pst", "Inbox.mbox")));
                 Assert.Contains("Plan body", Text(Path.Combine(output, "mail.pst", "Inbox", "Projects.mbox")));
             }
             source = SourceWithMbox();
             output = TestData.NewFolder();
-            using (Convert(source, output, "MBOX download file"))
+            using (WindowHarness w = Convert(source, output, "MBOX download file"))
             {
+                AssertToldNotConverted(w);
                 string rewritten = Text(Path.Combine(output, "box.mbx", "box.mbx"));
                 Assert.Contains("Subject: Boxed one", rewritten);
                 Assert.Contains("Mbox body two", rewritten);
@@ -181,6 +194,7 @@ namespace PSTConverterWizard.Tests
             string output = TestData.NewFolder();
             using (WindowHarness w = Convert(source, output, "EML"))
             {
+                AssertToldNotConverted(w);
                 string inbox = Path.Combine(output, "mail.pst", "Inbox");
                 Assert.Contains("First body", Text(Path.Combine(inbox, "Hello one.eml")));
                 Assert.Contains("Subject: Project plan", Text(Path.Combine(inbox, "Projects", "Project plan.eml")));
@@ -213,7 +227,7 @@ namespace PSTConverterWizard.Tests
             using (PersonalStorage pst = PersonalStorage.Create(Path.Combine(source, "tasks.pst"), FileFormatVersion.Unicode))
             {
                 FolderInfo folder = pst.RootFolder.AddSubFolder("Work");
-                folder.AddMessage(TestData.Message("Call Bob", "Mail \"body\""));
+                folder.AddMessage(TestData.Message("Call \"Bob\"", "Mail \"body\""));
                 folder.AddMessage(TestData.Message("Write report", "Task notes", headers: "X-Message-Class: IPM.Task\r\nX-Task-Start: 2024-02-01\r\nX-Task-Due: 2024-02-05\r\n"));
             }
             string output = TestData.NewFolder();
@@ -226,13 +240,17 @@ namespace PSTConverterWizard.Tests
             }
         }
 
-        [Fact]
-        public void Pdf_OneFilePerMessage()
+        [Theory]
+        [InlineData("PDF")]
+        [InlineData("PDF from OST/PST")]
+        [InlineData("PDF (16)")]
+        public void Pdf_OneFilePerMessage(string format)
         {
             string source = SourceWithPst();
             string output = TestData.NewFolder();
-            using (Convert(source, output, "PDF"))
+            using (WindowHarness w = Convert(source, output, format))
             {
+                AssertToldNotConverted(w);
                 string pdf = Path.Combine(output, "mail.pst", "Inbox", "Hello one.pdf");
                 Assert.StartsWith("%PDF", Text(pdf));
                 Assert.True(File.Exists(Path.Combine(output, "mail.pst", "Sent Items", "Sent one.pdf")));
@@ -246,6 +264,7 @@ namespace PSTConverterWizard.Tests
             string output = TestData.NewFolder();
             using (WindowHarness w = Convert(source, output, "PDF packed as tar.gz"))
             {
+                AssertToldNotConverted(w);
                 Assert.True(File.Exists(Path.Combine(output, "box.mbx", "box", "Boxed two.pdf")));
                 Assert.Empty(Directory.GetFiles(output, "*.tar.gz"));
                 string log = (w.Get<string>("strInstallationPath") + "\\output.log").Replace('\\', '/');
@@ -266,18 +285,9 @@ namespace PSTConverterWizard.Tests
             }
         }
 
-        [Fact]
-        public void Stop_LeavesTheLaterFilesUnconverted_AndASecondSubmitIsRefused()
+        /// <summary>Converts, pressing Submit again and then Stop as soon as the job's first output appears.</summary>
+        internal static WindowHarness ConvertAndStop(string source, string output, string format)
         {
-            string source = TestData.NewFolder();
-            using (PersonalStorage pst = PersonalStorage.Create(Path.Combine(source, "a.pst"), FileFormatVersion.Unicode))
-            {
-                FolderInfo inbox = pst.RootFolder.AddSubFolder("Inbox");
-                for (int i = 0; i < 150; i++) inbox.AddMessage(TestData.Message("Message " + i, "Body " + i));
-            }
-            TestData.MakePst(Path.Combine(source, "b.pst"));
-            TestData.MakePst(Path.Combine(source, "c.pst"));
-            string output = TestData.NewFolder();
             using (FileSystemWatcher watcher = new FileSystemWatcher(output) { IncludeSubdirectories = true })
             {
                 WindowHarness stopper = null;
@@ -288,15 +298,48 @@ namespace PSTConverterWizard.Tests
                     stopper.Ui(() => stopper.Control<Button>("btnSubmit").PerformClick());
                     stopper.Ui(() => stopper.Control<Button>("btnStop").PerformClick());
                 };
-                using (WindowHarness w = Convert(source, output, "EML", h => { stopper = h; watcher.EnableRaisingEvents = true; }))
-                {
-                    Assert.True(Directory.Exists(Path.Combine(output, "a.pst")));
-                    Assert.False(Directory.Exists(Path.Combine(output, "b.pst")));
-                    Assert.False(Directory.Exists(Path.Combine(output, "c.pst")));
-                    Assert.Contains("Cannot submit request. Migration is going on.", w.Messages);
-                    Assert.Contains(w.Messages, m => m.StartsWith("Finished successfully!"));
-                    Assert.Null(w.Get<Thread>("cd548f985aa945d2587d5ac801699b091"));
-                }
+                return Convert(source, output, format, h => { stopper = h; watcher.EnableRaisingEvents = true; });
+            }
+        }
+
+        /// <summary>Three stores, the first big enough to be still converting when Stop is pressed.</summary>
+        internal static string SourceToStop()
+        {
+            string source = TestData.NewFolder();
+            using (PersonalStorage pst = PersonalStorage.Create(Path.Combine(source, "a.pst"), FileFormatVersion.Unicode))
+            {
+                FolderInfo inbox = pst.RootFolder.AddSubFolder("Inbox");
+                for (int i = 0; i < 150; i++) inbox.AddMessage(TestData.Message("Message " + i, "Body " + i));
+            }
+            TestData.MakePst(Path.Combine(source, "b.pst"));
+            TestData.MakePst(Path.Combine(source, "c.pst"));
+            return source;
+        }
+
+        [Fact]
+        public void Stop_LeavesTheLaterFilesUnconverted_AndASecondSubmitIsRefused()
+        {
+            string output = TestData.NewFolder();
+            using (WindowHarness w = ConvertAndStop(SourceToStop(), output, "EML"))
+            {
+                Assert.True(Directory.Exists(Path.Combine(output, "a.pst")));
+                Assert.False(Directory.Exists(Path.Combine(output, "b.pst")));
+                Assert.False(Directory.Exists(Path.Combine(output, "c.pst")));
+                Assert.Contains("Cannot submit request. Migration is going on.", w.Messages);
+                Assert.Contains(w.Messages, m => m.StartsWith("Finished successfully!"));
+                Assert.Null(w.Get<Thread>("cd548f985aa945d2587d5ac801699b091"));
+            }
+        }
+
+        [Fact]
+        public void MapExtension_GivesEachGroupItsOwnSuffixes()
+        {
+            MainWindow window = (MainWindow)System.Runtime.Serialization.FormatterServices.GetUninitializedObject(typeof(MainWindow));
+            typeof(MainWindow).GetField("formatGroup", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).SetValue(window, 9);
+            foreach (int suffix in new[] { 36732, 36747 })
+            {
+                object[] args = { "name" + Strings.Get(suffix) };
+                Assert.Equal(Strings.Get(suffix), typeof(MainWindow).GetMethod("MapExtension", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).Invoke(window, args));
             }
         }
     }

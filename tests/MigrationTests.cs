@@ -22,7 +22,7 @@ namespace PSTConverterWizard.Tests
             TestData.MakePst(Path.Combine(source, "first.pst"));
             TestData.MakePst(Path.Combine(source, "second.pst"));
             string output = TestData.NewFolder();
-            using (WindowHarness w = ConvertTests.Convert(source, output, "Lotus Notes"))
+            using (WindowHarness w = ConvertTests.Convert(source, output, "Lotus Notes", h => h.Ui(() => h.Control<CheckBox>("chkAllVersions").Checked = true)))
             {
                 foreach (string name in new[] { "first.nsf", "second.nsf" })
                 {
@@ -30,11 +30,24 @@ namespace PSTConverterWizard.Tests
                     Assert.Equal(4, documents.Length);
                     Assert.Contains(documents, d => d.Contains("Subject: Project plan") && d.Contains("Folder: Inbox\\Projects") && d.Contains("Body: Plan body"));
                 }
-                Assert.Contains(w.Messages, m => m.StartsWith("Finished converting your selected Mail Archives to the Notes application."));
+                Assert.Contains(w.Messages, m => m.StartsWith("Finished converting your selected Mail Archives to the Notes application for all Domino versions."));
                 Assert.Empty(Directory.GetFiles(output, "*.ntf"));
                 string log = (w.Get<string>("strInstallationPath") + "\\ConversionLog.txt").Replace('\\', '/');
                 Assert.Contains("Processing MB File : " + source.Replace('/', '\\') + "\\first.pst", File.ReadAllText(log));
                 WindowHarness.Wait(() => TestData.Opened().Any(l => l.StartsWith("explorer.exe ") && l.EndsWith("ConversionLog.txt")));
+            }
+        }
+
+        [Fact]
+        public void Notes_Stop_LeavesTheLaterSourcesUnconverted()
+        {
+            string output = TestData.NewFolder();
+            using (WindowHarness w = ConvertTests.ConvertAndStop(ConvertTests.SourceToStop(), output, "Lotus Notes"))
+            {
+                Assert.True(File.Exists(Path.Combine(output, "a.nsf")));
+                Assert.False(File.Exists(Path.Combine(output, "b.nsf")));
+                Assert.False(File.Exists(Path.Combine(output, "c.nsf")));
+                Assert.Contains(w.Messages, m => m.StartsWith("Finished converting your selected Mail Archives to the Notes application." + Environment.NewLine));
             }
         }
 
@@ -124,6 +137,37 @@ namespace PSTConverterWizard.Tests
                 Assert.False(Directory.Exists(Path.Combine(server, "bob@example.com", folder + "alice")));
                 Assert.False(Directory.Exists(Path.Combine(server, "carol@example.com")));
                 Assert.Empty(Directory.GetDirectories(Path.Combine(server, "admin@example.com")));
+            }
+        }
+
+        [Theory]
+        [InlineData("Exchange server")]
+        [InlineData("Exchange server, no impersonation retry")]
+        public void Exchange_IntoTheMailboxRoot_AFileWhoseFolderIsMissingIsSkipped(string target)
+        {
+            string server = Server("admin@example.com", "alice@example.com", "erin@example.com");
+            // Only Alice's mailbox holds the folder that the mail goes into.
+            string aliceRoot = Directory.CreateDirectory(Path.Combine(server, "alice@example.com", Strings.Get(33926))).FullName;
+            string source = TestData.NewFolder();
+            foreach (string user in new[] { "alice", "erin" })
+                TestData.MakePst(Path.Combine(Directory.CreateDirectory(Path.Combine(source, user)).FullName, user + ".pst"));
+            string mapping = Path.Combine(TestData.NewFolder(), "mapping.csv");
+            File.WriteAllLines(mapping, new[] { "alice,alice@example.com", "erin,erin@example.com" });
+            Action<WindowHarness> options = ServerFields(server, w =>
+            {
+                w.OpenFiles = mapping;
+                w.Ui(() =>
+                {
+                    w.Control<Button>("btnMappingFile").PerformClick();
+                    w.Control<CheckBox>("ce07b53e56fe21513dfd8dcfb831e8157").Checked = true;
+                    w.Control<CheckBox>("c806d5967fc8dee505d364d897b5326d5").Checked = true;
+                });
+            });
+            using (ConvertTests.Convert(source, "", target, options))
+            {
+                // Erin's mail does not go into Alice's folder, where the file before hers went.
+                Assert.Equal(2, Directory.GetFiles(Path.Combine(aliceRoot, "Inbox")).Length);
+                Assert.Empty(Directory.GetDirectories(Path.Combine(server, "erin@example.com")));
             }
         }
     }

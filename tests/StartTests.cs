@@ -41,13 +41,22 @@ namespace PSTConverterWizard.Tests
         [Fact]
         public void Start_WithoutOutlookDataFiles_SelectsBrowsing()
         {
-            PrepareOutlookFolders(false);
-            using (WindowHarness w = new WindowHarness())
+            // Once with the data-file folders there but empty, once with no such folders at all.
+            foreach (bool foldersExist in new[] { true, false })
             {
-                Assert.True(w.Ui(() => w.Control<RadioButton>("c3e6d90e6a20c88d356080cda8cd43dc2").Checked));
-                Assert.False(w.Ui(() => w.Control<RadioButton>("cfab4407124c1d0d32a4abd2423ba07ee").Enabled));
-                Assert.True(w.Ui(() => w.Control<Button>("c48fc126e932a6181e7643752bfec239d").Enabled));
-                Assert.True(w.Ui(() => w.Control<Label>("c5831f99f648b6311117e5e0147fc66f5").Enabled));
+                PrepareOutlookFolders(false);
+                if (!foldersExist)
+                {
+                    Directory.Delete(OutlookFolder, true);
+                    Directory.Delete(OutlookFilesFolder, true);
+                }
+                using (WindowHarness w = new WindowHarness())
+                {
+                    Assert.True(w.Ui(() => w.Control<RadioButton>("c3e6d90e6a20c88d356080cda8cd43dc2").Checked));
+                    Assert.False(w.Ui(() => w.Control<RadioButton>("cfab4407124c1d0d32a4abd2423ba07ee").Enabled));
+                    Assert.True(w.Ui(() => w.Control<Button>("c48fc126e932a6181e7643752bfec239d").Enabled));
+                    Assert.True(w.Ui(() => w.Control<Label>("c5831f99f648b6311117e5e0147fc66f5").Enabled));
+                }
             }
         }
 

@@ -3,6 +3,7 @@ using System.IO;
 using System.Linq;
 using System.Threading;
 using System.Windows.Forms;
+using Aspose.Email.Storage.Pst;
 using Xunit;
 
 namespace PSTConverterWizard.Tests
@@ -40,6 +41,11 @@ namespace PSTConverterWizard.Tests
                 Assert.NotNull(TestData.Find(w, machine, dir, "inner.pst", "My Mail (0)", "Inbox (2)"));
                 Assert.True(File.Exists(((string)unzipped.Tag).Replace('\\', '/')));
                 Assert.StartsWith(w.Get<string>("c52dbe4f1755647d1ac3cfffd88f1a46c"), (string)unzipped.Tag);
+
+                // Loading again unzips the .pstz again, over what the first load unzipped.
+                w.Ui(() => w.Control<Button>("btnLoadSource").PerformClick());
+                WaitForLoad(w);
+                Assert.NotNull(TestData.Find(w, machine, dir, "inner.pst", "My Mail (0)", "Inbox (2)"));
             }
         }
 
@@ -47,7 +53,8 @@ namespace PSTConverterWizard.Tests
         public void ChosenFolder_IsLoadedOnTheWorker_AndOfficesLeavesOutSystemFolders()
         {
             string dir = TestData.NewFolder();
-            TestData.MakePst(Path.Combine(dir, "mail.pst"));
+            using (PersonalStorage pst = PersonalStorage.FromFile(TestData.MakePst(Path.Combine(dir, "mail.pst")), true))
+                pst.RootFolder.AddSubFolder("Deleted Items").AddSubFolder("Old");
             using (WindowHarness w = new WindowHarness())
             {
                 w.Ui(() =>
@@ -63,6 +70,8 @@ namespace PSTConverterWizard.Tests
                 Assert.NotNull(TestData.Find(w, machine, dir, "mail.pst", "My Mail (0)", "Inbox (2)", "Projects (1)"));
                 Assert.NotNull(TestData.Find(w, machine, dir, "mail.pst", "My Mail (0)", "Sent Items (1)"));
                 Assert.Null(TestData.Find(w, machine, dir, "mail.pst", "My Mail (0)", "Calendar (0)"));
+                // A left-out folder's subfolders sit where it would have.
+                Assert.NotNull(TestData.Find(w, machine, dir, "mail.pst", "My Mail (0)", "Old (0)"));
             }
         }
 
@@ -70,11 +79,13 @@ namespace PSTConverterWizard.Tests
         public void ChosenFiles_ListTheFoldersTheirMarkerHeadersName()
         {
             string dir = TestData.NewFolder();
-            string eml = Path.Combine(dir, "note.eml");
-            File.WriteAllText(eml, TestData.Eml("Converted", "body", headers: "X-PSTCONVERTER: Inbox/Work,Archive\r\n"));
+            string sbex = Path.Combine(dir, "note.sbex");
+            // The second message is damaged: reading it fails, and the scan ends there.
+            File.WriteAllText(sbex, "From alice@example.com Mon Jan  1 10:00:00 2024\n" + TestData.Eml("Converted", "body", headers: "X-PSTCONVERTER: Inbox/Work,Archive\r\n").Replace("\r\n", "\n")
+                + "From bob@example.com Mon Jan  1 11:00:00 2024\n: no field name\nSubject: damaged\n\nbody\n");
             using (WindowHarness w = new WindowHarness())
             {
-                w.OpenFiles = eml;
+                w.OpenFiles = sbex;
                 w.Ui(() => w.Control<RadioButton>("c3e6d90e6a20c88d356080cda8cd43dc2").Checked = true);
                 w.Ui(() => w.Control<Button>("c48fc126e932a6181e7643752bfec239d").PerformClick());
                 WaitForLoad(w);
@@ -82,9 +93,9 @@ namespace PSTConverterWizard.Tests
                 string machine = Environment.MachineName;
                 string folder = dir.Replace('/', '\\');
                 Assert.Equal(folder, w.Ui(() => w.Control<TextBox>("c36a30f87111809fc13bb619b5ebde68b").Text));
-                Assert.NotNull(TestData.Find(w, machine, folder, "note.eml", "Inbox", "Work"));
-                Assert.NotNull(TestData.Find(w, machine, folder, "note.eml", "Archive"));
-                Assert.NotNull(TestData.Find(w, machine, folder, "note.eml", "EAC"));
+                Assert.NotNull(TestData.Find(w, machine, folder, "note.sbex", "Inbox", "Work"));
+                Assert.NotNull(TestData.Find(w, machine, folder, "note.sbex", "Archive"));
+                Assert.NotNull(TestData.Find(w, machine, folder, "note.sbex", "EAC"));
             }
         }
 

@@ -66,11 +66,18 @@ namespace PSTConverterWizard
 						{
 							PersonalStorage loPST = null;
 							// FromFile throws on a file that cannot be opened as a PST. The
-							// per-file catch swallows it and the loop moves on to the next source.
+							// per-file catch reports it and the loop moves on to the next source.
 							loPST = PersonalStorage.FromFile(srcMboxFiles[fileidx].ToString());
-							ReadFolderStructure(6, loPST.RootFolder, loPST, null,
-								foldername, srcMboxFiles[fileidx].ToString(), "", null, null, null, null);
-							loPST.Dispose();
+							try
+							{
+								ReadFolderStructure(6, loPST.RootFolder, loPST, null,
+									foldername, srcMboxFiles[fileidx].ToString(), "", null, null, null, null);
+							}
+							finally
+							{
+								// Disposed whether or not the read throws, so the file is not left open.
+								loPST.Dispose();
+							}
 							// The restart flag is checked only after a PST file. After an
 							// MBOX-style file the loop goes on, and the flag is acted on once the
 							// loop ends.
@@ -78,8 +85,9 @@ namespace PSTConverterWizard
 								break;
 						}
 					}
-					catch
+					catch (Exception ex)
 					{
+						ReportFileNotConverted(ShowTextBoxInfo, srcMboxFiles[fileidx], ex);
 					}
 				}
 				// Reached when the loop ends normally or through the stop flag. The restart flag
@@ -214,16 +222,24 @@ namespace PSTConverterWizard
 						{
 							PersonalStorage loPST = null;
 							loPST = PersonalStorage.FromFile(srcMboxFiles[fileidx].ToString());
-							ReadFolderStructure(7, loPST.RootFolder, loPST, null,
-								foldername, srcMboxFiles[fileidx].ToString(), "", null, null, null, null);
-							loPST.Dispose();
+							try
+							{
+								ReadFolderStructure(7, loPST.RootFolder, loPST, null,
+									foldername, srcMboxFiles[fileidx].ToString(), "", null, null, null, null);
+							}
+							finally
+							{
+								// Disposed whether or not the read throws, so the file is not left open.
+								loPST.Dispose();
+							}
 							if (this.cf2c51b23b6c0746dd33236c43c5520a9)
 								break;
 
 						}
 					}
-					catch
+					catch (Exception ex)
 					{
+						ReportFileNotConverted(ShowTextBoxInfo, srcMboxFiles[fileidx], ex);
 					}
 				}
 				if (!cf2c51b23b6c0746dd33236c43c5520a9)
@@ -300,8 +316,8 @@ namespace PSTConverterWizard
 		}
 		/// <summary>
 		/// Same steps as RefreshEvents_MBOX, with a different first argument to the readers. The
-		/// restart branch deletes the output recursively, and a failure there is swallowed without
-		/// re-enabling the controls.
+		/// restart branch deletes the output recursively, and a failure there ends the run with its
+		/// message.
 		/// </summary>
 		private void RefreshEvents_MBOX_TextPPT()
 		{
@@ -346,15 +362,23 @@ namespace PSTConverterWizard
 						{
 							PersonalStorage loPST = null;
 							loPST = PersonalStorage.FromFile(srcMboxFiles[fileidx].ToString());
-							ReadFolderStructure(20, loPST.RootFolder, loPST, null,
-								foldername, srcMboxFiles[fileidx].ToString(), "", null, null, null, null);
-							loPST.Dispose();
+							try
+							{
+								ReadFolderStructure(20, loPST.RootFolder, loPST, null,
+									foldername, srcMboxFiles[fileidx].ToString(), "", null, null, null, null);
+							}
+							finally
+							{
+								// Disposed whether or not the read throws, so the file is not left open.
+								loPST.Dispose();
+							}
 							if (this.cf2c51b23b6c0746dd33236c43c5520a9)
 								break;
 						}
 					}
-					catch
+					catch (Exception ex)
 					{
+						ReportFileNotConverted(ShowTextBoxInfo, srcMboxFiles[fileidx], ex);
 					}
 				}
 				if (!cf2c51b23b6c0746dd33236c43c5520a9)
@@ -408,13 +432,15 @@ namespace PSTConverterWizard
 						cf2c51b23b6c0746dd33236c43c5520a9 = false;
 						caf5f75f209e15e90e94ac73d07cddcc0 = true;
 						// This recursive delete removes the whole output tree, sub-folders
-						// included. If it throws, the rerun on the next line is skipped and the
-						// outer empty catch ends the method with no message.
+						// included. If it throws, the rerun on the next line is skipped, and the
+						// catch puts the window back and shows why.
 						System.IO.Directory.Delete(ca56451a33cef7e67a4cd8d721b11baf7.Text, true);
 						RefreshEvents_MBOX_TextPPT();
 					}
-					catch
+					catch (System.Exception errex)
 					{
+						EnableControlsForConversion();
+						System.Windows.Forms.MessageBox.Show(errex.Message);
 					}
 				}
 			}
@@ -472,15 +498,23 @@ namespace PSTConverterWizard
 						{
 							PersonalStorage loPST = null;
 							loPST = PersonalStorage.FromFile(srcMboxFiles[fileidx].ToString());
-							ReadFolderStructure(8, loPST.RootFolder, loPST, null,
-								foldername, srcMboxFiles[fileidx].ToString(), "", null, null, null, null);
-							loPST.Dispose();
+							try
+							{
+								ReadFolderStructure(8, loPST.RootFolder, loPST, null,
+									foldername, srcMboxFiles[fileidx].ToString(), "", null, null, null, null);
+							}
+							finally
+							{
+								// Disposed whether or not the read throws, so the file is not left open.
+								loPST.Dispose();
+							}
 							if (this.cf2c51b23b6c0746dd33236c43c5520a9)
 								break;
 						}
 					}
-					catch
+					catch (Exception ex)
 					{
+						ReportFileNotConverted(ShowTextBoxInfo, srcMboxFiles[fileidx], ex);
 					}
 				}
 				if (!cf2c51b23b6c0746dd33236c43c5520a9)
@@ -535,12 +569,14 @@ namespace PSTConverterWizard
 						cf2c51b23b6c0746dd33236c43c5520a9 = false;
 						caf5f75f209e15e90e94ac73d07cddcc0 = true;
 						// Removes the whole output tree before the rerun. A throw here skips the
-						// rerun and the method ends quietly.
+						// rerun, and the catch puts the window back and shows why.
 						System.IO.Directory.Delete(ca56451a33cef7e67a4cd8d721b11baf7.Text, true);
 						RefreshEvents_Notes_Dbase();
 					}
-					catch
+					catch (System.Exception errex)
 					{
+						EnableControlsForConversion();
+						System.Windows.Forms.MessageBox.Show(errex.Message);
 					}
 				}
 			}

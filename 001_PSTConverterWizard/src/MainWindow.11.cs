@@ -67,8 +67,15 @@ namespace PSTConverterWizard
                         {
                             Aspose.Email.Storage.Pst.PersonalStorage objStore = null;
                             objStore = Aspose.Email.Storage.Pst.PersonalStorage.FromFile(srcMboxFiles[iParse].ToString());
-                            ReadFolderStructure(9, objStore.RootFolder, objStore, null, strParentDirecty, srcMboxFiles[iParse].ToString(), "", null, null, null, null);
-                            objStore.Dispose();
+                            try
+                            {
+                                ReadFolderStructure(9, objStore.RootFolder, objStore, null, strParentDirecty, srcMboxFiles[iParse].ToString(), "", null, null, null, null);
+                            }
+                            finally
+                            {
+                                // Disposed whether or not the read throws, so the file is not left open.
+                                objStore.Dispose();
+                            }
 
                             // This flag is only checked after an Outlook file, so it ends the run
                             // early, and control then goes to the restart branch below.
@@ -126,8 +133,9 @@ namespace PSTConverterWizard
                             Process dlgLaunchApp = Process.Start(new ProcessStartInfo("https://www.vendor.example/support/"));
                         }
                     }
-                    catch
+                    catch (Exception ex)
                     {
+                        ReportFileNotConverted(WriteTextLog, srcMboxFiles[iParse], ex);
                     }
                 }
 
@@ -191,7 +199,7 @@ namespace PSTConverterWizard
                     // Open the output location
                     if (System.IO.Directory.Exists(strSource))
                     {
-                        Process dlgLaunchApp = Process.Start("notepad.exe", strSource);
+                        Process dlgLaunchApp = Process.Start("explorer.exe", strSource);
                     }
                 }
                 else
@@ -282,8 +290,15 @@ namespace PSTConverterWizard
                         {
                             Aspose.Email.Storage.Pst.PersonalStorage objStore = null;
                             objStore = Aspose.Email.Storage.Pst.PersonalStorage.FromFile(srcMboxFiles[iParse].ToString());
-                            ReadFolderStructure(3, objStore.RootFolder, objStore, null, strParentDirecty, srcMboxFiles[iParse].ToString(), "", null, null, null, null);
-                            objStore.Dispose();
+                            try
+                            {
+                                ReadFolderStructure(3, objStore.RootFolder, objStore, null, strParentDirecty, srcMboxFiles[iParse].ToString(), "", null, null, null, null);
+                            }
+                            finally
+                            {
+                                // Disposed whether or not the read throws, so the file is not left open.
+                                objStore.Dispose();
+                            }
 
                             // As in the other flows, this flag is only checked after an Outlook
                             // file.
@@ -293,8 +308,9 @@ namespace PSTConverterWizard
                             }
                         }
                     }
-                    catch
+                    catch (Exception ex)
                     {
+                        ReportFileNotConverted(WriteTextLog, srcMboxFiles[iParse], ex);
                     }
                 }
 
@@ -344,7 +360,7 @@ namespace PSTConverterWizard
                     // Open the output location
                     if (System.IO.Directory.Exists(strSource))
                     {
-                        Process dlgLaunchApp = Process.Start("notepad.exe", strSource);
+                        Process dlgLaunchApp = Process.Start("explorer.exe", strSource);
                     }
                 }
                 else
@@ -446,6 +462,7 @@ namespace PSTConverterWizard
                                 else
                                 {
                                     System.IO.FileStream file = System.IO.File.Create(c560b80aa6ceef6bf3dc0edc9f24fd83a);
+                                    file.Close();
                                 }
                             }
                         }
@@ -459,8 +476,15 @@ namespace PSTConverterWizard
                         {
                             Aspose.Email.Storage.Pst.PersonalStorage objStore = null;
                             objStore = Aspose.Email.Storage.Pst.PersonalStorage.FromFile(srcMboxFiles[iParse].ToString());
-                            ReadFolderStructure(12, objStore.RootFolder, objStore, null, strFolderPath, srcMboxFiles[iParse].ToString(), "", null, null, null, null);
-                            objStore.Dispose();
+                            try
+                            {
+                                ReadFolderStructure(12, objStore.RootFolder, objStore, null, strFolderPath, srcMboxFiles[iParse].ToString(), "", null, null, null, null);
+                            }
+                            finally
+                            {
+                                // Disposed whether or not the read throws, so the file is not left open.
+                                objStore.Dispose();
+                            }
 
                             if (cf2c51b23b6c0746dd33236c43c5520a9 == true)
                             {
@@ -468,8 +492,9 @@ namespace PSTConverterWizard
                             }
                         }
                     }
-                    catch
+                    catch (Exception ex)
                     {
+                        ReportFileNotConverted(WriteTextLog, srcMboxFiles[iParse], ex);
                     }
                 }
 
@@ -526,7 +551,7 @@ namespace PSTConverterWizard
 
                     if (System.IO.Directory.Exists(strSource))
                     {
-                        Process dlgLaunchApp = Process.Start("notepad.exe", strSource);
+                        Process dlgLaunchApp = Process.Start("explorer.exe", strSource);
                     }
                 }
                 else

@@ -14,7 +14,8 @@ namespace PSTConverterWizard
         /// <summary>
         /// Fills the tree for one disk folder. Mail files directly in it come first, then
         /// subfolders, and this method recurses for every subfolder that holds a mail file at any
-        /// depth. Any failure stops the whole scan of this folder without a message.
+        /// depth. A subfolder that cannot be read is left out; any other failure stops the whole
+        /// scan of this folder without a message.
         /// </summary>
         private void MakeTreeViewMenu(String fullName, TreeNode parent_node)
         {
@@ -58,9 +59,13 @@ namespace PSTConverterWizard
                                 {
                                     System.IO.DirectoryInfo pstz_dir = Directory.CreateDirectory(pstz_root);
                                 }
-                                // ExtractToDirectory throws when an extracted file already exists.
-                                // The empty catch below then swallows that error, and pst_path
-                                // keeps the archive path.
+                                else
+                                {
+                                    // ExtractToDirectory throws when an extracted file already
+                                    // exists, so a folder left by an earlier scan is emptied first.
+                                    Directory.Delete(pstz_root, true);
+                                    System.IO.DirectoryInfo pstz_dir = Directory.CreateDirectory(pstz_root);
+                                }
                                 System.IO.Compression.ZipFile.ExtractToDirectory(pst_path, pstz_root);
                                 String[] pst_file2 = Array.ConvertAll(Directory.GetFiles(pstz_root), f => f.Replace('/', '\\'));
                                 // Only the first top-level file of the archive is used. Any other
@@ -103,7 +108,7 @@ namespace PSTConverterWizard
                         nodet.Tag = (string)pst_path;
                         // Its import row is named again from the tag.
                         c200dc2b7dda7a43f58b1459465cc63a8.Invoke(new TreeViewEventHandler(tvImportPST_AfterCheck), c200dc2b7dda7a43f58b1459465cc63a8, new TreeViewEventArgs(nodet));
-                        PersonalStorage personalStorage;
+                        PersonalStorage personalStorage = null;
                         if (pst_path.ToLower().EndsWith(AppUtils.mbx_string) || pst_path.ToLower().EndsWith(AppUtils.msg_string)
                             || pst_path.ToLower().EndsWith(AppUtils.eml_string) || pst_path.ToLower().EndsWith(AppUtils.emlx_string))
                         {
@@ -132,14 +137,15 @@ namespace PSTConverterWizard
                                 else c44bafb6c0ac03c332884d1835a2b5257 = personalStorage.RootFolder.DisplayName;
 
                                 this.MakeTreeViewMenu(personalStorage.RootFolder, personalStorage, nodet, 22, pst_path);
-                                // The storage is disposed only when building succeeds. When an
-                                // exception occurs, the message box is shown and the storage is
-                                // not disposed here.
+                                // The storage is disposed here when building succeeds, and in the
+                                // catch, before the message box, when it fails.
                                 personalStorage.Dispose(); 
                                 
                             }
                             catch (Exception ex)
                             {
+                                if (personalStorage != null)
+                                    personalStorage.Dispose();
                                 String error_message = ex.Message + ". Please check whether the specified pst file does not exist in the location or it is not valid.";
                                 MessageBox.Show(error_message, cd0ae8e3ba78a411d849ed496e5266f0b, MessageBoxButtons.OK, MessageBoxIcon.Exclamation);
                             }
@@ -162,7 +168,16 @@ namespace PSTConverterWizard
                     // The whole subtree is searched only to decide whether this folder gets a
                     // node. Folders with no mail file anywhere below them are left out of the
                     // tree.
-                    String[] files2 = Directory.GetFiles(pst_path, "*.*", System.IO.SearchOption.AllDirectories);
+                    // A folder that cannot be read is left out, and the scan goes on with the next.
+                    String[] files2;
+                    try
+                    {
+                        files2 = Directory.GetFiles(pst_path, "*.*", System.IO.SearchOption.AllDirectories);
+                    }
+                    catch
+                    {
+                        continue;
+                    }
                     if (files2.Length > 0)
                     {
                         bool pst_found = false;
@@ -233,6 +248,7 @@ namespace PSTConverterWizard
         /// </summary>
         private bool IsPSTExist(TreeNode parent_nodex, String pst_path, bool isMBox)
         {
+            FileStream inStream = null;
             try
             {
                 try
@@ -251,7 +267,7 @@ namespace PSTConverterWizard
                     //detect whether its a directory or file
                     if ((attr & FileAttributes.Directory) != FileAttributes.Directory)
                     {
-                        FileStream inStream = new FileStream(pst_path, FileMode.Open, FileAccess.Read);
+                        inStream = new FileStream(pst_path, FileMode.Open, FileAccess.Read);
                         BinaryReader r1 = new BinaryReader(inStream);
 
                         Aspose.Email.Storage.Mbox.MboxrdStorageReader reader = new Aspose.Email.Storage.Mbox.MboxrdStorageReader(inStream, false);
@@ -354,6 +370,7 @@ namespace PSTConverterWizard
                                     {
                                         inStream.Close();
                                         reader.Dispose();
+                                        this.RemoveNode(parent_nodex);
                                         return false;
                                     }
                                 }
@@ -365,12 +382,14 @@ namespace PSTConverterWizard
                                 catch
                                 {
                                     // When a read throws, it is tried once more. If the retry also
-                                    // throws, the outer catch leaves mail unchanged and the loop
-                                    // goes on.
+                                    // throws, the outer catch ends the scan.
                                     mail = reader.ReadNextMessage();
                                 }
                             }
-                            catch { }
+                            catch
+                            {
+                                break;
+                            }
                         }
 
                         FreeMemory();
@@ -395,6 +414,9 @@ namespace PSTConverterWizard
                 }
                 catch
                 {
+                    // The file is closed also when the reader or a read fails.
+                    if (inStream != null)
+                        inStream.Close();
                     FreeMemory();
                 }
             }

@@ -148,9 +148,9 @@ namespace PSTConverterWizard
                                     {
                                     }
                                 }
-                                if (strpstName.Length > 5)
+                                if (strpstName.Length > 6)
                                 {
-                                    string strExtension = strpstName.Substring(strpstName.Length - 5, 5);
+                                    string strExtension = strpstName.Substring(strpstName.Length - 6, 6);
                                     if (strExtension == ".sbpst")
                                         strpstName = strpstName.Replace(".sbpst", "");
                                 }
@@ -182,13 +182,14 @@ namespace PSTConverterWizard
                                 {
                                     if (!strPSTFile.ToLower().EndsWith("ost"))
                                     {
+                                        PersonalStorage pst = null;
                                         try
                                         {
                                             // The storage is opened and disposed once per file,
                                             // after the tree walk. If MakeTreeViewMenu or FromFile
-                                            // throws, the message box reports it, and the loop
-                                            // moves on to the next file.
-                                            PersonalStorage pst = PersonalStorage.FromFile(strPSTFile);
+                                            // throws, the storage is disposed, the message box
+                                            // reports it, and the loop moves on to the next file.
+                                            pst = PersonalStorage.FromFile(strPSTFile);
                                             // A root folder with an empty display name is shown as
                                             // "Outlook data file". This is the same fallback
                                             // MakeTreeViewMenu uses.
@@ -202,6 +203,8 @@ namespace PSTConverterWizard
                                         }
                                         catch (System.Exception ePST)
                                         {
+                                            if (pst != null)
+                                                pst.Dispose();
                                             string strError = ePST.Message + "\n\nThis may be due to corrupt PST";
                                             MessageBox.Show(strError, this.appName, MessageBoxButtons.OK, MessageBoxIcon.Exclamation);
                                         }
@@ -220,6 +223,8 @@ namespace PSTConverterWizard
             catch (System.Exception eeee)
             {
                string strCc = eeee.Message;
+               // The fill is over either way, so the progress controls and the cancel state are reset.
+               this.SetTreeNodeSelected();
             }
             
         }
@@ -265,7 +270,7 @@ namespace PSTConverterWizard
                 bool blnAddFolder = true;
                 // When cbOffices is checked, these non-mail folders are hidden, matched by their
                 // lower-cased name. Their subfolders are still visited. Those subfolders attach to
-                // whatever node nodeX currently holds, and the hidden name is not added to
+                // the hidden folder's parent node, and the hidden name is not added to
                 // strCurrentFolder.
                 if (strDisplayRootFolder.ToLower() == "recoverable items"
                     || strDisplayRootFolder.ToLower() == "purges"
@@ -295,10 +300,10 @@ namespace PSTConverterWizard
                         strCurrentFolder = strCurrentFolder + '\\';
                     strCurrentFolder = strCurrentFolder + strDisplayRootFolder;
                     this.tvImportPST.Invoke(new MethodInvoker(() => this.AddNode(strCurrentFolder, node.Nodes, string.Concat(arrayv), folderInfo)));
+                    // After AddNode, nodeX holds the node just created, and it becomes the parent
+                    // for the recursive calls below.
+                    node = this.nodeX;
                 }
-                // After AddNode, nodeX holds the node just created, and it becomes the parent for
-                // the recursive calls below.
-                node = this.nodeX;
                 if (!folderInfo.HasSubFolders)
                 {
                     this.DisplayRootFolder = string.Empty;

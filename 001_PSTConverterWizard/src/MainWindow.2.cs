@@ -63,8 +63,8 @@ namespace PSTConverterWizard
                         {
                         }
 
-                        // When allversions is set, no file is converted in this loop.
-                        if (allversions)
+                        // A stop request ends the loop before the next file, as in every other job.
+                        if (ce10489e5b3f9028d2886f18182e3d2cb)
                             break;
 
                         string tmp_ndest_filename = "";
@@ -73,12 +73,10 @@ namespace PSTConverterWizard
                         {
                             tmp_ndest_filename = srcMboxFiles[countLoop].ToString().Substring(startIndex + 1);
                             // Strips the extension from the file name, e.g. "box.pst" has its dot
-                            // at 3, k = 7 - 3 = 4, giving "box". With no dot, four characters are
-                            // cut anyway, which throws for names shorter than four and is
-                            // swallowed by the outer catch.
+                            // at 3, k = 7 - 3 = 4, giving "box". A name with no dot is kept whole.
                             int k = tmp_ndest_filename.LastIndexOf(".");
                             if (k == -1)
-                                k = 4;
+                                k = 0;
                             else k = tmp_ndest_filename.Length - k;
                             tmp_ndest_filename = tmp_ndest_filename.Substring(0, tmp_ndest_filename.Length - k);
 
@@ -106,12 +104,16 @@ namespace PSTConverterWizard
                             else
                             {
                                 PersonalStorage osPST = PersonalStorage.FromFile(srcMboxFiles[countLoop].ToString());
-                                ReadFolderStructure(10, osPST.RootFolder, osPST, null, "", srcMboxFiles[countLoop].ToString(), "", null, null, null, null);
-
-                                // Dispose runs only when ReadFolderStructure returns normally; if
-                                // it throws, the file stays open until collection.
-                                osPST.Dispose();
-                                // A stop request during the read ends the whole file loop, not
+                                try
+                                {
+                                    ReadFolderStructure(10, osPST.RootFolder, osPST, null, "", srcMboxFiles[countLoop].ToString(), "", null, null, null, null);
+                                }
+                                finally
+                                {
+                                    // Disposed whether or not the read throws, so the file is not left open.
+                                    osPST.Dispose();
+                                }
+                                // A restart request during the read ends the whole file loop, not
                                 // just this file.
                                 if (m_bTerminate)
                                     break;
@@ -131,8 +133,9 @@ namespace PSTConverterWizard
                             break;
                         }
                     }
-                    catch
+                    catch (Exception ex)
                     {
+                        ReportFileNotConverted(AppendStatus, srcMboxFiles[countLoop], ex);
                     }
                 }
 
@@ -195,8 +198,8 @@ namespace PSTConverterWizard
                 }
                 else
                 {
-                    // After a stop, the flag is cleared, the output folder is removed and the
-                    // whole run starts again by recursion, including a new Notes session.
+                    // After a restart request, the flag is cleared, the output folder is removed
+                    // and the whole run starts again by recursion, including a new Notes session.
                     try
                     {
                         m_bTerminate = false;

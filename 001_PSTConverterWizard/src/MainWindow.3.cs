@@ -121,10 +121,7 @@ namespace PSTConverterWizard
 										// Keeps only the first path segment below
 										// strSourceDirectory. This assumes the file path starts
 										// with that directory plus one separator; a shorter path
-										// throws here. The throw is swallowed below, and the file
-										// is then still imported into whatever folder
-										// c5709a0e2b2ffcdf0ce3deda867bcdb89 held from the previous
-										// file.
+										// throws here, and the catch below skips the file.
 										strFolderStructure = strFolderStructure.Substring((strSourceDirectory.Length + 1));
 										intSpan = strFolderStructure.IndexOf('\\');
 										if (intSpan != -1)
@@ -290,6 +287,9 @@ namespace PSTConverterWizard
 								}
 								catch
 								{
+									// The file's folder could not be resolved: it is skipped rather
+									// than imported into the folder of the file before it.
+									continue;
 								}
 							}
 						}
@@ -305,10 +305,16 @@ namespace PSTConverterWizard
 						else
 						{
 							pst = Aspose.Email.Storage.Pst.PersonalStorage.FromFile(srcMboxFiles[i1].ToString());
-							ReadFolderStructure(11, pst.RootFolder, pst, null, "", srcMboxFiles[i1].ToString(), "", c5709a0e2b2ffcdf0ce3deda867bcdb89, null, null, null);
-							// The PST is disposed before checking the restart flag, so the restart
-							// below does not hold the file open.
-							pst.Dispose();
+							try
+							{
+								ReadFolderStructure(11, pst.RootFolder, pst, null, "", srcMboxFiles[i1].ToString(), "", c5709a0e2b2ffcdf0ce3deda867bcdb89, null, null, null);
+							}
+							finally
+							{
+								// The PST is disposed, even when the read throws, before checking
+								// the restart flag, so neither holds the file open.
+								pst.Dispose();
+							}
 							// Only the PST path checks this flag. When it is set, the loop stops
 							// and the whole run restarts from the first file below.
 							if (cf2c51b23b6c0746dd33236c43c5520a9)
@@ -396,8 +402,8 @@ namespace PSTConverterWizard
 		}
 		
 		/// <summary>
-		/// Same flow as MigrateFilesToServer, except an impersonation failure is ignored with no
-		/// wait or retry. GetMailboxInfo is then still called, and a failure there skips the file.
+		/// Same flow as MigrateFilesToServer, except an impersonation failure skips the file with no
+		/// wait or retry, as a failure of GetMailboxInfo does.
 		/// The readers get 24 instead of 11, and the log and status texts differ.
 		/// </summary>
 		void MigrateFilesToServerWithoutImpersonationRetry()
@@ -509,13 +515,13 @@ namespace PSTConverterWizard
 										{
 											try
 											{
-												// Swallowing this error keeps the previous
-												// impersonation in effect for this file, if any was
-												// set.
+												// A failure skips the file, which would otherwise go
+												// in under the previous impersonation.
 												Client.ImpersonateUser(ItemChoice.PrimarySmtpAddress, strUserName);
 											}
 											catch (Exception)
 											{
+												continue;
 											}
 											ExchangeMailboxInfo objMailboxInfo = Client.GetMailboxInfo(strUserName);
 											c942ba594a830c8d52268398f9a8c4979 = objMailboxInfo;
@@ -607,6 +613,9 @@ namespace PSTConverterWizard
 								}
 								catch
 								{
+									// The file's folder could not be resolved: it is skipped rather
+									// than imported into the folder of the file before it.
+									continue;
 								}
 							}
 						}
@@ -618,8 +627,14 @@ namespace PSTConverterWizard
 						else
 						{
 							pst = Aspose.Email.Storage.Pst.PersonalStorage.FromFile(srcMboxFiles[i1].ToString());
-							ReadFolderStructure(24, pst.RootFolder, pst, null, "", srcMboxFiles[i1].ToString(), "", c5709a0e2b2ffcdf0ce3deda867bcdb89, null, null, null);
-							pst.Dispose();
+							try
+							{
+								ReadFolderStructure(24, pst.RootFolder, pst, null, "", srcMboxFiles[i1].ToString(), "", c5709a0e2b2ffcdf0ce3deda867bcdb89, null, null, null);
+							}
+							finally
+							{
+								pst.Dispose();
+							}
 							if (cf2c51b23b6c0746dd33236c43c5520a9)
 							{
 								break;

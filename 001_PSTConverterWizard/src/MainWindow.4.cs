@@ -404,9 +404,9 @@ namespace PSTConverterWizard
             else
             if (extension.ToLower().EndsWith(Strings.Get(36123))) result = Strings.Get(35721);
             else
-            if (extension.ToLower().EndsWith(Strings.Get(36151))) result = Strings.Get(36657);
+            if (extension.ToLower().EndsWith(Strings.Get(36151))) result = Strings.Get(36732);
             else
-            if (extension.ToLower().EndsWith(Strings.Get(36179))) result = Strings.Get(36732);
+            if (extension.ToLower().EndsWith(Strings.Get(36179))) result = Strings.Get(36747);
          }
          else
          if (formatGroup == 10)

@@ -32,11 +32,11 @@ namespace PSTConverterWizard
                     {
                         strSourceFileName = srcMboxFiles[0].ToString().Substring(intSrcLastBackSlash + 1);
                         int intfileextLastDot = strSourceFileName.LastIndexOf(".");
-                        // With no dot, the last four characters are still dropped, so "archive"
-                        // becomes "arc"; with a dot, everything from the last dot is dropped, so
-                        // "mail.mbox" (length 9, dot at 4) loses 5 characters and becomes "mail".
+                        // With no dot, the whole name is kept; with a dot, everything from the
+                        // last dot is dropped, so "mail.mbox" (length 9, dot at 4) loses 5
+                        // characters and becomes "mail".
                         if (intfileextLastDot == -1)
-                            intfileextLastDot = 4;
+                            intfileextLastDot = 0;
                         else
                             intfileextLastDot = strSourceFileName.Length - intfileextLastDot;
                         strSourceFileName = strSourceFileName.Substring(0, strSourceFileName.Length - intfileextLastDot);
@@ -89,7 +89,7 @@ namespace PSTConverterWizard
                             strSourceFileName = srcMboxFiles[iIndex].ToString().Substring(intSrcLastBackSlash + 1);
                             int intfileextLastDot = strSourceFileName.LastIndexOf(".");
                             if (intfileextLastDot == -1)
-                                intfileextLastDot = 4;
+                                intfileextLastDot = 0;
                             else
                                 intfileextLastDot = strSourceFileName.Length - intfileextLastDot;
                             strSourceFileName = strSourceFileName.Substring(0, strSourceFileName.Length - intfileextLastDot);
@@ -110,17 +110,17 @@ namespace PSTConverterWizard
 
                             string newPstFilePath = ca56451a33cef7e67a4cd8d721b11baf7.Text.Trim() + @"\" + strSourceFileName + ".pst";
 
-                            // Tries suffixes 1 to 99 and never uses the bare name. The name keeps
-                            // its earlier suffixes, so the paths tried are "a-1.pst", then
-                            // "a-1-2.pst", then "a-1-2-3.pst". If all 99 exist, the last candidate
-                            // is used anyway.
+                            // Tries suffixes 1 to 99 and never uses the bare name: the paths tried
+                            // are "a-1.pst", then "a-2.pst", then "a-3.pst". If all 99 exist, the
+                            // last candidate is used anyway.
+                            string strBaseFileName = strSourceFileName;
                             int iTemp = 1;
                             while (iTemp < 100)
                             {
-                                newPstFilePath = ca56451a33cef7e67a4cd8d721b11baf7.Text.Trim() + @"\" + strSourceFileName + "-" + iTemp.ToString() + ".pst";
+                                newPstFilePath = ca56451a33cef7e67a4cd8d721b11baf7.Text.Trim() + @"\" + strBaseFileName + "-" + iTemp.ToString() + ".pst";
                                 // This runs before the existence check, so the display name and
                                 // the folder name keep the suffix of the path that was chosen.
-                                strSourceFileName = strSourceFileName + "-" + iTemp.ToString();
+                                strSourceFileName = strBaseFileName + "-" + iTemp.ToString();
                                 if (!System.IO.File.Exists(newPstFilePath))
                                     break;
                                 iTemp++;
@@ -170,20 +170,25 @@ namespace PSTConverterWizard
                         else
                         {
                             pstSrcStorage = PersonalStorage.FromFile(srcMboxFiles[iIndex].ToString());
-                            ReadFolderStructure(0, pstSrcStorage.RootFolder, pstSrcStorage, subFolder, "", srcMboxFiles[iIndex].ToString(), "", null, null, null, null);
-                            // The source PST is disposed before the next source is opened. An
-                            // exception skips this call, and the empty catch moves on to the next
-                            // file.
-                            pstSrcStorage.Dispose();
+                            try
+                            {
+                                ReadFolderStructure(0, pstSrcStorage.RootFolder, pstSrcStorage, subFolder, "", srcMboxFiles[iIndex].ToString(), "", null, null, null, null);
+                            }
+                            finally
+                            {
+                                // The source PST is disposed before the next source is opened,
+                                // also when the read throws.
+                                pstSrcStorage.Dispose();
+                            }
                             // This flag ends the loop; after the loop it causes the output to be
                             // deleted and the run restarted.
                             if (cf2c51b23b6c0746dd33236c43c5520a9)
                                 break;
                         }
                     }
-                    catch
+                    catch (Exception ex)
                     {
-
+                        ReportFileNotConverted(WriteToTxtFile, srcMboxFiles[iIndex], ex);
                     }
                 }
 
@@ -306,7 +311,7 @@ namespace PSTConverterWizard
                         _strSourceFileName = cc635e13c9bdbbb2b1d1c2280754cef63.Substring(_intSrcLastBackSlash + 1);
                         int _intfileextLastDot = _strSourceFileName.LastIndexOf(".");
                         if (_intfileextLastDot == -1)
-                            _intfileextLastDot = 4;
+                            _intfileextLastDot = 0;
                         else
                             _intfileextLastDot = _strSourceFileName.Length - _intfileextLastDot;
                         _strSourceFileName = _strSourceFileName.Substring(0, _strSourceFileName.Length - _intfileextLastDot);
@@ -337,7 +342,7 @@ namespace PSTConverterWizard
                         _strSourceFileName = cc635e13c9bdbbb2b1d1c2280754cef63.Substring(_intSrcLastBackSlash + 1);
                         int _intfileextLastDot = _strSourceFileName.LastIndexOf(".");
                         if (_intfileextLastDot == -1)
-                            _intfileextLastDot = 4;
+                            _intfileextLastDot = 0;
                         else
                             _intfileextLastDot = _strSourceFileName.Length - _intfileextLastDot;
                         _strSourceFileName = _strSourceFileName.Substring(0, _strSourceFileName.Length - _intfileextLastDot);
@@ -501,7 +506,7 @@ namespace PSTConverterWizard
                         _strSourceFileName = cc635e13c9bdbbb2b1d1c2280754cef63.Substring(_intSrcLastBackSlash + 1);
                         int _intfileextLastDot = _strSourceFileName.LastIndexOf(".");
                         if (_intfileextLastDot == -1)
-                            _intfileextLastDot = 4;
+                            _intfileextLastDot = 0;
                         else
                             _intfileextLastDot = _strSourceFileName.Length - _intfileextLastDot;
                         _strSourceFileName = _strSourceFileName.Substring(0, _strSourceFileName.Length - _intfileextLastDot);
@@ -613,7 +618,8 @@ namespace PSTConverterWizard
                 // Subject
                 try
                 {
-                    str = str + splitoption + Contact.Subject + splitoption + seperator;
+                    // Quotes are removed, as from the body, so they cannot end the field early.
+                    str = str + splitoption + Contact.Subject.Replace(splitoption, "") + splitoption + seperator;
                 }
                 catch
                 {
@@ -682,6 +688,7 @@ namespace PSTConverterWizard
                 try
                 {
                     string email1 = trafficsubtype;
+                    email1 = email1.Replace(splitoption, "");
                     email1 = email1.Replace(",", " ");
                     str = str + splitoption + email1 + splitoption + seperator;
                 }
@@ -708,7 +715,8 @@ namespace PSTConverterWizard
                 // Subject
                 try
                 {
-                    str = str + splitoption + Contact.Subject + splitoption + seperator;
+                    // Quotes are removed, as from the body, so they cannot end the field early.
+                    str = str + splitoption + Contact.Subject.Replace(splitoption, "") + splitoption + seperator;
                 }
                 catch
                 {
@@ -718,9 +726,8 @@ namespace PSTConverterWizard
                 // Start Date
                 try
                 {
-                    // This text matches DateTime.MinValue only in a culture that formats dates
-                    // this way. In that case "NULL" is written in place of the date.
-                    if (Contact.StartDate.ToString() == "1/1/0001 12:00:00 AM")
+                    // An unset start date (DateTime.MinValue) is written as "NULL".
+                    if (Contact.StartDate == DateTime.MinValue)
                     {
                         str = str + splitoption + "NULL" + splitoption + seperator;
                     }

@@ -148,10 +148,9 @@ namespace PSTConverterWizard
 				}
 				else
 				{
-					// This check uses "<= 0", so a marker found only at index 0 counts as absent
-					// and the text is left as is. This set also runs only when neither marker from
-					// the first test occurs.
-					skip = (text.IndexOf(StringDecoder.Decode(37185), 0) <= 0);
+					// A hit at any position, including 0, lets this set run. This set also runs
+					// only when neither marker from the first test occurs.
+					skip = (text.IndexOf(StringDecoder.Decode(37185), 0) < 0);
 					if (!skip)
 					{
 						// Most targets in this set are the same replacement strings the first set
@@ -248,8 +247,7 @@ namespace PSTConverterWizard
 						text = text.Replace(StringDecoder.Decode(44144), StringDecoder.Decode(44155));
 						text = text.Replace(StringDecoder.Decode(44158), StringDecoder.Decode(44169));
 						// This writes this set's own marker from line 130. After this step, a
-						// second call on the same text passes that check wherever the marker lands
-						// past index 0.
+						// second call on the same text passes that check wherever the marker lands.
 						text = text.Replace(StringDecoder.Decode(44172), StringDecoder.Decode(37185));
 						text = text.Replace(StringDecoder.Decode(44183), StringDecoder.Decode(39541));
 						text = text.Replace(StringDecoder.Decode(44194), StringDecoder.Decode(36956));

@@ -83,10 +83,15 @@ public partial class MainWindow : Form
                         PersonalStorage pst = null;
                         pst = PersonalStorage.FromFile(srcMboxFiles[Index].ToString());
 
-                        ReadFolderStructure(16, pst.RootFolder, pst, null, strFilePath, srcMboxFiles[Index].ToString(), "", null, null, null, null);
-                        // Dispose is reached only when ReadFolderStructure returns normally. If it
-                        // throws, the catch below moves on to the next file.
-                        pst.Dispose();
+                        try
+                        {
+                            ReadFolderStructure(16, pst.RootFolder, pst, null, strFilePath, srcMboxFiles[Index].ToString(), "", null, null, null, null);
+                        }
+                        finally
+                        {
+                            // Disposed whether or not the reader throws, so the file is not left open.
+                            pst.Dispose();
+                        }
 
                         // This is tested only on the storage branch, after a file finishes. When
                         // it is set, the remaining files are skipped and the else branch at the
@@ -97,9 +102,9 @@ public partial class MainWindow : Form
                         }
                     }
                 }
-                catch
+                catch (Exception ex)
                 {
-
+                    ReportFileNotConverted(FormLogs, srcMboxFiles[Index], ex);
                 }
             }
 
@@ -264,9 +269,15 @@ public partial class MainWindow : Form
                         PersonalStorage pst = null;
                         pst = PersonalStorage.FromFile(srcMboxFiles[Index].ToString());
 
-                        ReadFolderStructure(17, pst.RootFolder, pst, null, strFilePath, srcMboxFiles[Index].ToString(), "", null, null, null, null);
-                        // Dispose is skipped if the reader throws.
-                        pst.Dispose();
+                        try
+                        {
+                            ReadFolderStructure(17, pst.RootFolder, pst, null, strFilePath, srcMboxFiles[Index].ToString(), "", null, null, null, null);
+                        }
+                        finally
+                        {
+                            // Disposed whether or not the reader throws, so the file is not left open.
+                            pst.Dispose();
+                        }
 
                         // When set, the remaining files are skipped and the list is rerun below.
                         if (cf2c51b23b6c0746dd33236c43c5520a9)
@@ -275,9 +286,9 @@ public partial class MainWindow : Form
                         }
                     }
                 }
-                catch
+                catch (Exception ex)
                 {
-
+                    ReportFileNotConverted(FormLogs, srcMboxFiles[Index], ex);
                 }
             }
 
@@ -424,9 +435,15 @@ public partial class MainWindow : Form
                         PersonalStorage pst = null;
                         pst = PersonalStorage.FromFile(srcMboxFiles[Index].ToString());
 
-                        ReadFolderStructure(18, pst.RootFolder, pst, null, strFilePath, srcMboxFiles[Index].ToString(), "", null, null, null, null);
-                        // Dispose is skipped if the reader throws.
-                        pst.Dispose();
+                        try
+                        {
+                            ReadFolderStructure(18, pst.RootFolder, pst, null, strFilePath, srcMboxFiles[Index].ToString(), "", null, null, null, null);
+                        }
+                        finally
+                        {
+                            // Disposed whether or not the reader throws, so the file is not left open.
+                            pst.Dispose();
+                        }
 
                         // When set, the remaining files are skipped and the list is rerun below.
                         if (cf2c51b23b6c0746dd33236c43c5520a9)
@@ -435,9 +452,9 @@ public partial class MainWindow : Form
                         }
                     }
                 }
-                catch
+                catch (Exception ex)
                 {
-
+                    ReportFileNotConverted(FormLogs, srcMboxFiles[Index], ex);
                 }
             }
 
@@ -584,9 +601,15 @@ public partial class MainWindow : Form
                         PersonalStorage pst = null;
                         pst = PersonalStorage.FromFile(srcMboxFiles[Index].ToString());
 
-                        ReadFolderStructure(19, pst.RootFolder, pst, null, strFilePath, srcMboxFiles[Index].ToString(), "", null, null, null, null);
-                        // Dispose is skipped if the reader throws.
-                        pst.Dispose();
+                        try
+                        {
+                            ReadFolderStructure(19, pst.RootFolder, pst, null, strFilePath, srcMboxFiles[Index].ToString(), "", null, null, null, null);
+                        }
+                        finally
+                        {
+                            // Disposed whether or not the reader throws, so the file is not left open.
+                            pst.Dispose();
+                        }
 
                         // When set, the remaining files are skipped and the list is rerun below.
                         if (cf2c51b23b6c0746dd33236c43c5520a9)
@@ -595,9 +618,9 @@ public partial class MainWindow : Form
                         }
                     }
                 }
-                catch
+                catch (Exception ex)
                 {
-
+                    ReportFileNotConverted(FormLogs, srcMboxFiles[Index], ex);
                 }
             }
 
@@ -743,9 +766,15 @@ public partial class MainWindow : Form
                         PersonalStorage pst = null;
                         pst = PersonalStorage.FromFile(srcMboxFiles[Index].ToString());
 
-                        ReadFolderStructure(2, pst.RootFolder, pst, null, strFilePath, srcMboxFiles[Index].ToString(), "", null, null, null, null);
-                        // Dispose is skipped if the reader throws.
-                        pst.Dispose();
+                        try
+                        {
+                            ReadFolderStructure(2, pst.RootFolder, pst, null, strFilePath, srcMboxFiles[Index].ToString(), "", null, null, null, null);
+                        }
+                        finally
+                        {
+                            // Disposed whether or not the reader throws, so the file is not left open.
+                            pst.Dispose();
+                        }
 
                         // When set, the remaining files are skipped and the list is rerun below.
                         if (cf2c51b23b6c0746dd33236c43c5520a9)
@@ -754,9 +783,9 @@ public partial class MainWindow : Form
                         }
                     }
                 }
-                catch
+                catch (Exception ex)
                 {
-
+                    ReportFileNotConverted(FormLogs, srcMboxFiles[Index], ex);
                 }
             }
 

@@ -70,16 +70,24 @@ namespace PSTConverterWizard
                             personalStorage = PersonalStorage.FromFile(srcMboxFiles[i].ToString());
 
                             // Parse PST folders
-                            ReadFolderStructure(26, personalStorage.RootFolder, personalStorage, null, outputstr, srcMboxFiles[i].ToString(), "", null, null, null, null);
-
-                            // Dispose runs only when ReadFolderStructure returns normally.
-                            personalStorage.Dispose();
+                            try
+                            {
+                                ReadFolderStructure(26, personalStorage.RootFolder, personalStorage, null, outputstr, srcMboxFiles[i].ToString(), "", null, null, null, null);
+                            }
+                            finally
+                            {
+                                // Disposed whether or not the read throws, so the file is not left open.
+                                personalStorage.Dispose();
+                            }
                             // This stop check sits only in the storage branch, so message files
                             // are not checked here between files.
                             if (cf2c51b23b6c0746dd33236c43c5520a9 == true) break;
                         }
                     }
-                    catch { }
+                    catch (Exception ex)
+                    {
+                        ReportFileNotConverted(UpdateStatus, srcMboxFiles[i], ex);
+                    }
                 }
 
                 // The completion path runs only when the stop flag is still false after the loop.
@@ -129,10 +137,10 @@ namespace PSTConverterWizard
                     {
                         System.Diagnostics.Process reader = System.Diagnostics.Process.Start("notepad", spath);
                     }
-                    // Notepad is started only when the output folder exists.
+                    // Explorer is started only when the output folder exists.
                     if (System.IO.Directory.Exists(strOutputFileCSV))
                     {
-                        System.Diagnostics.Process reader = System.Diagnostics.Process.Start("notepad", strOutputFileCSV);
+                        System.Diagnostics.Process reader = System.Diagnostics.Process.Start("explorer.exe", strOutputFileCSV);
                     }
                 }
                 else
@@ -221,14 +229,23 @@ namespace PSTConverterWizard
                             personalStorage = PersonalStorage.FromFile(srcMboxFiles[i].ToString());
 
                             // Parse PST folders
-                            ReadFolderStructure(25, personalStorage.RootFolder, personalStorage, null, outputstr, srcMboxFiles[i].ToString(), "", null, null, null, null);
-
-                            personalStorage.Dispose();
+                            try
+                            {
+                                ReadFolderStructure(25, personalStorage.RootFolder, personalStorage, null, outputstr, srcMboxFiles[i].ToString(), "", null, null, null, null);
+                            }
+                            finally
+                            {
+                                // Disposed whether or not the read throws, so the file is not left open.
+                                personalStorage.Dispose();
+                            }
                             // Stops the loop after a storage file once the stop flag has been set.
                             if (cf2c51b23b6c0746dd33236c43c5520a9 == true) break;
                         }
                     }
-                    catch { }
+                    catch (Exception ex)
+                    {
+                        ReportFileNotConverted(UpdateStatus, srcMboxFiles[i], ex);
+                    }
                 }
 
                 if (cf2c51b23b6c0746dd33236c43c5520a9 == false)
@@ -274,7 +291,7 @@ namespace PSTConverterWizard
                     }
                     if (System.IO.Directory.Exists(strOutputFileCSV))
                     {
-                        System.Diagnostics.Process reader = System.Diagnostics.Process.Start("notepad", strOutputFileCSV);
+                        System.Diagnostics.Process reader = System.Diagnostics.Process.Start("explorer.exe", strOutputFileCSV);
                     }
                 }
                 else
@@ -360,14 +377,23 @@ namespace PSTConverterWizard
                             personalStorage = PersonalStorage.FromFile(srcMboxFiles[i].ToString());
 
                             // Parse PST folders
-                            ReadFolderStructure(1, personalStorage.RootFolder, personalStorage, null, outputstr, srcMboxFiles[i].ToString(), "", null, null, null, null);
-
-                            personalStorage.Dispose();
+                            try
+                            {
+                                ReadFolderStructure(1, personalStorage.RootFolder, personalStorage, null, outputstr, srcMboxFiles[i].ToString(), "", null, null, null, null);
+                            }
+                            finally
+                            {
+                                // Disposed whether or not the read throws, so the file is not left open.
+                                personalStorage.Dispose();
+                            }
                             // The stop check between storage files.
                             if (cf2c51b23b6c0746dd33236c43c5520a9 == true) break;
                         }
                     }
-                    catch { }
+                    catch (Exception ex)
+                    {
+                        ReportFileNotConverted(UpdateStatus, srcMboxFiles[i], ex);
+                    }
                 }
 
                 if (cf2c51b23b6c0746dd33236c43c5520a9 == false)
@@ -413,7 +439,7 @@ namespace PSTConverterWizard
                     }
                     if (System.IO.Directory.Exists(strOutputFileCSV))
                     {
-                        System.Diagnostics.Process reader = System.Diagnostics.Process.Start("notepad", strOutputFileCSV);
+                        System.Diagnostics.Process reader = System.Diagnostics.Process.Start("explorer.exe", strOutputFileCSV);
                     }
                 }
                 else
@@ -505,14 +531,23 @@ namespace PSTConverterWizard
                             personalStorage = PersonalStorage.FromFile(srcMboxFiles[i].ToString());
 
                             // Parse PST folders
-                            ReadFolderStructure(5, personalStorage.RootFolder, personalStorage, null, outputstr, srcMboxFiles[i].ToString(), "", null, null, null, null);
-
-                            personalStorage.Dispose();
+                            try
+                            {
+                                ReadFolderStructure(5, personalStorage.RootFolder, personalStorage, null, outputstr, srcMboxFiles[i].ToString(), "", null, null, null, null);
+                            }
+                            finally
+                            {
+                                // Disposed whether or not the read throws, so the file is not left open.
+                                personalStorage.Dispose();
+                            }
                             // The stop check after a storage file.
                             if (cf2c51b23b6c0746dd33236c43c5520a9 == true) break;
                         }
                     }
-                    catch { }
+                    catch (Exception ex)
+                    {
+                        ReportFileNotConverted(UpdateStatus, srcMboxFiles[i], ex);
+                    }
                 }
 
                 if (cf2c51b23b6c0746dd33236c43c5520a9 == false)
@@ -558,7 +593,7 @@ namespace PSTConverterWizard
                     }
                     if (System.IO.Directory.Exists(strOutputFileCSV))
                     {
-                        System.Diagnostics.Process reader = System.Diagnostics.Process.Start("notepad", strOutputFileCSV);
+                        System.Diagnostics.Process reader = System.Diagnostics.Process.Start("explorer.exe", strOutputFileCSV);
                     }
                 }
                 else

@@ -132,10 +132,20 @@ namespace PSTConverterWizard
         private void c6666df265f8aecbf598f401666a7ae53(string text) { DebugLog(text); }
         private void WriteTextLog(string text) { DebugLog(text, "output.log"); }
         private void AppendStatus(string text) { DebugLog(text, "ConversionLog.txt"); }
+        // The job waits for the line to be shown: under Mono a box the job opens meanwhile takes the
+        // X events that the status box's scroll waits for, and the window's thread waits forever.
         private void ShowTextBoxInfo(string text)
         {
             DebugLog(text);
-            c3e4c0b6427cfa2b137af2564eca76c1a.BeginInvoke(new MethodInvoker(() => c3e4c0b6427cfa2b137af2564eca76c1a.AppendText(text + Environment.NewLine)));
+            c3e4c0b6427cfa2b137af2564eca76c1a.Invoke(new MethodInvoker(() => c3e4c0b6427cfa2b137af2564eca76c1a.AppendText(text + Environment.NewLine)));
+        }
+
+        /// <summary>A source the job could not convert: the job's log and the user are told which and why; the job goes on.</summary>
+        private void ReportFileNotConverted(Action<string> log, string sourceFile, Exception ex)
+        {
+            string text = "Not converted: " + sourceFile + Environment.NewLine + ex.Message;
+            log(text);
+            TopMostMessageBox.Show(text, cd0ae8e3ba78a411d849ed496e5266f0b);
         }
 
         /// <summary>Puts the window back after a job: the job's thread is over.</summary>

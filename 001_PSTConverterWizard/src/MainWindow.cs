@@ -198,7 +198,8 @@ namespace PSTConverterWizard
 
                 strDirPath = strDirPath + @"\Microsoft\Outlook";
 
-                string[] arrFiles = Directory.GetFiles(strDirPath, "*.pst", System.IO.SearchOption.TopDirectoryOnly);
+                // A missing folder holds no data files, so the browse fallback below is still reached.
+                string[] arrFiles = Directory.Exists(strDirPath) ? Directory.GetFiles(strDirPath, "*.pst", System.IO.SearchOption.TopDirectoryOnly) : new string[0];
 
                 bool bPSTExist = false;
 
@@ -224,7 +225,7 @@ namespace PSTConverterWizard
 
                     strDirPath = strDirPath + @"\Outlook Files";
 
-                    arrFiles = Directory.GetFiles(strDirPath, "*.pst", System.IO.SearchOption.TopDirectoryOnly);
+                    arrFiles = Directory.Exists(strDirPath) ? Directory.GetFiles(strDirPath, "*.pst", System.IO.SearchOption.TopDirectoryOnly) : new string[0];
 
                     bPSTExist = false;
 

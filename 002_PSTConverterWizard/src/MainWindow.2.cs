@@ -48,7 +48,7 @@ namespace PSTConverterWizard
                         itemBodyFormatted = itemBodyFormatted.Replace("&lt;hr", "<HR");
                     }
                 }
-                else if (itemBodyFormatted.IndexOf("&lt;tr&gt", 0) > 0)
+                else if (itemBodyFormatted.IndexOf("&lt;tr&gt", 0) >= 0)
                 {
                     // Same rewrites as the nbsp branch, but without touching nbsp. Only the
                     // uppercase TABLE and TD prefixes are matched.
