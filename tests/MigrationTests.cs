@@ -94,6 +94,21 @@ namespace PSTConverterWizard.Tests
             };
         }
 
+        /// <summary>The server fields, the mapping file read, mapping to mailboxes on, and the given placement box ticked.</summary>
+        private static Action<WindowHarness> MappedServerFields(string server, string mapping, string placement)
+        {
+            return ServerFields(server, w =>
+            {
+                w.OpenFiles = mapping;
+                w.Ui(() =>
+                {
+                    w.Control<Button>("btnMappingFile").PerformClick();
+                    w.Control<CheckBox>("ce07b53e56fe21513dfd8dcfb831e8157").Checked = true;
+                    w.Control<CheckBox>(placement).Checked = true;
+                });
+            });
+        }
+
         [Fact]
         public void Office365_PutsEachSourceFolderUnderTheMailbox()
         {
@@ -119,17 +134,7 @@ namespace PSTConverterWizard.Tests
                 TestData.MakePst(Path.Combine(Directory.CreateDirectory(Path.Combine(source, user)).FullName, user + ".pst"));
             string mapping = Path.Combine(TestData.NewFolder(), "mapping.csv");
             File.WriteAllLines(mapping, new[] { "al,alice@example.com", "alice,bob@example.com", "bob,bob@example.com", "carol,carol@example.com" });
-            Action<WindowHarness> options = ServerFields(server, w =>
-            {
-                w.OpenFiles = mapping;
-                w.Ui(() =>
-                {
-                    w.Control<Button>("btnMappingFile").PerformClick();
-                    w.Control<CheckBox>("ce07b53e56fe21513dfd8dcfb831e8157").Checked = true;
-                    w.Control<CheckBox>("c0e47dde7b734bbdf709295125bf26913").Checked = true;
-                });
-            });
-            using (ConvertTests.Convert(source, "", "Exchange server, no impersonation retry", options))
+            using (ConvertTests.Convert(source, "", "Exchange server, no impersonation retry", MappedServerFields(server, mapping, "c0e47dde7b734bbdf709295125bf26913")))
             {
                 string folder = "Migrated" + Strings.Get(27728);
                 Assert.Equal(2, Directory.GetFiles(Path.Combine(server, "alice@example.com", folder + "alice", "Inbox")).Length);
@@ -153,17 +158,7 @@ namespace PSTConverterWizard.Tests
                 TestData.MakePst(Path.Combine(Directory.CreateDirectory(Path.Combine(source, user)).FullName, user + ".pst"));
             string mapping = Path.Combine(TestData.NewFolder(), "mapping.csv");
             File.WriteAllLines(mapping, new[] { "alice,alice@example.com", "erin,erin@example.com" });
-            Action<WindowHarness> options = ServerFields(server, w =>
-            {
-                w.OpenFiles = mapping;
-                w.Ui(() =>
-                {
-                    w.Control<Button>("btnMappingFile").PerformClick();
-                    w.Control<CheckBox>("ce07b53e56fe21513dfd8dcfb831e8157").Checked = true;
-                    w.Control<CheckBox>("c806d5967fc8dee505d364d897b5326d5").Checked = true;
-                });
-            });
-            using (ConvertTests.Convert(source, "", target, options))
+            using (ConvertTests.Convert(source, "", target, MappedServerFields(server, mapping, "c806d5967fc8dee505d364d897b5326d5")))
             {
                 // Erin's mail does not go into Alice's folder, where the file before hers went.
                 Assert.Equal(2, Directory.GetFiles(Path.Combine(aliceRoot, "Inbox")).Length);
