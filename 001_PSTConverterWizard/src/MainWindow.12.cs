@@ -55,15 +55,12 @@ namespace PSTConverterWizard
                             {
                                 //unzip and then assign pst root                                                        
                                 String pstz_root = this.c52dbe4f1755647d1ac3cfffd88f1a46c + @"\" + pst_file;
+                                // ExtractToDirectory throws when an extracted file already exists,
+                                // so a folder left by an earlier scan is removed first.
+                                if (Directory.Exists(pstz_root))
+                                    Directory.Delete(pstz_root, true);
                                 if (!Directory.Exists(pstz_root))
                                 {
-                                    System.IO.DirectoryInfo pstz_dir = Directory.CreateDirectory(pstz_root);
-                                }
-                                else
-                                {
-                                    // ExtractToDirectory throws when an extracted file already
-                                    // exists, so a folder left by an earlier scan is emptied first.
-                                    Directory.Delete(pstz_root, true);
                                     System.IO.DirectoryInfo pstz_dir = Directory.CreateDirectory(pstz_root);
                                 }
                                 System.IO.Compression.ZipFile.ExtractToDirectory(pst_path, pstz_root);
