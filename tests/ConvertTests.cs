@@ -16,12 +16,12 @@ namespace PSTConverterWizard.Tests
         internal static WindowHarness Convert(string source, string output, string format, Action<WindowHarness> options = null)
         {
             WindowHarness w = new WindowHarness();
-            w.Ui(() => w.Control<TextBox>("c36a30f87111809fc13bb619b5ebde68b").Text = source.Replace('/', '\\'));
+            w.Ui(() => w.Control<TextBox>("tbDirectory").Text = source.Replace('/', '\\'));
             w.Ui(() => w.Control<Button>("btnLoadSource").PerformClick());
             WindowHarness.Wait(() => w.Ui(() => !w.Control<Button>("btnCancel").Visible));
             w.Ui(() =>
             {
-                w.Control<TextBox>("ca56451a33cef7e67a4cd8d721b11baf7").Text = output.Replace('/', '\\');
+                w.Control<TextBox>("tbOutputFolder").Text = output.Replace('/', '\\');
                 ComboBox formats = w.Control<ComboBox>("cmbOutputFormat");
                 formats.SelectedIndex = formats.Items.IndexOf(format);
             });
@@ -34,7 +34,7 @@ namespace PSTConverterWizard.Tests
             {
                 w.Control<Button>("btnSubmit").PerformClick();
                 lock (w.BoxThreads) boxes = w.BoxThreads.Count;
-                return w.Get<Thread>("cd548f985aa945d2587d5ac801699b091");
+                return w.Get<Thread>("conversionThread");
             });
             if (job == null) WindowHarness.Wait(() => { lock (w.BoxThreads) return (job = w.BoxThreads.Skip(boxes).FirstOrDefault()) != null; });
             Assert.True(job.Join(TimeSpan.FromSeconds(60)));
@@ -97,7 +97,7 @@ namespace PSTConverterWizard.Tests
             File.Copy(Path.Combine(source, "mail.pst"), Path.Combine(source, "more.pst"));
             string output = TestData.NewFolder();
             File.WriteAllText(Path.Combine(output, "mail-1.pst"), "taken");
-            using (Convert(source, output, "PST", w => w.Ui(() => w.Control<CheckBox>("c4d3dd133789879b7483f71fe52ae7d9c").Checked = true)))
+            using (Convert(source, output, "PST", w => w.Ui(() => w.Control<CheckBox>("chkPstPerSource").Checked = true)))
             {
                 Assert.True(File.Exists(Path.Combine(output, "mail-2.pst")));
                 Assert.True(File.Exists(Path.Combine(output, "more-1.pst")));
@@ -111,7 +111,7 @@ namespace PSTConverterWizard.Tests
         {
             string source = SourceWithPst();
             string output = TestData.NewFolder();
-            using (Convert(source, output, "PST", w => w.Ui(() => w.Control<CheckBox>("cbc2bfbf38d4f7235f9509ca278a69351").Checked = true)))
+            using (Convert(source, output, "PST", w => w.Ui(() => w.Control<CheckBox>("chkPstPerYear").Checked = true)))
             {
                 using (PersonalStorage pst = PersonalStorage.FromFile(Path.Combine(output, "mail_2024.pst")))
                 {
@@ -131,19 +131,19 @@ namespace PSTConverterWizard.Tests
             {
                 string current = Path.Combine(output, "big.pst");
                 PersonalStorage pst = PersonalStorage.Create(current, FileFormatVersion.Unicode);
-                w.Set("c9b4525c8cd86d004a7edd4c217069fb3", pst);
-                w.Set("c104f04f29caf7ca0b5e761dae5b913d0", current);
-                w.Set("c32c5d221615dd079ecf95252c825d28c", current);
-                w.Set("cc635e13c9bdbbb2b1d1c2280754cef63", @"\in\mail.pst");
-                w.Set("c83fd0c66ddfb0e59afd90c7d488cebd7", 0);
+                w.Set("outputPst", pst);
+                w.Set("strPstFilePath", current);
+                w.Set("strCurrentPstFile", current);
+                w.Set("strCurrentSourceFile", @"\in\mail.pst");
+                w.Set("splitSizeOption", 0);
                 FolderInfo source = pst.RootFolder.AddSubFolder("Inbox");
                 object[] args = { pst.RootFolder, "", "Inbox", source };
                 using (FileStream sparse = new FileStream(current + ".sparse", FileMode.Create)) sparse.SetLength(2147483648L + 1);
-                w.Set("c32c5d221615dd079ecf95252c825d28c", current + ".sparse");
+                w.Set("strCurrentPstFile", current + ".sparse");
                 typeof(MainWindow).GetMethod("CheckPstSize").Invoke(w.Window, args);
                 string next = Path.Combine(output, "big_1.pst");
-                Assert.Equal(next.Replace('/', '\\'), w.Get<string>("c32c5d221615dd079ecf95252c825d28c").Replace('/', '\\'));
-                Assert.True(w.Get<bool>("cb1bbe43092b24992f8475d439f3e0fe9"));
+                Assert.Equal(next.Replace('/', '\\'), w.Get<string>("strCurrentPstFile").Replace('/', '\\'));
+                Assert.True(w.Get<bool>("bPstSplit"));
                 using (PersonalStorage split = PersonalStorage.FromFile(next))
                     Assert.NotNull(split.RootFolder.GetSubFolder("mail").GetSubFolder("Inbox"));
                 File.Delete(current + ".sparse");
@@ -327,7 +327,7 @@ namespace PSTConverterWizard.Tests
                 Assert.False(Directory.Exists(Path.Combine(output, "c.pst")));
                 Assert.Contains("Cannot submit request. Migration is going on.", w.Messages);
                 Assert.Contains(w.Messages, m => m.StartsWith("Finished successfully!"));
-                Assert.Null(w.Get<Thread>("cd548f985aa945d2587d5ac801699b091"));
+                Assert.Null(w.Get<Thread>("conversionThread"));
             }
         }
 

@@ -25,10 +25,10 @@ namespace PSTConverterWizard.Tests
             TestData.Zip(Path.Combine(source, zipped), TestData.MakePst(Path.Combine(TestData.NewFolder(), "second.pst")));
             File.WriteAllText(Path.Combine(source, "broken.pst"), "not a storage file");
             WindowHarness w = new WindowHarness();
-            w.Ui(() => w.Control<TextBox>("c36a30f87111809fc13bb619b5ebde68b").Text = folder);
+            w.Ui(() => w.Control<TextBox>("tbDirectory").Text = folder);
             w.Ui(() => w.Control<Button>("btnLoadSource").PerformClick());
             WindowHarness.Wait(() => w.Ui(() => !w.Control<Button>("btnCancel").Visible));
-            string unzipped = w.Get<string>("c52dbe4f1755647d1ac3cfffd88f1a46c") + "\\" + zipped + "\\second.pst";
+            string unzipped = w.Get<string>("strTempDirectory") + "\\" + zipped + "\\second.pst";
             Assert.Equal(new[] { "broken.pst (" + folder + "\\broken.pst)", "first.pst (" + folder + "\\first.pst)", Path.GetFileName(source) + " (" + folder + ")", "second.pst (" + unzipped + ")" },
                 w.Ui(() => w.Control<DataGridView>("dgvPSTList").Rows.Cast<DataGridViewRow>().Select(r => (string)r.Cells[1].Value).OrderBy(n => n, StringComparer.Ordinal).ToArray()));
             return w;
@@ -46,7 +46,7 @@ namespace PSTConverterWizard.Tests
             using (WindowHarness w = LoadSources())
             {
                 DataGridView grid = w.Control<DataGridView>("dgvPSTList");
-                TreeNode zipped = TestData.Find(w, Environment.MachineName, w.Ui(() => w.Control<TextBox>("c36a30f87111809fc13bb619b5ebde68b").Text), "second.pst");
+                TreeNode zipped = TestData.Find(w, Environment.MachineName, w.Ui(() => w.Control<TextBox>("tbDirectory").Text), "second.pst");
                 w.Ui(() => zipped.Checked = false);
                 w.Ui(() =>
                 {
@@ -65,9 +65,9 @@ namespace PSTConverterWizard.Tests
             using (WindowHarness w = LoadSources())
             {
                 // A store folder listed under its listed file and folder is not copied again.
-                TreeNode inbox = TestData.Find(w, Environment.MachineName, w.Ui(() => w.Control<TextBox>("c36a30f87111809fc13bb619b5ebde68b").Text), "first.pst", "My Mail (0)", "Inbox (2)");
+                TreeNode inbox = TestData.Find(w, Environment.MachineName, w.Ui(() => w.Control<TextBox>("tbDirectory").Text), "first.pst", "My Mail (0)", "Inbox (2)");
                 w.Ui(() => inbox.Checked = true);
-                w.Ui(() => w.Control<TextBox>("cfd602587b3ca55eca4c9d81eb32f11d8").Text = outlook);
+                w.Ui(() => w.Control<TextBox>("tbSourceDirectory").Text = outlook);
                 int logged = ImportLog(w).Length;
                 w.Ui(() => w.Control<Button>("btnImport").PerformClick());
                 Assert.Single(ImportLog(w).Skip(logged), l => l.StartsWith("Not imported ") && l.Contains("broken.pst"));
@@ -91,14 +91,14 @@ namespace PSTConverterWizard.Tests
                 {
                     grid.Rows.Add(1, @"a.pst (\mail\a.pst)", "Remove");
                     grid.Rows.Add(2, @"b.ost ([OST] -\mail\b.ost)", "Remove");
-                    w.Control<TextBox>("cfd602587b3ca55eca4c9d81eb32f11d8").Text = TestData.NewFolder();
+                    w.Control<TextBox>("tbSourceDirectory").Text = TestData.NewFolder();
                     w.Control<Button>("btnImport").PerformClick();
                 });
                 Assert.Equal(new object[] { @"\mail\a.pst", @"\mail\b.ost" }, w.Get<System.Collections.ArrayList>("alImportList").ToArray());
 
                 w.Ui(() =>
                 {
-                    TreeNode root = w.Get<TreeView>("c200dc2b7dda7a43f58b1459465cc63a8").Nodes.Add("machine");
+                    TreeNode root = w.Get<TreeView>("tvImportPST").Nodes.Add("machine");
                     root.Checked = true;
                     w.Control<Button>("btnImport").PerformClick();
                 });

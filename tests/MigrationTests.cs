@@ -88,7 +88,7 @@ namespace PSTConverterWizard.Tests
                     w.Control<TextBox>("txtServer").Text = server;
                     w.Control<TextBox>("txtUser").Text = "admin@example.com";
                     w.Control<TextBox>("txtPassword").Text = "secret";
-                    w.Control<TextBox>("ca56451a33cef7e67a4cd8d721b11baf7").Text = "Migrated";
+                    w.Control<TextBox>("tbOutputFolder").Text = "Migrated";
                 });
                 if (more != null) more(w);
             };
@@ -103,7 +103,7 @@ namespace PSTConverterWizard.Tests
                 w.Ui(() =>
                 {
                     w.Control<Button>("btnMappingFile").PerformClick();
-                    w.Control<CheckBox>("ce07b53e56fe21513dfd8dcfb831e8157").Checked = true;
+                    w.Control<CheckBox>("chkMapMailboxes").Checked = true;
                     w.Control<CheckBox>(placement).Checked = true;
                 });
             });
@@ -121,7 +121,7 @@ namespace PSTConverterWizard.Tests
                 Assert.Equal(2, Directory.GetFiles(Path.Combine(root, "Inbox"), "*.eml").Length);
                 Assert.Contains("Subject: Project plan", File.ReadAllText(Directory.GetFiles(Path.Combine(root, "Inbox", "Projects"))[0]));
                 Assert.Single(Directory.GetFiles(Path.Combine(root, "Sent Items")));
-                Assert.Null(w.Get<System.Threading.Thread>("cd548f985aa945d2587d5ac801699b091"));
+                Assert.Null(w.Get<System.Threading.Thread>("conversionThread"));
             }
         }
 
@@ -134,7 +134,7 @@ namespace PSTConverterWizard.Tests
                 TestData.MakePst(Path.Combine(Directory.CreateDirectory(Path.Combine(source, user)).FullName, user + ".pst"));
             string mapping = Path.Combine(TestData.NewFolder(), "mapping.csv");
             File.WriteAllLines(mapping, new[] { "al,alice@example.com", "alice,bob@example.com", "bob,bob@example.com", "carol,carol@example.com" });
-            using (ConvertTests.Convert(source, "", "Exchange server, no impersonation retry", MappedServerFields(server, mapping, "c0e47dde7b734bbdf709295125bf26913")))
+            using (ConvertTests.Convert(source, "", "Exchange server, no impersonation retry", MappedServerFields(server, mapping, "chkUnderMailboxRoot")))
             {
                 string folder = "Migrated" + Strings.Get(27728);
                 Assert.Equal(2, Directory.GetFiles(Path.Combine(server, "alice@example.com", folder + "alice", "Inbox")).Length);
@@ -158,7 +158,7 @@ namespace PSTConverterWizard.Tests
                 TestData.MakePst(Path.Combine(Directory.CreateDirectory(Path.Combine(source, user)).FullName, user + ".pst"));
             string mapping = Path.Combine(TestData.NewFolder(), "mapping.csv");
             File.WriteAllLines(mapping, new[] { "alice,alice@example.com", "erin,erin@example.com" });
-            using (ConvertTests.Convert(source, "", target, MappedServerFields(server, mapping, "c806d5967fc8dee505d364d897b5326d5")))
+            using (ConvertTests.Convert(source, "", target, MappedServerFields(server, mapping, "chkMailboxRoot")))
             {
                 // Erin's mail does not go into Alice's folder, where the file before hers went.
                 Assert.Equal(2, Directory.GetFiles(Path.Combine(aliceRoot, "Inbox")).Length);

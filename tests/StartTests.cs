@@ -31,10 +31,10 @@ namespace PSTConverterWizard.Tests
             using (WindowHarness w = new WindowHarness())
             {
                 string expected = OutlookFolder.Replace('/', '\\');
-                Assert.Equal(expected, w.Ui(() => w.Control<TextBox>("cfd602587b3ca55eca4c9d81eb32f11d8").Text));
-                Assert.Equal(expected, w.Ui(() => w.Control<TextBox>("c36a30f87111809fc13bb619b5ebde68b").Text));
-                Assert.True(w.Ui(() => w.Control<RadioButton>("cfab4407124c1d0d32a4abd2423ba07ee").Checked));
-                Assert.True(Directory.Exists(w.Get<string>("c52dbe4f1755647d1ac3cfffd88f1a46c")));
+                Assert.Equal(expected, w.Ui(() => w.Control<TextBox>("tbSourceDirectory").Text));
+                Assert.Equal(expected, w.Ui(() => w.Control<TextBox>("tbDirectory").Text));
+                Assert.True(w.Ui(() => w.Control<RadioButton>("radSelectDir").Checked));
+                Assert.True(Directory.Exists(w.Get<string>("strTempDirectory")));
             }
         }
 
@@ -52,10 +52,10 @@ namespace PSTConverterWizard.Tests
                 }
                 using (WindowHarness w = new WindowHarness())
                 {
-                    Assert.True(w.Ui(() => w.Control<RadioButton>("c3e6d90e6a20c88d356080cda8cd43dc2").Checked));
-                    Assert.False(w.Ui(() => w.Control<RadioButton>("cfab4407124c1d0d32a4abd2423ba07ee").Enabled));
-                    Assert.True(w.Ui(() => w.Control<Button>("c48fc126e932a6181e7643752bfec239d").Enabled));
-                    Assert.True(w.Ui(() => w.Control<Label>("c5831f99f648b6311117e5e0147fc66f5").Enabled));
+                    Assert.True(w.Ui(() => w.Control<RadioButton>("radSelectSinglePST").Checked));
+                    Assert.False(w.Ui(() => w.Control<RadioButton>("radSelectDir").Enabled));
+                    Assert.True(w.Ui(() => w.Control<Button>("buttonLook").Enabled));
+                    Assert.True(w.Ui(() => w.Control<Label>("labelLook").Enabled));
                 }
             }
         }
@@ -72,7 +72,7 @@ namespace PSTConverterWizard.Tests
 
                 Thread job = new Thread(() => Thread.Sleep(3000));
                 job.Start();
-                w.Set("cd548f985aa945d2587d5ac801699b091", job);
+                w.Set("conversionThread", job);
                 w.Answer = "OK";
                 w.Ui(() => w.Window.Close());
                 Assert.True(w.Ui(() => w.Window.Visible));
@@ -98,15 +98,15 @@ namespace PSTConverterWizard.Tests
             using (WindowHarness w = new WindowHarness())
             {
                 w.Set("strSourceDirectory", @"\data\mail\box");
-                CheckBox beside = w.Control<CheckBox>("c3939bc2febe8ec9296140e3ee1749615");
-                TextBox output = w.Control<TextBox>("ca56451a33cef7e67a4cd8d721b11baf7");
+                CheckBox beside = w.Control<CheckBox>("chkBodyOnly");
+                TextBox output = w.Control<TextBox>("tbOutputFolder");
                 w.Ui(() => beside.Checked = true);
                 Assert.Equal(@"\data\mail", w.Ui(() => output.Text));
-                Assert.False(w.Ui(() => w.Control<Button>("cb4d1b5a8a1f116da90aad62d3289519f").Enabled));
+                Assert.False(w.Ui(() => w.Control<Button>("btnBrowseOutput").Enabled));
                 w.Ui(() => beside.Checked = false);
                 string desktop = Environment.GetFolderPath(Environment.SpecialFolder.Desktop).Replace('/', '\\');
                 Assert.StartsWith(desktop + "\\PSTConverterWizard_", w.Ui(() => output.Text));
-                Assert.True(w.Ui(() => w.Control<Button>("cb4d1b5a8a1f116da90aad62d3289519f").Enabled));
+                Assert.True(w.Ui(() => w.Control<Button>("btnBrowseOutput").Enabled));
             }
         }
 

@@ -64,7 +64,7 @@ namespace PSTConverterWizard.Tests
         {
             return w.Ui(() =>
             {
-                TreeNodeCollection nodes = w.Get<TreeView>("c200dc2b7dda7a43f58b1459465cc63a8").Nodes;
+                TreeNodeCollection nodes = w.Get<TreeView>("tvImportPST").Nodes;
                 TreeNode node = null;
                 foreach (string text in texts)
                 {

@@ -26,7 +26,7 @@ namespace PSTConverterWizard.Tests
             TestData.Zip(Path.Combine(dir, "zipped.pstz"), inner);
             using (WindowHarness w = new WindowHarness())
             {
-                w.Ui(() => w.Control<TextBox>("c36a30f87111809fc13bb619b5ebde68b").Text = dir);
+                w.Ui(() => w.Control<TextBox>("tbDirectory").Text = dir);
                 w.Ui(() => w.Control<Button>("btnLoadSource").PerformClick());
                 WaitForLoad(w);
 
@@ -40,7 +40,7 @@ namespace PSTConverterWizard.Tests
                 TreeNode unzipped = TestData.Find(w, machine, dir, "inner.pst");
                 Assert.NotNull(TestData.Find(w, machine, dir, "inner.pst", "My Mail (0)", "Inbox (2)"));
                 Assert.True(File.Exists(((string)unzipped.Tag).Replace('\\', '/')));
-                Assert.StartsWith(w.Get<string>("c52dbe4f1755647d1ac3cfffd88f1a46c"), (string)unzipped.Tag);
+                Assert.StartsWith(w.Get<string>("strTempDirectory"), (string)unzipped.Tag);
 
                 // Loading again unzips the .pstz again, over what the first load unzipped.
                 w.Ui(() => w.Control<Button>("btnLoadSource").PerformClick());
@@ -60,9 +60,9 @@ namespace PSTConverterWizard.Tests
                 w.Ui(() =>
                 {
                     w.Control<CheckBox>("cbOffices").Checked = true;
-                    w.Control<TextBox>("cfd602587b3ca55eca4c9d81eb32f11d8").Text = dir;
-                    w.Control<RadioButton>("c3e6d90e6a20c88d356080cda8cd43dc2").Checked = true;
-                    w.Control<RadioButton>("cfab4407124c1d0d32a4abd2423ba07ee").Checked = true;
+                    w.Control<TextBox>("tbSourceDirectory").Text = dir;
+                    w.Control<RadioButton>("radSelectSinglePST").Checked = true;
+                    w.Control<RadioButton>("radSelectDir").Checked = true;
                 });
                 WaitForLoad(w);
 
@@ -86,13 +86,13 @@ namespace PSTConverterWizard.Tests
             using (WindowHarness w = new WindowHarness())
             {
                 w.OpenFiles = sbex;
-                w.Ui(() => w.Control<RadioButton>("c3e6d90e6a20c88d356080cda8cd43dc2").Checked = true);
-                w.Ui(() => w.Control<Button>("c48fc126e932a6181e7643752bfec239d").PerformClick());
+                w.Ui(() => w.Control<RadioButton>("radSelectSinglePST").Checked = true);
+                w.Ui(() => w.Control<Button>("buttonLook").PerformClick());
                 WaitForLoad(w);
 
                 string machine = Environment.MachineName;
                 string folder = dir.Replace('/', '\\');
-                Assert.Equal(folder, w.Ui(() => w.Control<TextBox>("c36a30f87111809fc13bb619b5ebde68b").Text));
+                Assert.Equal(folder, w.Ui(() => w.Control<TextBox>("tbDirectory").Text));
                 Assert.NotNull(TestData.Find(w, machine, folder, "note.sbex", "Inbox", "Work"));
                 Assert.NotNull(TestData.Find(w, machine, folder, "note.sbex", "Archive"));
                 Assert.NotNull(TestData.Find(w, machine, folder, "note.sbex", "EAC"));
@@ -107,7 +107,7 @@ namespace PSTConverterWizard.Tests
             using (WindowHarness w = new WindowHarness())
             {
                 TreeNode parent = new TreeNode("parent");
-                w.Ui(() => w.Get<TreeView>("c200dc2b7dda7a43f58b1459465cc63a8").Nodes.Add(parent));
+                w.Ui(() => w.Get<TreeView>("tvImportPST").Nodes.Add(parent));
                 w.Set("CancelJob", true);
                 Thread walk = new Thread(() => w.Call("MakeTreeViewMenu", dir, parent));
                 walk.Start();

@@ -35,7 +35,7 @@ namespace PSTConverterWizard.Tests
             dismisser = Ui(() => new System.Windows.Forms.Timer { Interval = 200 });
             dismisser.Tick += (s, e) => DismissMessageBoxes();
             Ui(() => { dismisser.Start(); Window.Show(); });
-            Wait(() => Get<string>("c52dbe4f1755647d1ac3cfffd88f1a46c") != null || Get<string>("c41660ec4823e48d63551acda79abcd66") != null);
+            Wait(() => Get<string>("strTempDirectory") != null || Get<string>("strTempRoot") != null);
         }
 
         private static Control StartUiThread()

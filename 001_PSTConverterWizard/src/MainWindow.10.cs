@@ -29,7 +29,7 @@ namespace PSTConverterWizard
 						// Tested before any folder is created, so the file being handled when this
 						// flag is set produces no output. The same flag later picks the shorter
 						// completion message.
-						if (this.ce10489e5b3f9028d2886f18182e3d2cb)
+						if (this.stopRequested)
 							break;
 						string FolderNameSuffix = string.Empty;
 						// The file name is taken after the last backslash, so "C:\in\box.pst"
@@ -46,11 +46,11 @@ namespace PSTConverterWizard
 						// When checked, every source writes into the same output root. Otherwise
 						// each source gets its own sub-folder, created here before anything is
 						// written to it.
-						if (this.ccd0015f803a63f23c0338071a66b9f62.Checked)
-							foldername = ca56451a33cef7e67a4cd8d721b11baf7.Text;
+						if (this.chkOneOutputFolder.Checked)
+							foldername = tbOutputFolder.Text;
 						else
 						{
-							foldername = ca56451a33cef7e67a4cd8d721b11baf7.Text + "\\" + FolderNameSuffix;
+							foldername = tbOutputFolder.Text + "\\" + FolderNameSuffix;
 							System.IO.DirectoryInfo tmpdir =
 								System.IO.Directory.CreateDirectory(foldername);
 						}
@@ -81,7 +81,7 @@ namespace PSTConverterWizard
 							// The restart flag is checked only after a PST file. After an
 							// MBOX-style file the loop goes on, and the flag is acted on once the
 							// loop ends.
-							if (this.cf2c51b23b6c0746dd33236c43c5520a9)
+							if (this.m_bTerminate)
 								break;
 						}
 					}
@@ -92,18 +92,18 @@ namespace PSTConverterWizard
 				}
 				// Reached when the loop ends normally or through the stop flag. The restart flag
 				// leads to the else branch instead.
-				if (!cf2c51b23b6c0746dd33236c43c5520a9)
+				if (!m_bTerminate)
 				{
 					string strMsgSuccess;
-					if (ce10489e5b3f9028d2886f18182e3d2cb)
+					if (stopRequested)
 						strMsgSuccess = "Export task is completed.";
 					else
 						strMsgSuccess = "Export task has been completed successfully.";
-					strMsgSuccess += ("\n\nFile location:\n" + this.ca56451a33cef7e67a4cd8d721b11baf7.Text.Trim());
+					strMsgSuccess += ("\n\nFile location:\n" + this.tbOutputFolder.Text.Trim());
 					try
 					{
-						ShowTextBoxInfo("Done:" + ca56451a33cef7e67a4cd8d721b11baf7.Text.Trim());
-						if (ce10489e5b3f9028d2886f18182e3d2cb)
+						ShowTextBoxInfo("Done:" + tbOutputFolder.Text.Trim());
+						if (stopRequested)
 							ShowTextBoxInfo(" - Export to MBOX");
 						else
 							ShowTextBoxInfo(" - Convert to MBOX");
@@ -112,22 +112,22 @@ namespace PSTConverterWizard
 					{
 					}
 
-					string strshowfolderpath = this.ca56451a33cef7e67a4cd8d721b11baf7.Text;
+					string strshowfolderpath = this.tbOutputFolder.Text;
 
 					// Controls are re-enabled before the modal message box, so the form is usable
 					// again as soon as the box is closed.
 					EnableControlsForConversion();
 					System.Windows.Forms.DialogResult results = MainWindow.TopMostMessageBox.Show(
 						strMsgSuccess,
-						cd0ae8e3ba78a411d849ed496e5266f0b);
+						appName);
 
-					if (cb8a273365661024d38e0a583297734c2)
+					if (showFollowUpMessage)
 					{
 						strMsgSuccess = "Start the next conversion task ?";
 						// The answer to this prompt is not read.
 						DialogResult drtask = MainWindow.TopMostMessageBox.Show(
 							strMsgSuccess,
-							cd0ae8e3ba78a411d849ed496e5266f0b);
+							appName);
 					}
 
 					string strexportconvertreport =
@@ -147,15 +147,15 @@ namespace PSTConverterWizard
 					{
 						// This flag must be cleared before the recursive call, or the rerun would
 						// take this branch again and recurse without end.
-						cf2c51b23b6c0746dd33236c43c5520a9 = false;
-						caf5f75f209e15e90e94ac73d07cddcc0 = true;
+						m_bTerminate = false;
+						bTerminatedByUserDuringCustomerVault = true;
 						try
 						{
 							// Without the recursive flag, Directory.Delete removes only an empty
 							// folder; if it holds files or sub-folders it throws, the empty catch
 							// swallows that, and the rerun still goes ahead over the existing
 							// output.
-							System.IO.Directory.Delete(ca56451a33cef7e67a4cd8d721b11baf7.Text);
+							System.IO.Directory.Delete(tbOutputFolder.Text);
 						}
 						catch
 						{
@@ -194,7 +194,7 @@ namespace PSTConverterWizard
 						catch
 						{
 						}
-						if (this.ce10489e5b3f9028d2886f18182e3d2cb)
+						if (this.stopRequested)
 							break;
 						string FolderNameSuffix = string.Empty;
 						int istoplastposition = srcMboxFiles[fileidx].ToString().LastIndexOf('\\');
@@ -204,11 +204,11 @@ namespace PSTConverterWizard
 								srcMboxFiles[fileidx].ToString().Substring(istoplastposition + 1);
 						}
 						string foldername = string.Empty;
-						if (this.ccd0015f803a63f23c0338071a66b9f62.Checked)
-							foldername = ca56451a33cef7e67a4cd8d721b11baf7.Text;
+						if (this.chkOneOutputFolder.Checked)
+							foldername = tbOutputFolder.Text;
 						else
 						{
-							foldername = ca56451a33cef7e67a4cd8d721b11baf7.Text + "\\" + FolderNameSuffix;
+							foldername = tbOutputFolder.Text + "\\" + FolderNameSuffix;
 							System.IO.DirectoryInfo tmpdir =
 								System.IO.Directory.CreateDirectory(foldername);
 						}
@@ -232,7 +232,7 @@ namespace PSTConverterWizard
 								// Disposed whether or not the read throws, so the file is not left open.
 								loPST.Dispose();
 							}
-							if (this.cf2c51b23b6c0746dd33236c43c5520a9)
+							if (this.m_bTerminate)
 								break;
 
 						}
@@ -242,20 +242,20 @@ namespace PSTConverterWizard
 						ReportFileNotConverted(ShowTextBoxInfo, srcMboxFiles[fileidx], ex);
 					}
 				}
-				if (!cf2c51b23b6c0746dd33236c43c5520a9)
+				if (!m_bTerminate)
 				{
 					string strMsgSuccess;
-					if (ce10489e5b3f9028d2886f18182e3d2cb)
+					if (stopRequested)
 						strMsgSuccess = "Export task is completed.";
 					else
 						strMsgSuccess =
 							"Export task has been completed successfully.";
-					strMsgSuccess += ("\n\nFile location:\n" + this.ca56451a33cef7e67a4cd8d721b11baf7.Text.Trim());
+					strMsgSuccess += ("\n\nFile location:\n" + this.tbOutputFolder.Text.Trim());
 					try
 					{
 
-						ShowTextBoxInfo("Done:" + ca56451a33cef7e67a4cd8d721b11baf7.Text.Trim());
-						if (ce10489e5b3f9028d2886f18182e3d2cb)
+						ShowTextBoxInfo("Done:" + tbOutputFolder.Text.Trim());
+						if (stopRequested)
 							ShowTextBoxInfo(" - Export to MBOX");
 						else
 							ShowTextBoxInfo(" - Convert to MBOX");
@@ -264,19 +264,19 @@ namespace PSTConverterWizard
 					{
 					}
 
-					string strshowfolderpath = this.ca56451a33cef7e67a4cd8d721b11baf7.Text;
+					string strshowfolderpath = this.tbOutputFolder.Text;
 
 					EnableControlsForConversion();
 					System.Windows.Forms.DialogResult results = MainWindow.TopMostMessageBox.Show(
 						strMsgSuccess,
-						cd0ae8e3ba78a411d849ed496e5266f0b);
+						appName);
 
-					if (cb8a273365661024d38e0a583297734c2)
+					if (showFollowUpMessage)
 					{
 						strMsgSuccess = "Start the next conversion task ?";
 						DialogResult drtask = MainWindow.TopMostMessageBox.Show(
 							strMsgSuccess,
-							cd0ae8e3ba78a411d849ed496e5266f0b);
+							appName);
 					}
 
 					string strexportconvertreport =
@@ -290,11 +290,11 @@ namespace PSTConverterWizard
 				{
 					try
 					{
-						cf2c51b23b6c0746dd33236c43c5520a9 = false;
-						caf5f75f209e15e90e94ac73d07cddcc0 = true;
+						m_bTerminate = false;
+						bTerminatedByUserDuringCustomerVault = true;
 						try
 						{
-							System.IO.Directory.Delete(ca56451a33cef7e67a4cd8d721b11baf7.Text);
+							System.IO.Directory.Delete(tbOutputFolder.Text);
 						}
 						catch
 						{
@@ -334,7 +334,7 @@ namespace PSTConverterWizard
 						catch
 						{
 						}
-						if (this.ce10489e5b3f9028d2886f18182e3d2cb)
+						if (this.stopRequested)
 							break;
 						string FolderNameSuffix = string.Empty;
 						int istoplastposition = srcMboxFiles[fileidx].ToString().LastIndexOf('\\');
@@ -344,11 +344,11 @@ namespace PSTConverterWizard
 								srcMboxFiles[fileidx].ToString().Substring(istoplastposition + 1);
 						}
 						string foldername = string.Empty;
-						if (this.ccd0015f803a63f23c0338071a66b9f62.Checked)
-							foldername = ca56451a33cef7e67a4cd8d721b11baf7.Text;
+						if (this.chkOneOutputFolder.Checked)
+							foldername = tbOutputFolder.Text;
 						else
 						{
-							foldername = ca56451a33cef7e67a4cd8d721b11baf7.Text + "\\" + FolderNameSuffix;
+							foldername = tbOutputFolder.Text + "\\" + FolderNameSuffix;
 							System.IO.DirectoryInfo tmpdir =
 								System.IO.Directory.CreateDirectory(foldername);
 						}
@@ -372,7 +372,7 @@ namespace PSTConverterWizard
 								// Disposed whether or not the read throws, so the file is not left open.
 								loPST.Dispose();
 							}
-							if (this.cf2c51b23b6c0746dd33236c43c5520a9)
+							if (this.m_bTerminate)
 								break;
 						}
 					}
@@ -381,20 +381,20 @@ namespace PSTConverterWizard
 						ReportFileNotConverted(ShowTextBoxInfo, srcMboxFiles[fileidx], ex);
 					}
 				}
-				if (!cf2c51b23b6c0746dd33236c43c5520a9)
+				if (!m_bTerminate)
 				{
 					string strMsgSuccess;
-					if (ce10489e5b3f9028d2886f18182e3d2cb)
+					if (stopRequested)
 						strMsgSuccess = "Export task is completed.";
 					else
 						strMsgSuccess =
 							"Export task has been completed successfully.";
-					strMsgSuccess += ("\n\nFile location:\n" + this.ca56451a33cef7e67a4cd8d721b11baf7.Text.Trim());
+					strMsgSuccess += ("\n\nFile location:\n" + this.tbOutputFolder.Text.Trim());
 					try
 					{
 
-						ShowTextBoxInfo("Done:" + ca56451a33cef7e67a4cd8d721b11baf7.Text.Trim());
-						if (ce10489e5b3f9028d2886f18182e3d2cb)
+						ShowTextBoxInfo("Done:" + tbOutputFolder.Text.Trim());
+						if (stopRequested)
 							ShowTextBoxInfo(" - Export to MBOX");
 						else
 							ShowTextBoxInfo(" - Convert to MBOX");
@@ -403,19 +403,19 @@ namespace PSTConverterWizard
 					{
 					}
 
-					string strshowfolderpath = this.ca56451a33cef7e67a4cd8d721b11baf7.Text;
+					string strshowfolderpath = this.tbOutputFolder.Text;
 
 					EnableControlsForConversion();
 					System.Windows.Forms.DialogResult results = MainWindow.TopMostMessageBox.Show(
 						strMsgSuccess,
-						cd0ae8e3ba78a411d849ed496e5266f0b);
+						appName);
 
-					if (cb8a273365661024d38e0a583297734c2)
+					if (showFollowUpMessage)
 					{
 						strMsgSuccess = "Start the next conversion task ?";
 						DialogResult drtask = MainWindow.TopMostMessageBox.Show(
 							strMsgSuccess,
-							cd0ae8e3ba78a411d849ed496e5266f0b);
+							appName);
 					}
 
 					string strexportconvertreport =
@@ -429,12 +429,12 @@ namespace PSTConverterWizard
 				{
 					try
 					{
-						cf2c51b23b6c0746dd33236c43c5520a9 = false;
-						caf5f75f209e15e90e94ac73d07cddcc0 = true;
+						m_bTerminate = false;
+						bTerminatedByUserDuringCustomerVault = true;
 						// This recursive delete removes the whole output tree, sub-folders
 						// included. If it throws, the rerun on the next line is skipped, and the
 						// catch puts the window back and shows why.
-						System.IO.Directory.Delete(ca56451a33cef7e67a4cd8d721b11baf7.Text, true);
+						System.IO.Directory.Delete(tbOutputFolder.Text, true);
 						RefreshEvents_MBOX_TextPPT();
 					}
 					catch (System.Exception errex)
@@ -470,7 +470,7 @@ namespace PSTConverterWizard
 						catch
 						{
 						}
-						if (this.ce10489e5b3f9028d2886f18182e3d2cb)
+						if (this.stopRequested)
 							break;
 						string FolderNameSuffix = string.Empty;
 						int istoplastposition = srcMboxFiles[fileidx].ToString().LastIndexOf('\\');
@@ -480,11 +480,11 @@ namespace PSTConverterWizard
 								srcMboxFiles[fileidx].ToString().Substring(istoplastposition + 1);
 						}
 						string foldername = string.Empty;
-						if (this.ccd0015f803a63f23c0338071a66b9f62.Checked)
-							foldername = ca56451a33cef7e67a4cd8d721b11baf7.Text;
+						if (this.chkOneOutputFolder.Checked)
+							foldername = tbOutputFolder.Text;
 						else
 						{
-							foldername = ca56451a33cef7e67a4cd8d721b11baf7.Text + "\\" + FolderNameSuffix;
+							foldername = tbOutputFolder.Text + "\\" + FolderNameSuffix;
 							System.IO.DirectoryInfo tmpdir =
 								System.IO.Directory.CreateDirectory(foldername);
 						}
@@ -508,7 +508,7 @@ namespace PSTConverterWizard
 								// Disposed whether or not the read throws, so the file is not left open.
 								loPST.Dispose();
 							}
-							if (this.cf2c51b23b6c0746dd33236c43c5520a9)
+							if (this.m_bTerminate)
 								break;
 						}
 					}
@@ -517,21 +517,21 @@ namespace PSTConverterWizard
 						ReportFileNotConverted(ShowTextBoxInfo, srcMboxFiles[fileidx], ex);
 					}
 				}
-				if (!cf2c51b23b6c0746dd33236c43c5520a9)
+				if (!m_bTerminate)
 				{
 					string strMsgSuccess;
-					if (ce10489e5b3f9028d2886f18182e3d2cb)
+					if (stopRequested)
 						strMsgSuccess = "Export task is completed.";
 					else
 						strMsgSuccess =
 							"Export task has been completed successfully.";
-					strMsgSuccess += ("\n\nFile location:\n" + this.ca56451a33cef7e67a4cd8d721b11baf7.Text.Trim());
+					strMsgSuccess += ("\n\nFile location:\n" + this.tbOutputFolder.Text.Trim());
 					try
 					{
 
-						ShowTextBoxInfo("Done:" + ca56451a33cef7e67a4cd8d721b11baf7.Text.Trim());
+						ShowTextBoxInfo("Done:" + tbOutputFolder.Text.Trim());
 
-						if (ce10489e5b3f9028d2886f18182e3d2cb)
+						if (stopRequested)
 							ShowTextBoxInfo(" - Export to MBOX");
 						else
 							ShowTextBoxInfo(" - Convert to MBOX");
@@ -540,19 +540,19 @@ namespace PSTConverterWizard
 					{
 					}
 
-					string strshowfolderpath = this.ca56451a33cef7e67a4cd8d721b11baf7.Text;
+					string strshowfolderpath = this.tbOutputFolder.Text;
 
 					EnableControlsForConversion();
 					System.Windows.Forms.DialogResult results = MainWindow.TopMostMessageBox.Show(
 						strMsgSuccess,
-						cd0ae8e3ba78a411d849ed496e5266f0b);
+						appName);
 
-					if (cb8a273365661024d38e0a583297734c2)
+					if (showFollowUpMessage)
 					{
 						strMsgSuccess = "Start the next conversion task ?";
 						DialogResult drtask = MainWindow.TopMostMessageBox.Show(
 							strMsgSuccess,
-							cd0ae8e3ba78a411d849ed496e5266f0b);
+							appName);
 					}
 
 					string strexportconvertreport =
@@ -566,11 +566,11 @@ namespace PSTConverterWizard
 				{
 					try
 					{
-						cf2c51b23b6c0746dd33236c43c5520a9 = false;
-						caf5f75f209e15e90e94ac73d07cddcc0 = true;
+						m_bTerminate = false;
+						bTerminatedByUserDuringCustomerVault = true;
 						// Removes the whole output tree before the rerun. A throw here skips the
 						// rerun, and the catch puts the window back and shows why.
-						System.IO.Directory.Delete(ca56451a33cef7e67a4cd8d721b11baf7.Text, true);
+						System.IO.Directory.Delete(tbOutputFolder.Text, true);
 						RefreshEvents_Notes_Dbase();
 					}
 					catch (System.Exception errex)

@@ -32,7 +32,7 @@ namespace PSTConverterWizard
                         // When this flag is set the loop stops before the current file is touched,
                         // and the summary below reports "Message files converted" instead of the
                         // mailbox wording.
-                        if (ce10489e5b3f9028d2886f18182e3d2cb == true)
+                        if (stopRequested == true)
                         {
                             break;
                         }
@@ -51,7 +51,7 @@ namespace PSTConverterWizard
                         }
 
                         string strParentDirecty = string.Empty;
-                        strParentDirecty = ca56451a33cef7e67a4cd8d721b11baf7.Text + "\\" + strCurrentFolderName;
+                        strParentDirecty = tbOutputFolder.Text + "\\" + strCurrentFolderName;
 
                         // Create Parent folder
                         System.IO.DirectoryInfo objDirInfo = System.IO.Directory.CreateDirectory(strParentDirecty);
@@ -79,7 +79,7 @@ namespace PSTConverterWizard
 
                             // This flag is only checked after an Outlook file, so it ends the run
                             // early, and control then goes to the restart branch below.
-                            if (cf2c51b23b6c0746dd33236c43c5520a9 == true)
+                            if (m_bTerminate == true)
                             {
                                 break;
                             }
@@ -106,7 +106,7 @@ namespace PSTConverterWizard
                                     if (iLastDot != -1)
                                         strCurrentFolderName = strCurrentFolderName.Remove(iLastDot, strCurrentFolderName.Length - iLastDot);
 
-                                    string strArchivePath = ca56451a33cef7e67a4cd8d721b11baf7.Text + "\\" + strCurrentFolderName + ".tar.gz";
+                                    string strArchivePath = tbOutputFolder.Text + "\\" + strCurrentFolderName + ".tar.gz";
                                     bSuccess = objTar.WriteTarGz(strArchivePath);
                                     if (bSuccess)
                                     {
@@ -142,16 +142,16 @@ namespace PSTConverterWizard
                 // This flag decides between the normal summary and the restart branch; the restart
                 // branch clears it, so the repeated call does not land here again for the same
                 // reason.
-                if (cf2c51b23b6c0746dd33236c43c5520a9 == false)
+                if (m_bTerminate == false)
                 {
                     string strMessage;
-                    if (ce10489e5b3f9028d2886f18182e3d2cb == true)
+                    if (stopRequested == true)
                         strMessage = "Message files converted successfully.";
                     else
                         strMessage = "Conversion completed successfully.";
-                    strMessage += "\nOutput folder: " + ca56451a33cef7e67a4cd8d721b11baf7.Text.Trim();
+                    strMessage += "\nOutput folder: " + tbOutputFolder.Text.Trim();
 
-                    string strSource = ca56451a33cef7e67a4cd8d721b11baf7.Text;
+                    string strSource = tbOutputFolder.Text;
                     // The location reported in the log and opened at the end is the parent of the
                     // output root, for example "C:\Out\Run" gives "C:\Out".
                     int iSlashIndex = strSource.LastIndexOf('\\');
@@ -165,7 +165,7 @@ namespace PSTConverterWizard
                         strLogText = "Creating Download file at " + strSource;
                         WriteTextLog(strLogText);
 
-                        if (ce10489e5b3f9028d2886f18182e3d2cb == true)
+                        if (stopRequested == true)
                             WriteTextLog("Message file conversion completed.");
                         else
                             WriteTextLog("Mailbox conversion completed.");
@@ -177,14 +177,14 @@ namespace PSTConverterWizard
                     // The status is reset before the summary dialog opens, so the form is already
                     // back in its idle state while the user reads it.
                     ResetAppStatus();
-                    DialogResult dlgResult = TopMostMessageBox.Show(strMessage, cd0ae8e3ba78a411d849ed496e5266f0b);
+                    DialogResult dlgResult = TopMostMessageBox.Show(strMessage, appName);
 
                     // A second dialog with locale string 92 appears only when this flag is set,
                     // and it comes after the summary dialog.
-                    if (cb8a273365661024d38e0a583297734c2 == true)
+                    if (showFollowUpMessage == true)
                     {
                         strMessage = LocaleHelper.GetString(92);
-                        DialogResult dlgLogResult = TopMostMessageBox.Show(strMessage, cd0ae8e3ba78a411d849ed496e5266f0b);
+                        DialogResult dlgLogResult = TopMostMessageBox.Show(strMessage, appName);
                     }
 
                     // Open the log file if it exists
@@ -208,14 +208,14 @@ namespace PSTConverterWizard
                     {
                         // The flag is cleared and the other flag set before the method calls
                         // itself, so the repeated run starts in the changed state.
-                        cf2c51b23b6c0746dd33236c43c5520a9 = false;
-                        caf5f75f209e15e90e94ac73d07cddcc0 = true;
+                        m_bTerminate = false;
+                        bTerminatedByUserDuringCustomerVault = true;
                         try
                         {
                             // This Directory.Delete call is not recursive, so it succeeds only on
                             // an empty output folder; the error is ignored in every other case and
                             // the files already written are kept.
-                            System.IO.Directory.Delete(ca56451a33cef7e67a4cd8d721b11baf7.Text);
+                            System.IO.Directory.Delete(tbOutputFolder.Text);
                         }
                         catch
                         {
@@ -260,7 +260,7 @@ namespace PSTConverterWizard
                         {
                         }
 
-                        if (ce10489e5b3f9028d2886f18182e3d2cb == true)
+                        if (stopRequested == true)
                         {
                             break;
                         }
@@ -274,10 +274,10 @@ namespace PSTConverterWizard
                             strCurrentFolderName = srcMboxFiles[iParse].ToString().Substring(iLastSlash + 1);
                             // The bare file name is kept in a field that is only updated when the
                             // path contains a backslash.
-                            c3127714b2d54775976db197c2dfe642d = strCurrentFolderName;
+                            strCurrentFileName = strCurrentFolderName;
                         }
 
-                        string strParentDirecty = ca56451a33cef7e67a4cd8d721b11baf7.Text + "\\" + strCurrentFolderName;
+                        string strParentDirecty = tbOutputFolder.Text + "\\" + strCurrentFolderName;
 
                         // Create Parent folder
                         System.IO.DirectoryInfo objDirInfo = System.IO.Directory.CreateDirectory(strParentDirecty);
@@ -302,7 +302,7 @@ namespace PSTConverterWizard
 
                             // As in the other flows, this flag is only checked after an Outlook
                             // file.
-                            if (cf2c51b23b6c0746dd33236c43c5520a9 == true)
+                            if (m_bTerminate == true)
                             {
                                 break;
                             }
@@ -314,23 +314,23 @@ namespace PSTConverterWizard
                     }
                 }
 
-                if (cf2c51b23b6c0746dd33236c43c5520a9 == false)
+                if (m_bTerminate == false)
                 {
                     string strMessage;
-                    if (ce10489e5b3f9028d2886f18182e3d2cb == true)
+                    if (stopRequested == true)
                         strMessage = "Message files converted successfully.";
                     else
                         strMessage = "Conversion completed successfully.";
-                    strMessage += "\nOutput folder: " + ca56451a33cef7e67a4cd8d721b11baf7.Text.Trim();
+                    strMessage += "\nOutput folder: " + tbOutputFolder.Text.Trim();
 
                     try
                     {
                         // Unlike the MBOX flow, the logged location here is the output root
                         // itself, not its parent.
-                        strLogText = "Creating Download file at " + ca56451a33cef7e67a4cd8d721b11baf7.Text.Trim();
+                        strLogText = "Creating Download file at " + tbOutputFolder.Text.Trim();
                         WriteTextLog(strLogText);
 
-                        if (ce10489e5b3f9028d2886f18182e3d2cb == true)
+                        if (stopRequested == true)
                             WriteTextLog("Message file conversion completed.");
                         else
                             WriteTextLog("Mailbox conversion completed.");
@@ -339,15 +339,15 @@ namespace PSTConverterWizard
                     {
                     }
 
-                    string strSource = ca56451a33cef7e67a4cd8d721b11baf7.Text;
+                    string strSource = tbOutputFolder.Text;
 
                     ResetAppStatus();
-                    DialogResult dlgResult = TopMostMessageBox.Show(strMessage, cd0ae8e3ba78a411d849ed496e5266f0b);
+                    DialogResult dlgResult = TopMostMessageBox.Show(strMessage, appName);
 
-                    if (cb8a273365661024d38e0a583297734c2 == true)
+                    if (showFollowUpMessage == true)
                     {
                         strMessage = LocaleHelper.GetString(92);
-                        DialogResult dlgLogResult = TopMostMessageBox.Show(strMessage, cd0ae8e3ba78a411d849ed496e5266f0b);
+                        DialogResult dlgLogResult = TopMostMessageBox.Show(strMessage, appName);
                     }
 
                     // Open the log file if it exists
@@ -367,11 +367,11 @@ namespace PSTConverterWizard
                 {
                     try
                     {
-                        cf2c51b23b6c0746dd33236c43c5520a9 = false;
-                        caf5f75f209e15e90e94ac73d07cddcc0 = true;
+                        m_bTerminate = false;
+                        bTerminatedByUserDuringCustomerVault = true;
                         try
                         {
-                            System.IO.Directory.Delete(ca56451a33cef7e67a4cd8d721b11baf7.Text);
+                            System.IO.Directory.Delete(tbOutputFolder.Text);
                         }
                         catch
                         {
@@ -413,7 +413,7 @@ namespace PSTConverterWizard
                         {
                         }
 
-                        if (ce10489e5b3f9028d2886f18182e3d2cb == true)
+                        if (stopRequested == true)
                         {
                             break;
                         }
@@ -428,7 +428,7 @@ namespace PSTConverterWizard
                             strCurrentFolderName = srcMboxFiles[iParse].ToString().Substring(iLastSlash + 1);
                             // The trailing backslash makes this a folder path; the field below
                             // holds the file of the same name inside that folder.
-                            strFolderPath = ca56451a33cef7e67a4cd8d721b11baf7.Text + "\\" + strCurrentFolderName + "\\";
+                            strFolderPath = tbOutputFolder.Text + "\\" + strCurrentFolderName + "\\";
 
                             // The folder and the target are only set up when the folder does not
                             // exist yet, so a second source with the same file name reuses the
@@ -437,31 +437,31 @@ namespace PSTConverterWizard
                             {
                                 System.IO.DirectoryInfo objDirInfo = System.IO.Directory.CreateDirectory(strFolderPath);
                                 // If mbox file create it as a file
-                                c560b80aa6ceef6bf3dc0edc9f24fd83a = strFolderPath + strCurrentFolderName;
+                                strDownloadFile = strFolderPath + strCurrentFolderName;
                                 if (srcMboxFiles[iParse].ToString().ToLower().EndsWith(@".mbox") == true ||
                                     srcMboxFiles[iParse].ToString().ToLower().EndsWith(@".mbx") == true ||
                                         srcMboxFiles[iParse].ToString().ToLower().EndsWith(@".mbs") == true)
                                 {
-                                    if (System.IO.File.Exists(c560b80aa6ceef6bf3dc0edc9f24fd83a) == false)
+                                    if (System.IO.File.Exists(strDownloadFile) == false)
                                     {
                                         // create the message file here
 
-                                        if (c0d177c6db0a0c8ae9f3578a50ec078df != null)
+                                        if (downloadMboxWriter != null)
                                         {
                                             // Any earlier writer is disposed before it is
                                             // replaced, so only one MBOX writer is open at a time.
-                                            c0d177c6db0a0c8ae9f3578a50ec078df.Dispose();
-                                            c0d177c6db0a0c8ae9f3578a50ec078df = null;
+                                            downloadMboxWriter.Dispose();
+                                            downloadMboxWriter = null;
                                         }
 
                                         // Passing false as the second argument is left to the
                                         // Aspose MboxrdStorageWriter constructor to interpret.
-                                        c0d177c6db0a0c8ae9f3578a50ec078df = new Aspose.Email.Storage.Mbox.MboxrdStorageWriter(c560b80aa6ceef6bf3dc0edc9f24fd83a, false);
+                                        downloadMboxWriter = new Aspose.Email.Storage.Mbox.MboxrdStorageWriter(strDownloadFile, false);
                                     }
                                 }
                                 else
                                 {
-                                    System.IO.FileStream file = System.IO.File.Create(c560b80aa6ceef6bf3dc0edc9f24fd83a);
+                                    System.IO.FileStream file = System.IO.File.Create(strDownloadFile);
                                     file.Close();
                                 }
                             }
@@ -486,7 +486,7 @@ namespace PSTConverterWizard
                                 objStore.Dispose();
                             }
 
-                            if (cf2c51b23b6c0746dd33236c43c5520a9 == true)
+                            if (m_bTerminate == true)
                             {
                                 break;
                             }
@@ -498,10 +498,10 @@ namespace PSTConverterWizard
                     }
                 }
 
-                if (cf2c51b23b6c0746dd33236c43c5520a9 == false)
+                if (m_bTerminate == false)
                 {
                     string strAppendMessage = string.Empty;
-                    if (ce10489e5b3f9028d2886f18182e3d2cb == true)
+                    if (stopRequested == true)
                     {
                         strAppendMessage = "Message files converted successfully.";
                     }
@@ -510,20 +510,20 @@ namespace PSTConverterWizard
                         strAppendMessage = "Conversion completed successfully.";
                     }
 
-                    string strDestination = ca56451a33cef7e67a4cd8d721b11baf7.Text.Trim();
+                    string strDestination = tbOutputFolder.Text.Trim();
                     // The value 25 only changes the wording of the summary, to "Download file
                     // location".
-                    if (c226713bf3510b4d8c39991fb8df0262d == 25)
+                    if (targetType == 25)
                         strAppendMessage += "\nDownload file location: " + strDestination;
                     else
                         strAppendMessage += "\nOutput folder: " + strDestination;
 
                     try
                     {
-                        strLogText = "Creating Download file at " + ca56451a33cef7e67a4cd8d721b11baf7.Text.Trim();
+                        strLogText = "Creating Download file at " + tbOutputFolder.Text.Trim();
                         WriteTextLog(strLogText);
 
-                        if (ce10489e5b3f9028d2886f18182e3d2cb == true)
+                        if (stopRequested == true)
                             WriteTextLog("Message file conversion completed.");
                         else
                             WriteTextLog("Mailbox conversion completed.");
@@ -532,15 +532,15 @@ namespace PSTConverterWizard
                     {
                     }
 
-                    string strSource = ca56451a33cef7e67a4cd8d721b11baf7.Text;
+                    string strSource = tbOutputFolder.Text;
 
                     ResetAppStatus();
-                    DialogResult dlgResult = TopMostMessageBox.Show(strAppendMessage, cd0ae8e3ba78a411d849ed496e5266f0b);
+                    DialogResult dlgResult = TopMostMessageBox.Show(strAppendMessage, appName);
 
-                    if (cb8a273365661024d38e0a583297734c2 == true)
+                    if (showFollowUpMessage == true)
                     {
                         strAppendMessage = LocaleHelper.GetString(92);
-                        DialogResult dlgLogResult = TopMostMessageBox.Show(strAppendMessage, cd0ae8e3ba78a411d849ed496e5266f0b);
+                        DialogResult dlgLogResult = TopMostMessageBox.Show(strAppendMessage, appName);
                     }
 
                     string strOpenLogPath = strInstallationPath + "\\output.log";
@@ -558,13 +558,13 @@ namespace PSTConverterWizard
                 {
                     try
                     {
-                        cf2c51b23b6c0746dd33236c43c5520a9 = false;
-                        caf5f75f209e15e90e94ac73d07cddcc0 = true;
+                        m_bTerminate = false;
+                        bTerminatedByUserDuringCustomerVault = true;
                         try
                         {
                             // This non-recursive delete succeeds only if the output folder is
                             // empty; the error is ignored otherwise.
-                            System.IO.Directory.Delete(ca56451a33cef7e67a4cd8d721b11baf7.Text);
+                            System.IO.Directory.Delete(tbOutputFolder.Text);
                         }
                         catch
                         {
@@ -607,24 +607,24 @@ namespace PSTConverterWizard
             {
                 // While this object is non-null, closing is always refused: the user gets a
                 // warning and the object is suspended while the dialog is open.
-                if (cd548f985aa945d2587d5ac801699b091 != null)
+                if (conversionThread != null)
                 {
-                    if (cd548f985aa945d2587d5ac801699b091 != null)
-                        cd548f985aa945d2587d5ac801699b091.Suspend();
+                    if (conversionThread != null)
+                        conversionThread.Suspend();
 
                     string tmpMess = LocaleHelper.GetString(17);
                     MessageBoxButtons btnPopMsg = MessageBoxButtons.OK;
-                    DialogResult drfPopRes = MessageBox.Show(tmpMess, cd0ae8e3ba78a411d849ed496e5266f0b, btnPopMsg, MessageBoxIcon.Warning);
+                    DialogResult drfPopRes = MessageBox.Show(tmpMess, appName, btnPopMsg, MessageBoxIcon.Warning);
                     // The object is resumed after the warning, and e.Cancel keeps the window open.
-                    if (cd548f985aa945d2587d5ac801699b091 != null)
-                        cd548f985aa945d2587d5ac801699b091.Resume();
+                    if (conversionThread != null)
+                        conversionThread.Resume();
                     e.Cancel = true;
                     return;
                 }
 
                 string strMsg = "Do you want to remove background conversion process and exit the program?\nClicking on Yes, will delete temporary files!!";
                 MessageBoxButtons btn = MessageBoxButtons.YesNo;
-                DialogResult dr = MessageBox.Show(strMsg, cd0ae8e3ba78a411d849ed496e5266f0b, btn, MessageBoxIcon.Question);
+                DialogResult dr = MessageBox.Show(strMsg, appName, btn, MessageBoxIcon.Question);
 
                 if (dr == DialogResult.Yes)
                 {
@@ -632,7 +632,7 @@ namespace PSTConverterWizard
                     {
                         // The temporary folder is deleted recursively, and a failure is ignored so
                         // the exit still goes ahead.
-                        Directory.Delete(c41660ec4823e48d63551acda79abcd66, true);
+                        Directory.Delete(strTempRoot, true);
                     }
                     catch
                     {
@@ -672,24 +672,24 @@ namespace PSTConverterWizard
             int iLastSlash;
 
             // Nothing changes while the checkbox is hidden.
-            if (c3939bc2febe8ec9296140e3ee1749615.Visible)
+            if (chkBodyOnly.Visible)
             {
-                if (c3939bc2febe8ec9296140e3ee1749615.Checked)
+                if (chkBodyOnly.Checked)
                 {
                     // When checked, output goes into the folder that holds the source, for example
                     // "C:\Mail\box" gives "C:\Mail"; a path with no backslash is used as it is.
                     iLastSlash = strSourceDirectory.ToString().LastIndexOf('\\');
                     if (iLastSlash != -1)
                     {
-                        ca56451a33cef7e67a4cd8d721b11baf7.Text = strSourceDirectory.Substring(0, iLastSlash);
+                        tbOutputFolder.Text = strSourceDirectory.Substring(0, iLastSlash);
                     }
                     else
-                        ca56451a33cef7e67a4cd8d721b11baf7.Text = strSourceDirectory;
+                        tbOutputFolder.Text = strSourceDirectory;
 
-                    c9a42128f7700ec091433fb056a74f31b = " PDF";
+                    strOutputFormatName = " PDF";
                     // This control is disabled while output goes next to the source, and enabled
                     // again for the Desktop location.
-                    cb4d1b5a8a1f116da90aad62d3289519f.Enabled = false;
+                    btnBrowseOutput.Enabled = false;
                 }
                 else
                 {
@@ -697,11 +697,11 @@ namespace PSTConverterWizard
                     // every uncheck creates a new Desktop folder name.
                     string strMyDocumentsName = DateTime.Now.ToString(LocaleHelper.GetString(97));
                     string strMyDocumentsPath = System.Environment.GetFolderPath(System.Environment.SpecialFolder.Desktop).Replace('/', '\\');
-                    strMyDocumentsPath = strMyDocumentsPath + "\\" + c74cae9ebf4f7abbeda431bcc03e112e9 + "_" + strMyDocumentsName;
+                    strMyDocumentsPath = strMyDocumentsPath + "\\" + strProductName + "_" + strMyDocumentsName;
 
-                    ca56451a33cef7e67a4cd8d721b11baf7.Text = strMyDocumentsPath;
-                    c9a42128f7700ec091433fb056a74f31b = " PDF";
-                    cb4d1b5a8a1f116da90aad62d3289519f.Enabled = true;
+                    tbOutputFolder.Text = strMyDocumentsPath;
+                    strOutputFormatName = " PDF";
+                    btnBrowseOutput.Enabled = true;
                 }
             }
         }
@@ -713,7 +713,7 @@ namespace PSTConverterWizard
             if (File.Exists("SourceCode/ConverterConsoleApp.exe"))
             {
                 // should wait for exit
-                Process convProcess = Process.Start("SourceCode/ConverterConsoleApp.exe", c68d01641d0ebd2b7e09f120b69593e94);
+                Process convProcess = Process.Start("SourceCode/ConverterConsoleApp.exe", strConverterArguments);
                 // WaitForExit blocks the UI thread until the console converter ends, and the
                 // result checks run only after that.
                 convProcess.WaitForExit();
@@ -731,25 +731,25 @@ namespace PSTConverterWizard
         // adds a node to the treeview
         public void Add1(TreeNode treeNodes, String strSource, int iImage, int yImage)
         {
-            c6fafb9872fffc3a3ad281addaf2e05d7.Text = strSource + " - Please wait... Processing Source.";
+            labelStatus.Text = strSource + " - Please wait... Processing Source.";
 
             // The very first node always goes to the tree root and gets selected and focused,
             // whatever treeNodes is; later nodes are added under treeNodes.
-            if (c200dc2b7dda7a43f58b1459465cc63a8.Nodes.Count == 0)
+            if (tvImportPST.Nodes.Count == 0)
             {
                 // The source string is used as both the node key and its text.
-                c304e45b2ee1c5be3c6837f1f911993fc = c200dc2b7dda7a43f58b1459465cc63a8.Nodes.Add(strSource, strSource, iImage, yImage);
-                c200dc2b7dda7a43f58b1459465cc63a8.SelectedNode = c200dc2b7dda7a43f58b1459465cc63a8.Nodes[0];
-                bool bFocusValue = c200dc2b7dda7a43f58b1459465cc63a8.Focus();
+                nodeX = tvImportPST.Nodes.Add(strSource, strSource, iImage, yImage);
+                tvImportPST.SelectedNode = tvImportPST.Nodes[0];
+                bool bFocusValue = tvImportPST.Focus();
             }
             else
             {
-                c304e45b2ee1c5be3c6837f1f911993fc = treeNodes.Nodes.Add(strSource, strSource, iImage, yImage);
+                nodeX = treeNodes.Nodes.Add(strSource, strSource, iImage, yImage);
                 // Every child node starts checked, except the one whose text is the "other
                 // folders" label.
                 if (strSource != m_strOtherFolders)
                 {
-                    c304e45b2ee1c5be3c6837f1f911993fc.Checked = true;
+                    nodeX.Checked = true;
                 }
             }
         }

@@ -27,7 +27,7 @@ namespace PSTConverterWizard
                 {
                     // This flag is checked before each file, so setting it stops the scan between
                     // files. A file already being processed is not interrupted.
-                    if (c1cbb9314b2f0d403f8e23f7068f97143 == true)
+                    if (CancelJob == true)
                     {
                         break;
                     }
@@ -54,7 +54,7 @@ namespace PSTConverterWizard
                             try
                             {
                                 //unzip and then assign pst root                                                        
-                                String pstz_root = this.c52dbe4f1755647d1ac3cfffd88f1a46c + @"\" + pst_file;
+                                String pstz_root = this.strTempDirectory + @"\" + pst_file;
                                 // ExtractToDirectory throws when an extracted file already exists,
                                 // so a folder left by an earlier scan is removed first.
                                 if (Directory.Exists(pstz_root))
@@ -98,13 +98,13 @@ namespace PSTConverterWizard
                         // Control.Invoke runs Add1 on the UI thread and waits for it to finish.
                         // This field is read only after the call returns, so the line below gets
                         // the node that was just added.
-                        c200dc2b7dda7a43f58b1459465cc63a8.Invoke(new Add(Add1), (object)parent_node, (string)pst_file, (int)23, (int)23);
-                        TreeNode nodet = c304e45b2ee1c5be3c6837f1f911993fc;
+                        tvImportPST.Invoke(new Add(Add1), (object)parent_node, (string)pst_file, (int)23, (int)23);
+                        TreeNode nodet = nodeX;
                         // The tag holds the full path of the file, or the path of the extracted
                         // file for an archive. Later steps open the file through this tag.
                         nodet.Tag = (string)pst_path;
                         // Its import row is named again from the tag.
-                        c200dc2b7dda7a43f58b1459465cc63a8.Invoke(new TreeViewEventHandler(tvImportPST_AfterCheck), c200dc2b7dda7a43f58b1459465cc63a8, new TreeViewEventArgs(nodet));
+                        tvImportPST.Invoke(new TreeViewEventHandler(tvImportPST_AfterCheck), tvImportPST, new TreeViewEventArgs(nodet));
                         PersonalStorage personalStorage = null;
                         if (pst_path.ToLower().EndsWith(AppUtils.mbx_string) || pst_path.ToLower().EndsWith(AppUtils.msg_string)
                             || pst_path.ToLower().EndsWith(AppUtils.eml_string) || pst_path.ToLower().EndsWith(AppUtils.emlx_string))
@@ -130,8 +130,8 @@ namespace PSTConverterWizard
                                 // An empty root name falls back to a fixed title. The root name is
                                 // captured before the tree is built.
                                 if (personalStorage.RootFolder.DisplayName.Length == 0)
-                                    c44bafb6c0ac03c332884d1835a2b5257 = "MSG/EML/EMLX to Office 365 Converter";
-                                else c44bafb6c0ac03c332884d1835a2b5257 = personalStorage.RootFolder.DisplayName;
+                                    DisplayRootFolder = "MSG/EML/EMLX to Office 365 Converter";
+                                else DisplayRootFolder = personalStorage.RootFolder.DisplayName;
 
                                 this.MakeTreeViewMenu(personalStorage.RootFolder, personalStorage, nodet, 22, pst_path);
                                 // The storage is disposed here when building succeeds, and in the
@@ -144,7 +144,7 @@ namespace PSTConverterWizard
                                 if (personalStorage != null)
                                     personalStorage.Dispose();
                                 String error_message = ex.Message + ". Please check whether the specified pst file does not exist in the location or it is not valid.";
-                                MessageBox.Show(error_message, cd0ae8e3ba78a411d849ed496e5266f0b, MessageBoxButtons.OK, MessageBoxIcon.Exclamation);
+                                MessageBox.Show(error_message, appName, MessageBoxButtons.OK, MessageBoxIcon.Exclamation);
                             }
                             #endregion
                         }
@@ -192,8 +192,8 @@ namespace PSTConverterWizard
                         }
                         if (pst_found == true)
                         {
-                            c200dc2b7dda7a43f58b1459465cc63a8.Invoke(new Add(Add1), (object)parent_node, (string)root_dir2, (int)22, (int)22);
-                            TreeNode nodet = c304e45b2ee1c5be3c6837f1f911993fc;
+                            tvImportPST.Invoke(new Add(Add1), (object)parent_node, (string)root_dir2, (int)22, (int)22);
+                            TreeNode nodet = nodeX;
                             nodet.Tag = (string)pst_path;
 
                             this.MakeTreeViewMenu(pst_path, nodet);
@@ -228,8 +228,8 @@ namespace PSTConverterWizard
                 // A child that already has this key is not added a second time.
                 if (!nodet.Nodes.ContainsKey(par_theTxt))
                 {
-                    c200dc2b7dda7a43f58b1459465cc63a8.Invoke(new Add(Add1), (object)nodet, (string)par_theTxt, (int)theIndex, (int)theIndex);
-                    TreeNode nParent = c304e45b2ee1c5be3c6837f1f911993fc;
+                    tvImportPST.Invoke(new Add(Add1), (object)nodet, (string)par_theTxt, (int)theIndex, (int)theIndex);
+                    TreeNode nParent = nodeX;
                     nParent.Tag = (object)fileLocation;
                 }
             }
@@ -276,21 +276,21 @@ namespace PSTConverterWizard
                             bool is_source_node_exist = false;
                             // The node is registered once for the length of the scan. It is
                             // removed again at the end, unless the flag is set.
-                            for (int j = 0; j < c2ed544edeb6cb71327e1864e48332065.Count; j++)
+                            for (int j = 0; j < scanningNodes.Count; j++)
                             {
-                                if (parent_nodex == c2ed544edeb6cb71327e1864e48332065[j])
+                                if (parent_nodex == scanningNodes[j])
                                 {
                                     is_source_node_exist = true;
                                     break;
                                 }
                             }
                             if (is_source_node_exist == false)
-                                c2ed544edeb6cb71327e1864e48332065.Add(parent_nodex);
+                                scanningNodes.Add(parent_nodex);
                         }
 
                         while (mail != null)
                         {
-                            if (c1cbb9314b2f0d403f8e23f7068f97143 == true)
+                            if (CancelJob == true)
                             {
                                 break;
                             }
@@ -393,14 +393,14 @@ namespace PSTConverterWizard
                         inStream.Close();
                         reader.Dispose();
 
-                        if (c1cbb9314b2f0d403f8e23f7068f97143 == false && isMBox == false)
+                        if (CancelJob == false && isMBox == false)
                         {
                             //find index at which parent nodex exists
-                            for (int j = 0; j < c2ed544edeb6cb71327e1864e48332065.Count; j++)
+                            for (int j = 0; j < scanningNodes.Count; j++)
                             {
-                                if (parent_nodex == c2ed544edeb6cb71327e1864e48332065[j])
+                                if (parent_nodex == scanningNodes[j])
                                 {
-                                    c2ed544edeb6cb71327e1864e48332065.RemoveAt(j);
+                                    scanningNodes.RemoveAt(j);
                                     break;
                                 }
                             }
@@ -460,8 +460,8 @@ namespace PSTConverterWizard
                     TreeNode nParent = null;
                     if (!nodet.Nodes.ContainsKey(par_theTxt))
                     {
-                        c200dc2b7dda7a43f58b1459465cc63a8.Invoke(new Add(Add1), (object)nodet, (string)par_theTxt, (int)theIndex, (int)theIndex);
-                        nParent = c304e45b2ee1c5be3c6837f1f911993fc;
+                        tvImportPST.Invoke(new Add(Add1), (object)nodet, (string)par_theTxt, (int)theIndex, (int)theIndex);
+                        nParent = nodeX;
 
                         //makeSubfolderss
                         if(par_file== "sent items")

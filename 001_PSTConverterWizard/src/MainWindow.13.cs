@@ -54,7 +54,7 @@ namespace PSTConverterWizard
                     object objFillerX = this.tvImportPST.Invoke(new MainWindow.Add(Add1), new object[] { nodeParentX, this.strSourceDirectory, 0, 0 });
                     TreeNode NodeParent = this.nodeX;
                     NodeParent.Tag = this.strSourceDirectory;
-                    this.ProcessNode(this.tbDirectory.Text, NodeParent);
+                    this.MakeTreeViewMenu(this.tbDirectory.Text, NodeParent);
                     this.SetTreeNodeSelected();
                 }
                 else
@@ -139,7 +139,7 @@ namespace PSTConverterWizard
                                             string[] ostDirextracted = Array.ConvertAll(Directory.GetDirectories(newOSTFolder), f => f.Replace('/', '\\'));
                                             if (ostDirextracted.Length > 0)
                                             {
-                                                this.ProcessNode(ostDirextracted[0], NodeParent);
+                                                this.MakeTreeViewMenu(ostDirextracted[0], NodeParent);
                                                 continue;
                                             }
                                         }
@@ -163,7 +163,7 @@ namespace PSTConverterWizard
                                 // Its import row is named again from the tag.
                                 this.tvImportPST.Invoke(new TreeViewEventHandler(tvImportPST_AfterCheck), this.tvImportPST, new TreeViewEventArgs(node));
 
-                                // Single-message files (.sbex, .msg, .eml) go through OpenEACPST.
+                                // Single-message files (.sbex, .msg, .eml) go through IsPSTExist.
                                 // When it returns true, their listing is generated under the file
                                 // node and an "EAC" child is added. Everything else is opened as a
                                 // PST unless the path ends in "ost".
@@ -171,7 +171,7 @@ namespace PSTConverterWizard
                                      || (strPSTFile.ToLower().EndsWith(".msg"))
                                      || (strPSTFile.ToLower().EndsWith(".eml")))
                                 {
-                                    bool blnOpeate = OpenEACPST(node, strPSTFile, true);
+                                    bool blnOpeate = IsPSTExist(node, strPSTFile, true);
                                     if (blnOpeate)
                                     {
                                         GenerateEACList(node);
@@ -563,7 +563,7 @@ namespace PSTConverterWizard
 
         /// <summary>
         /// In directory mode, the source comes from tbSourceDirectory and FillTree walks
-        /// tbDirectory.Text through ProcessNode.
+        /// tbDirectory.Text through MakeTreeViewMenu.
         /// </summary>
         private void radSelectDir_CheckedChanged(object sender, EventArgs e)
         {
@@ -572,7 +572,7 @@ namespace PSTConverterWizard
             this.tbDirectory.Text = tbSourceDirectory.Text;
             this.SelectSinglePST = false;
             this.strSourceDirectory = tbSourceDirectory.Text;
-            if (this.cfab4407124c1d0d32a4abd2423ba07ee.Checked && this.strSourceDirectory.Length > 0)
+            if (this.radSelectDir.Checked && this.strSourceDirectory.Length > 0)
                 this.StartFillTree();
         }
 

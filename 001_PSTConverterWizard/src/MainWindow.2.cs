@@ -40,7 +40,7 @@ namespace PSTConverterWizard
                 catch
                 {
                     strMsg = "Lotus Notes is not correctly installed on this system." + Environment.NewLine + "Please correct the Lotus Notes installation and ensure it is running under this Username." + Environment.NewLine + "Once Lotus Notes is confirmed to work, please restart the wizard.";
-                    TopMostMessageBox.Show(strMsg, strDialogTitle, MessageBoxButtons.OK);
+                    TopMostMessageBox.Show(strMsg, appName, MessageBoxButtons.OK);
                     configurationChanges();
                     return;
                 }
@@ -64,7 +64,7 @@ namespace PSTConverterWizard
                         }
 
                         // A stop request ends the loop before the next file, as in every other job.
-                        if (ce10489e5b3f9028d2886f18182e3d2cb)
+                        if (stopRequested)
                             break;
 
                         string tmp_ndest_filename = "";
@@ -85,7 +85,7 @@ namespace PSTConverterWizard
                         {
                             NBrand = null;
                             NDest = null;
-                            m_dest_filename = (tb.Text + "\\" + tmp_ndest_filename + ".nsf");
+                            m_dest_filename = (tbOutputFolder.Text + "\\" + tmp_ndest_filename + ".nsf");
                             // The template path depends on the short version, so "90" reads
                             // template\v90\mail.ntf; a Notes install without that folder fails
                             // here and stops the loop through the catch below.
@@ -126,7 +126,7 @@ namespace PSTConverterWizard
                         catch
                         {
                             strMsg = "An error has occurred during the build of the Archive." + Environment.NewLine + "This error is normally associated with Lotus Notes being closed prior to the completion of the Archive.";
-                            TopMostMessageBox.Show(strMsg, strDialogTitle, MessageBoxButtons.OK);
+                            TopMostMessageBox.Show(strMsg, appName, MessageBoxButtons.OK);
 
                             // Any Notes or read error ends the loop after one message, so the
                             // remaining files are not converted.
@@ -155,12 +155,12 @@ namespace PSTConverterWizard
                     {
                         strMsg = "Finished converting your selected Mail Archives to the Notes application.";
                     }
-                    string strDestination = tb.Text.Trim();
+                    string strDestination = tbOutputFolder.Text.Trim();
                     strMsg += Environment.NewLine + Environment.NewLine + "Vault application files are located at : " + Environment.NewLine + strDestination;
 
                     try
                     {
-                        string strStatus = "Vault application files are located at : " + tb.Text.Trim();
+                        string strStatus = "Vault application files are located at : " + tbOutputFolder.Text.Trim();
                         AppendStatus(strStatus);
                         if (allversions)
                         {
@@ -175,13 +175,13 @@ namespace PSTConverterWizard
                     {
                     }
 
-                    string strOutputFolder = tb.Text;
+                    string strOutputFolder = tbOutputFolder.Text;
                     configurationChanges();
-                    DialogResult result = TopMostMessageBox.Show(strMsg, strDialogTitle);
+                    DialogResult result = TopMostMessageBox.Show(strMsg, appName);
                     if (bcreateLogFile)
                     {
                         strMsg = "A log file of the conversion has been created.";
-                        TopMostMessageBox.Show(strMsg, strDialogTitle);
+                        TopMostMessageBox.Show(strMsg, appName);
                     }
 
                     string strLogFile = strInstallationPath + "\\ConversionLog.txt";
@@ -208,7 +208,7 @@ namespace PSTConverterWizard
                         {
                             // Directory.Delete without recursion only removes an empty folder, so
                             // a folder holding output throws and the error is ignored.
-                            Directory.Delete(tb.Text);
+                            Directory.Delete(tbOutputFolder.Text);
                         }
                         catch
                         {

@@ -21,7 +21,7 @@ namespace PSTConverterWizard
 		/// Imports every file in srcMboxFiles in list order. For each file it resolves a
 		/// destination folder, optionally impersonating the mailbox user matched from the file's
 		/// path, then imports it as MBOX or PST. An error while handling a file shows its message,
-		/// calls cccba8514103834ecfc5821ae2845c410 and ends the whole run, so later files are not
+		/// calls ResetControls and ends the whole run, so later files are not
 		/// processed.
 		/// </summary>
 		void MigrateFilesToServer()
@@ -40,13 +40,13 @@ namespace PSTConverterWizard
 					{
 						try
 						{
-							strtext = A.c1b279754ed15ef2983797d3fc8f27920.c7de00d0b839a2daaff02bbfea3d614d2(30901) + srcMboxFiles[i1];
-							c6666df265f8aecbf598f401666a7ae53(strtext);
+							strtext = Strings.Get(30901) + srcMboxFiles[i1];
+							UpdateStatus(strtext);
 						}
 						catch
 						{
 						}
-						if (ce10489e5b3f9028d2886f18182e3d2cb)
+						if (stopRequested)
 						{
 							break;
 						}
@@ -56,57 +56,57 @@ namespace PSTConverterWizard
 						if (intPos != -1)
 						{
 							strFileName = srcMboxFiles[i1].ToString().Substring(intPos + 1);
-							c3127714b2d54775976db197c2dfe642d = strFileName;
+							strCurrentFileName = strFileName;
 							// Trims the extension. If the marker is found, everything from its
 							// last occurrence is cut. Example: an 11-character name with the
 							// marker at index 7 gives intSpan 4, which keeps the first 7
 							// characters. If the marker is not found, the last 4 characters are
 							// cut anyway, and a name shorter than 4 makes Substring throw, which
 							// ends the run.
-							intSpan = strFileName.LastIndexOf(A.c1b279754ed15ef2983797d3fc8f27920.c7de00d0b839a2daaff02bbfea3d614d2(30750));
+							intSpan = strFileName.LastIndexOf(Strings.Get(30750));
 							if (intSpan == -1)
 								intSpan = 4;
 							else
 								intSpan = strFileName.Length - intSpan;
 							strFileName = strFileName.Substring(0, strFileName.Length - intSpan);
 						}
-						string strNewFolder = ca56451a33cef7e67a4cd8d721b11baf7.Text.ToString() + A.c1b279754ed15ef2983797d3fc8f27920.c7de00d0b839a2daaff02bbfea3d614d2(27728) + strFileName;
-						c354127f6cbfe99c6289bfc6b2bd6768b = strNewFolder;
-						if (!ce07b53e56fe21513dfd8dcfb831e8157.Checked)
+						string strNewFolder = tbOutputFolder.Text.ToString() + Strings.Get(27728) + strFileName;
+						strServerFolderName = strNewFolder;
+						if (!chkMapMailboxes.Checked)
 						{
 							IEWSClient objOffice = Client;
 							string strFolderPath = "";
 							// Without per-user mapping, every file goes to the connected account.
-							// When c806d5967fc8dee505d364d897b5326d5 is not checked, a new folder
+							// When chkMailboxRoot is not checked, a new folder
 							// is created unconditionally for each file.
-							if (c0e47dde7b734bbdf709295125bf26913.Checked || c226713bf3510b4d8c39991fb8df0262d == 30)
+							if (chkUnderMailboxRoot.Checked || targetType == 30)
 							{
-								strFolderPath = c942ba594a830c8d52268398f9a8c4979.RootUri;
+								strFolderPath = mailboxInfo.RootUri;
 							}
 							else
 							{
-								strFolderPath = A.c1b279754ed15ef2983797d3fc8f27920.c7de00d0b839a2daaff02bbfea3d614d2(33926);
+								strFolderPath = Strings.Get(33926);
 							}
-							if (c806d5967fc8dee505d364d897b5326d5.Checked)
+							if (chkMailboxRoot.Checked)
 							{
-								c5709a0e2b2ffcdf0ce3deda867bcdb89 = objOffice.GetFolderInfo(strFolderPath);
+								exchangeDestFolder = objOffice.GetFolderInfo(strFolderPath);
 							}
 							else
 							{
-								c5709a0e2b2ffcdf0ce3deda867bcdb89 = objOffice.CreateFolder(strFolderPath, strNewFolder);
+								exchangeDestFolder = objOffice.CreateFolder(strFolderPath, strNewFolder);
 							}
 						}
 						else
 						{
-							if (ce07b53e56fe21513dfd8dcfb831e8157.Checked)
+							if (chkMapMailboxes.Checked)
 							{
 								try
 								{
 									string strUserName = string.Empty;
 									string strFolderStructure = srcMboxFiles[i1].ToString();
-									if (strFolderStructure.IndexOf(A.c1b279754ed15ef2983797d3fc8f27920.c7de00d0b839a2daaff02bbfea3d614d2(33967)) != -1)
+									if (strFolderStructure.IndexOf(Strings.Get(33967)) != -1)
 									{
-										int intPos1 = strFolderStructure.IndexOf(A.c1b279754ed15ef2983797d3fc8f27920.c7de00d0b839a2daaff02bbfea3d614d2(33967), 0, StringComparison.OrdinalIgnoreCase);
+										int intPos1 = strFolderStructure.IndexOf(Strings.Get(33967), 0, StringComparison.OrdinalIgnoreCase);
 										if (intPos1 != -1)
 										{
 											// Skips a fixed 5 characters from where the match
@@ -129,11 +129,11 @@ namespace PSTConverterWizard
 											strFolderStructure = strFolderStructure.Substring(0, intSpan);
 										}
 									}
-									// c06904d24f51f83c1edbdc72e323f7c4d and
-									// c4e9cdf52e518edbba52642991ada4942 are read as parallel lists
+									// mappedFolders and
+									// mappedUsers are read as parallel lists
 									// by index. The first entry that matches wins, so their order
 									// decides ties.
-									for (int i2 = 0; i2 < c06904d24f51f83c1edbdc72e323f7c4d.Count; i2++)
+									for (int i2 = 0; i2 < mappedFolders.Count; i2++)
 									{
 										try
 										{
@@ -142,9 +142,9 @@ namespace PSTConverterWizard
 											// with the segment. When the entry is shorter than the
 											// segment, the count argument runs past its end and
 											// IndexOf throws; that entry is skipped by the catch.
-											if (strFolderStructure.IndexOf(c06904d24f51f83c1edbdc72e323f7c4d[i2], 0, strFolderStructure.Length, StringComparison.OrdinalIgnoreCase) == 0 || c06904d24f51f83c1edbdc72e323f7c4d[i2].IndexOf(strFolderStructure, 0, strFolderStructure.Length, StringComparison.OrdinalIgnoreCase) == 0)
+											if (strFolderStructure.IndexOf(mappedFolders[i2], 0, strFolderStructure.Length, StringComparison.OrdinalIgnoreCase) == 0 || mappedFolders[i2].IndexOf(strFolderStructure, 0, strFolderStructure.Length, StringComparison.OrdinalIgnoreCase) == 0)
 											{
-												strUserName = c4e9cdf52e518edbba52642991ada4942[i2];
+												strUserName = mappedUsers[i2];
 												break;
 											}
 										}
@@ -155,39 +155,39 @@ namespace PSTConverterWizard
 									}
 									// When the resolved name equals the looked-up value, the file
 									// is skipped without being imported.
-									if (strUserName != A.c1b279754ed15ef2983797d3fc8f27920.c7de00d0b839a2daaff02bbfea3d614d2(6668))
+									if (strUserName != Strings.Get(6668))
 									{
 										try
 										{
 											try
 											{
 												Client.ImpersonateUser(ItemChoice.PrimarySmtpAddress, strUserName);
-												c494a729f85792ad367716a818d39aea3 = strUserName;
+												strImpersonatedUser = strUserName;
 											}
 											catch (Exception ex)
 											{
 												// Depending on the error text and on
-												// c226713bf3510b4d8c39991fb8df0262d, it first calls
-												// cccba8514103834ecfc5821ae2845c410 or waits 5
+												// targetType, it first calls
+												// ConnectToServer or waits 5
 												// seconds. It then retries once. A second failure
 												// goes to the catch below, which skips this file.
-												if (ex.Message.IndexOf(A.c1b279754ed15ef2983797d3fc8f27920.c7de00d0b839a2daaff02bbfea3d614d2(33976), 0) != -1 || (ex.Message.IndexOf(A.c1b279754ed15ef2983797d3fc8f27920.c7de00d0b839a2daaff02bbfea3d614d2(34055), 0) != -1 && c226713bf3510b4d8c39991fb8df0262d == 32))
+												if (ex.Message.IndexOf(Strings.Get(33976), 0) != -1 || (ex.Message.IndexOf(Strings.Get(34055), 0) != -1 && targetType == 32))
 												{
-													cc922bd3caca49fa19d6edebdfeded9e3();
+													ConnectToServer();
 												}
 												else
 												{
 													Thread.Sleep(5000);
 												}
 												Client.ImpersonateUser(ItemChoice.PrimarySmtpAddress, strUserName);
-												c494a729f85792ad367716a818d39aea3 = strUserName;
+												strImpersonatedUser = strUserName;
 											}
 											// Mailbox info is refreshed for every file. Its
 											// RootUri is the parent folder when
-											// c0e47dde7b734bbdf709295125bf26913 is checked or
-											// c226713bf3510b4d8c39991fb8df0262d is 30.
+											// chkUnderMailboxRoot is checked or
+											// targetType is 30.
 											ExchangeMailboxInfo objMailboxInfo = Client.GetMailboxInfo(strUserName);
-											c942ba594a830c8d52268398f9a8c4979 = objMailboxInfo;
+											mailboxInfo = objMailboxInfo;
 											string strExUser = strUserName;
 											// The mapping is logged only when the user differs
 											// from the one for the previous file, so consecutive
@@ -199,10 +199,10 @@ namespace PSTConverterWizard
 													try
 													{
 														strtext = string.Empty;
-														strtext = A.c1b279754ed15ef2983797d3fc8f27920.c7de00d0b839a2daaff02bbfea3d614d2(34062) + A.c1b279754ed15ef2983797d3fc8f27920.c7de00d0b839a2daaff02bbfea3d614d2(21015) + strFolderStructure;
-														c6666df265f8aecbf598f401666a7ae53(strtext);
-														strtext = A.c1b279754ed15ef2983797d3fc8f27920.c7de00d0b839a2daaff02bbfea3d614d2(34089) + A.c1b279754ed15ef2983797d3fc8f27920.c7de00d0b839a2daaff02bbfea3d614d2(21015) + strExUser;
-														c6666df265f8aecbf598f401666a7ae53(strtext);
+														strtext = Strings.Get(34062) + Strings.Get(21015) + strFolderStructure;
+														UpdateStatus(strtext);
+														strtext = Strings.Get(34089) + Strings.Get(21015) + strExUser;
+														UpdateStatus(strtext);
 													}
 													catch
 													{
@@ -223,15 +223,15 @@ namespace PSTConverterWizard
 									}
 									IEWSClient objOffice = Client;
 									string strFolderPath = "";
-									if (c0e47dde7b734bbdf709295125bf26913.Checked || c226713bf3510b4d8c39991fb8df0262d == 30)
+									if (chkUnderMailboxRoot.Checked || targetType == 30)
 									{
-										strFolderPath = c942ba594a830c8d52268398f9a8c4979.RootUri;
+										strFolderPath = mailboxInfo.RootUri;
 									}
 									else
 									{
-										strFolderPath = A.c1b279754ed15ef2983797d3fc8f27920.c7de00d0b839a2daaff02bbfea3d614d2(33926);
+										strFolderPath = Strings.Get(33926);
 									}
-									if (c806d5967fc8dee505d364d897b5326d5.Checked)
+									if (chkMailboxRoot.Checked)
 									{
 										try
 										{
@@ -259,7 +259,7 @@ namespace PSTConverterWizard
 													else
 													{
 														strfolder = strFileName;
-														intPos = strfolder.IndexOf(A.c1b279754ed15ef2983797d3fc8f27920.c7de00d0b839a2daaff02bbfea3d614d2(6128), 0);
+														intPos = strfolder.IndexOf(Strings.Get(6128), 0);
 														if (intPos != -1)
 														{
 															strfolder = strfolder.Substring(0, intPos);
@@ -271,17 +271,17 @@ namespace PSTConverterWizard
 										catch
 										{
 										}
-										c5709a0e2b2ffcdf0ce3deda867bcdb89 = objOffice.GetFolderInfo(strFolderPath);
+										exchangeDestFolder = objOffice.GetFolderInfo(strFolderPath);
 									}
 									else
 									{
 										// Reuses an existing folder of the same name so files
 										// resolving to one user and name do not create duplicates.
 										// The folder is created only when the lookup returns null.
-										objOffice.FolderExists(strFolderPath, strNewFolder, out c5709a0e2b2ffcdf0ce3deda867bcdb89);
-										if (c5709a0e2b2ffcdf0ce3deda867bcdb89 == null)
+										objOffice.FolderExists(strFolderPath, strNewFolder, out exchangeDestFolder);
+										if (exchangeDestFolder == null)
 										{
-											c5709a0e2b2ffcdf0ce3deda867bcdb89 = objOffice.CreateFolder(strFolderPath, strNewFolder);
+											exchangeDestFolder = objOffice.CreateFolder(strFolderPath, strNewFolder);
 										}
 									}
 								}
@@ -293,21 +293,21 @@ namespace PSTConverterWizard
 								}
 							}
 						}
-						cc635e13c9bdbbb2b1d1c2280754cef63 = srcMboxFiles[i1].ToString();
+						strCurrentSourceFile = srcMboxFiles[i1].ToString();
 						// Any of the three endings routes the file to the MBOX reader. Everything
 						// else is opened as PST.
-						if (srcMboxFiles[i1].ToString().ToLower().EndsWith(A.c1b279754ed15ef2983797d3fc8f27920.c7de00d0b839a2daaff02bbfea3d614d2(30984)) || srcMboxFiles[i1].ToString().ToLower().EndsWith(A.c1b279754ed15ef2983797d3fc8f27920.c7de00d0b839a2daaff02bbfea3d614d2(30995)) || srcMboxFiles[i1].ToString().ToLower().EndsWith(A.c1b279754ed15ef2983797d3fc8f27920.c7de00d0b839a2daaff02bbfea3d614d2(31004)))
+						if (srcMboxFiles[i1].ToString().ToLower().EndsWith(Strings.Get(30984)) || srcMboxFiles[i1].ToString().ToLower().EndsWith(Strings.Get(30995)) || srcMboxFiles[i1].ToString().ToLower().EndsWith(Strings.Get(31004)))
 						{
 							// The two migration methods differ in the first argument passed to the
 							// readers here: 11 in this one, 24 in the other.
-							ReadFolderStructure_MBOX(11, null, "", srcMboxFiles[i1].ToString(), "", c5709a0e2b2ffcdf0ce3deda867bcdb89, null, null, null);
+							ReadFolderStructure_MBOX(11, null, "", srcMboxFiles[i1].ToString(), "", exchangeDestFolder, null, null, null);
 						}
 						else
 						{
 							pst = Aspose.Email.Storage.Pst.PersonalStorage.FromFile(srcMboxFiles[i1].ToString());
 							try
 							{
-								ReadFolderStructure(11, pst.RootFolder, pst, null, "", srcMboxFiles[i1].ToString(), "", c5709a0e2b2ffcdf0ce3deda867bcdb89, null, null, null);
+								ReadFolderStructure(11, pst.RootFolder, pst, null, "", srcMboxFiles[i1].ToString(), "", exchangeDestFolder, null, null, null);
 							}
 							finally
 							{
@@ -317,7 +317,7 @@ namespace PSTConverterWizard
 							}
 							// Only the PST path checks this flag. When it is set, the loop stops
 							// and the whole run restarts from the first file below.
-							if (cf2c51b23b6c0746dd33236c43c5520a9)
+							if (m_bTerminate)
 							{
 								break;
 							}
@@ -326,78 +326,78 @@ namespace PSTConverterWizard
 					catch (Exception ex)
 					{
 						DialogResult ret = MessageBox.Show(ex.Message);
-						cccba8514103834ecfc5821ae2845c410();
+						ResetControls();
 						return;
 					}
 				}
-				// c9b4525c8cd86d004a7edd4c217069fb3 is disposed once after the loop, not per file.
-				if (c9b4525c8cd86d004a7edd4c217069fb3 != null)
-					c9b4525c8cd86d004a7edd4c217069fb3.Dispose();
+				// outputPst is disposed once after the loop, not per file.
+				if (outputPst != null)
+					outputPst.Dispose();
 				// The completion report runs only when no restart was requested. The status text
-				// depends on whether ce10489e5b3f9028d2886f18182e3d2cb stopped the loop early.
-				if (!cf2c51b23b6c0746dd33236c43c5520a9)
+				// depends on whether stopRequested stopped the loop early.
+				if (!m_bTerminate)
 				{
 					string strstatus;
-					if (ce10489e5b3f9028d2886f18182e3d2cb)
-						strstatus = A.c1b279754ed15ef2983797d3fc8f27920.c7de00d0b839a2daaff02bbfea3d614d2(31138);
+					if (stopRequested)
+						strstatus = Strings.Get(31138);
 					else
-						strstatus = A.c1b279754ed15ef2983797d3fc8f27920.c7de00d0b839a2daaff02bbfea3d614d2(31177);
-					string strtxt = ca56451a33cef7e67a4cd8d721b11baf7.Text.Trim();
-					// With c806d5967fc8dee505d364d897b5326d5 checked, mail goes to the mailbox
+						strstatus = Strings.Get(31177);
+					string strtxt = tbOutputFolder.Text.Trim();
+					// With chkMailboxRoot checked, mail goes to the mailbox
 					// root, so no folder name is appended to the status.
-					if (c806d5967fc8dee505d364d897b5326d5.Checked)
+					if (chkMailboxRoot.Checked)
 						strtxt = string.Empty;
-					strstatus = strstatus + A.c1b279754ed15ef2983797d3fc8f27920.c7de00d0b839a2daaff02bbfea3d614d2(34130) + strtxt;
+					strstatus = strstatus + Strings.Get(34130) + strtxt;
 					try
 					{
-						strtext = A.c1b279754ed15ef2983797d3fc8f27920.c7de00d0b839a2daaff02bbfea3d614d2(34272) + strtxt;
-						c6666df265f8aecbf598f401666a7ae53(strtext);
-						if (ce10489e5b3f9028d2886f18182e3d2cb)
-							strtext = A.c1b279754ed15ef2983797d3fc8f27920.c7de00d0b839a2daaff02bbfea3d614d2(31352);
+						strtext = Strings.Get(34272) + strtxt;
+						UpdateStatus(strtext);
+						if (stopRequested)
+							strtext = Strings.Get(31352);
 						else
-							strtext = A.c1b279754ed15ef2983797d3fc8f27920.c7de00d0b839a2daaff02bbfea3d614d2(31407);
-						c6666df265f8aecbf598f401666a7ae53(strtext);
+							strtext = Strings.Get(31407);
+						UpdateStatus(strtext);
 					}
 					catch
 					{
 					}
 					// Called before the dialog, so the step it performs does not wait on the user
 					// closing the message box.
-					cccba8514103834ecfc5821ae2845c410();
-					DialogResult MessageToDisplay1 = MainWindow.TopMostMessageBox.Show(strstatus, cd0ae8e3ba78a411d849ed496e5266f0b);
-					if (cb8a273365661024d38e0a583297734c2)
+					ResetControls();
+					DialogResult MessageToDisplay1 = MainWindow.TopMostMessageBox.Show(strstatus, appName);
+					if (showFollowUpMessage)
 					{
-						strstatus = A.c1b279754ed15ef2983797d3fc8f27920.c7de00d0b839a2daaff02bbfea3d614d2(31492);
-						MainWindow.TopMostMessageBox.Show(strstatus, cd0ae8e3ba78a411d849ed496e5266f0b);
+						strstatus = Strings.Get(31492);
+						MainWindow.TopMostMessageBox.Show(strstatus, appName);
 					}
 					// The log is opened only when the file exists under strInstallationPath. A
 					// missing log is not reported.
-					string fileName = strInstallationPath + A.c1b279754ed15ef2983797d3fc8f27920.c7de00d0b839a2daaff02bbfea3d614d2(4120);
+					string fileName = strInstallationPath + Strings.Get(4120);
 					if (File.Exists(fileName))
-						Process.Start(A.c1b279754ed15ef2983797d3fc8f27920.c7de00d0b839a2daaff02bbfea3d614d2(31744), fileName);
+						Process.Start(Strings.Get(31744), fileName);
 				}
 				else
 				{
 					try
 					{
 						// The flag is cleared before recursing. If it were not, the restarted run
-						// would loop on it again. caf5f75f209e15e90e94ac73d07cddcc0 is set so
+						// would loop on it again. bTerminatedByUserDuringCustomerVault is set so
 						// later code can see that this is a restarted pass. Each restart adds a
 						// stack frame.
-						cf2c51b23b6c0746dd33236c43c5520a9 = false;
-						caf5f75f209e15e90e94ac73d07cddcc0 = true;
+						m_bTerminate = false;
+						bTerminatedByUserDuringCustomerVault = true;
 						MigrateFilesToServer();
 					}
 					catch
 					{
-						cccba8514103834ecfc5821ae2845c410();
+						ResetControls();
 					}
 				}
 			}
 			catch (Exception ex)
 			{
 				DialogResult ret = MessageBox.Show(ex.Message);
-				cccba8514103834ecfc5821ae2845c410();
+				ResetControls();
 			}
 		}
 		
@@ -422,13 +422,13 @@ namespace PSTConverterWizard
 					{
 						try
 						{
-							strtext = A.c1b279754ed15ef2983797d3fc8f27920.c7de00d0b839a2daaff02bbfea3d614d2(30901) + srcMboxFiles[i1];
-							c6666df265f8aecbf598f401666a7ae53(strtext);
+							strtext = Strings.Get(30901) + srcMboxFiles[i1];
+							UpdateStatus(strtext);
 						}
 						catch
 						{
 						}
-						if (ce10489e5b3f9028d2886f18182e3d2cb)
+						if (stopRequested)
 						{
 							break;
 						}
@@ -438,48 +438,48 @@ namespace PSTConverterWizard
 						if (intPos != -1)
 						{
 							strFileName = srcMboxFiles[i1].ToString().Substring(intPos + 1);
-							c3127714b2d54775976db197c2dfe642d = strFileName;
-							intSpan = strFileName.LastIndexOf(A.c1b279754ed15ef2983797d3fc8f27920.c7de00d0b839a2daaff02bbfea3d614d2(30750));
+							strCurrentFileName = strFileName;
+							intSpan = strFileName.LastIndexOf(Strings.Get(30750));
 							if (intSpan == -1)
 								intSpan = 4;
 							else
 								intSpan = strFileName.Length - intSpan;
 							strFileName = strFileName.Substring(0, strFileName.Length - intSpan);
 						}
-						string strNewFolder = ca56451a33cef7e67a4cd8d721b11baf7.Text.ToString() + A.c1b279754ed15ef2983797d3fc8f27920.c7de00d0b839a2daaff02bbfea3d614d2(27728) + strFileName;
-						c354127f6cbfe99c6289bfc6b2bd6768b = strNewFolder;
-						if (!ce07b53e56fe21513dfd8dcfb831e8157.Checked)
+						string strNewFolder = tbOutputFolder.Text.ToString() + Strings.Get(27728) + strFileName;
+						strServerFolderName = strNewFolder;
+						if (!chkMapMailboxes.Checked)
 						{
 							IEWSClient objOffice = Client;
 							string strFolderPath = "";
-							if (c0e47dde7b734bbdf709295125bf26913.Checked || c226713bf3510b4d8c39991fb8df0262d == 30)
+							if (chkUnderMailboxRoot.Checked || targetType == 30)
 							{
-								strFolderPath = c942ba594a830c8d52268398f9a8c4979.RootUri;
+								strFolderPath = mailboxInfo.RootUri;
 							}
 							else
 							{
-								strFolderPath = A.c1b279754ed15ef2983797d3fc8f27920.c7de00d0b839a2daaff02bbfea3d614d2(33926);
+								strFolderPath = Strings.Get(33926);
 							}
-							if (c806d5967fc8dee505d364d897b5326d5.Checked)
+							if (chkMailboxRoot.Checked)
 							{
-								c5709a0e2b2ffcdf0ce3deda867bcdb89 = objOffice.GetFolderInfo(strFolderPath);
+								exchangeDestFolder = objOffice.GetFolderInfo(strFolderPath);
 							}
 							else
 							{
-								c5709a0e2b2ffcdf0ce3deda867bcdb89 = objOffice.CreateFolder(strFolderPath, strNewFolder);
+								exchangeDestFolder = objOffice.CreateFolder(strFolderPath, strNewFolder);
 							}
 						}
 						else
 						{
-							if (ce07b53e56fe21513dfd8dcfb831e8157.Checked)
+							if (chkMapMailboxes.Checked)
 							{
 								try
 								{
 									string strUserName = string.Empty;
 									string strFolderStructure = srcMboxFiles[i1].ToString();
-									if (strFolderStructure.IndexOf(A.c1b279754ed15ef2983797d3fc8f27920.c7de00d0b839a2daaff02bbfea3d614d2(33967)) != -1)
+									if (strFolderStructure.IndexOf(Strings.Get(33967)) != -1)
 									{
-										int intPos1 = strFolderStructure.IndexOf(A.c1b279754ed15ef2983797d3fc8f27920.c7de00d0b839a2daaff02bbfea3d614d2(33967), 0, StringComparison.OrdinalIgnoreCase);
+										int intPos1 = strFolderStructure.IndexOf(Strings.Get(33967), 0, StringComparison.OrdinalIgnoreCase);
 										if (intPos1 != -1)
 										{
 											strFolderStructure = strFolderStructure.Substring((intPos1 + 5));
@@ -494,13 +494,13 @@ namespace PSTConverterWizard
 											strFolderStructure = strFolderStructure.Substring(0, intSpan);
 										}
 									}
-									for (int i2 = 0; i2 < c06904d24f51f83c1edbdc72e323f7c4d.Count; i2++)
+									for (int i2 = 0; i2 < mappedFolders.Count; i2++)
 									{
 										try
 										{
-											if (strFolderStructure.IndexOf(c06904d24f51f83c1edbdc72e323f7c4d[i2], 0, strFolderStructure.Length, StringComparison.OrdinalIgnoreCase) == 0 || c06904d24f51f83c1edbdc72e323f7c4d[i2].IndexOf(strFolderStructure, 0, strFolderStructure.Length, StringComparison.OrdinalIgnoreCase) == 0)
+											if (strFolderStructure.IndexOf(mappedFolders[i2], 0, strFolderStructure.Length, StringComparison.OrdinalIgnoreCase) == 0 || mappedFolders[i2].IndexOf(strFolderStructure, 0, strFolderStructure.Length, StringComparison.OrdinalIgnoreCase) == 0)
 											{
-												strUserName = c4e9cdf52e518edbba52642991ada4942[i2];
+												strUserName = mappedUsers[i2];
 												break;
 											}
 										}
@@ -509,7 +509,7 @@ namespace PSTConverterWizard
 											continue;
 										}
 									}
-									if (strUserName != A.c1b279754ed15ef2983797d3fc8f27920.c7de00d0b839a2daaff02bbfea3d614d2(6668))
+									if (strUserName != Strings.Get(6668))
 									{
 										try
 										{
@@ -524,7 +524,7 @@ namespace PSTConverterWizard
 												continue;
 											}
 											ExchangeMailboxInfo objMailboxInfo = Client.GetMailboxInfo(strUserName);
-											c942ba594a830c8d52268398f9a8c4979 = objMailboxInfo;
+											mailboxInfo = objMailboxInfo;
 											string strExUser = strUserName;
 											if (strExUser != strUser)
 											{
@@ -533,10 +533,10 @@ namespace PSTConverterWizard
 													try
 													{
 														strtext = string.Empty;
-														strtext = A.c1b279754ed15ef2983797d3fc8f27920.c7de00d0b839a2daaff02bbfea3d614d2(34062) + A.c1b279754ed15ef2983797d3fc8f27920.c7de00d0b839a2daaff02bbfea3d614d2(21015) + strFolderStructure;
-														c6666df265f8aecbf598f401666a7ae53(strtext);
-														strtext = A.c1b279754ed15ef2983797d3fc8f27920.c7de00d0b839a2daaff02bbfea3d614d2(34337) + A.c1b279754ed15ef2983797d3fc8f27920.c7de00d0b839a2daaff02bbfea3d614d2(21015) + strExUser;
-														c6666df265f8aecbf598f401666a7ae53(strtext);
+														strtext = Strings.Get(34062) + Strings.Get(21015) + strFolderStructure;
+														UpdateStatus(strtext);
+														strtext = Strings.Get(34337) + Strings.Get(21015) + strExUser;
+														UpdateStatus(strtext);
 													}
 													catch
 													{
@@ -557,15 +557,15 @@ namespace PSTConverterWizard
 									}
 									IEWSClient objOffice = Client;
 									string strFolderPath = "";
-									if (c0e47dde7b734bbdf709295125bf26913.Checked || c226713bf3510b4d8c39991fb8df0262d == 30)
+									if (chkUnderMailboxRoot.Checked || targetType == 30)
 									{
-										strFolderPath = c942ba594a830c8d52268398f9a8c4979.RootUri;
+										strFolderPath = mailboxInfo.RootUri;
 									}
 									else
 									{
-										strFolderPath = A.c1b279754ed15ef2983797d3fc8f27920.c7de00d0b839a2daaff02bbfea3d614d2(33926);
+										strFolderPath = Strings.Get(33926);
 									}
-									if (c806d5967fc8dee505d364d897b5326d5.Checked)
+									if (chkMailboxRoot.Checked)
 									{
 										try
 										{
@@ -588,7 +588,7 @@ namespace PSTConverterWizard
 													else
 													{
 														strfolder = strFileName;
-														intPos = strfolder.IndexOf(A.c1b279754ed15ef2983797d3fc8f27920.c7de00d0b839a2daaff02bbfea3d614d2(6128), 0);
+														intPos = strfolder.IndexOf(Strings.Get(6128), 0);
 														if (intPos != -1)
 														{
 															strfolder = strfolder.Substring(0, intPos);
@@ -600,14 +600,14 @@ namespace PSTConverterWizard
 										catch
 										{
 										}
-										c5709a0e2b2ffcdf0ce3deda867bcdb89 = objOffice.GetFolderInfo(strFolderPath);
+										exchangeDestFolder = objOffice.GetFolderInfo(strFolderPath);
 									}
 									else
 									{
-										objOffice.FolderExists(strFolderPath, strNewFolder, out c5709a0e2b2ffcdf0ce3deda867bcdb89);
-										if (c5709a0e2b2ffcdf0ce3deda867bcdb89 == null)
+										objOffice.FolderExists(strFolderPath, strNewFolder, out exchangeDestFolder);
+										if (exchangeDestFolder == null)
 										{
-											c5709a0e2b2ffcdf0ce3deda867bcdb89 = objOffice.CreateFolder(strFolderPath, strNewFolder);
+											exchangeDestFolder = objOffice.CreateFolder(strFolderPath, strNewFolder);
 										}
 									}
 								}
@@ -619,23 +619,23 @@ namespace PSTConverterWizard
 								}
 							}
 						}
-						cc635e13c9bdbbb2b1d1c2280754cef63 = srcMboxFiles[i1].ToString();
-						if (srcMboxFiles[i1].ToString().ToLower().EndsWith(A.c1b279754ed15ef2983797d3fc8f27920.c7de00d0b839a2daaff02bbfea3d614d2(30984)) || srcMboxFiles[i1].ToString().ToLower().EndsWith(A.c1b279754ed15ef2983797d3fc8f27920.c7de00d0b839a2daaff02bbfea3d614d2(30995)) || srcMboxFiles[i1].ToString().ToLower().EndsWith(A.c1b279754ed15ef2983797d3fc8f27920.c7de00d0b839a2daaff02bbfea3d614d2(31004)))
+						strCurrentSourceFile = srcMboxFiles[i1].ToString();
+						if (srcMboxFiles[i1].ToString().ToLower().EndsWith(Strings.Get(30984)) || srcMboxFiles[i1].ToString().ToLower().EndsWith(Strings.Get(30995)) || srcMboxFiles[i1].ToString().ToLower().EndsWith(Strings.Get(31004)))
 						{
-							ReadFolderStructure_MBOX(24, null, "", srcMboxFiles[i1].ToString(), "", c5709a0e2b2ffcdf0ce3deda867bcdb89, null, null, null);
+							ReadFolderStructure_MBOX(24, null, "", srcMboxFiles[i1].ToString(), "", exchangeDestFolder, null, null, null);
 						}
 						else
 						{
 							pst = Aspose.Email.Storage.Pst.PersonalStorage.FromFile(srcMboxFiles[i1].ToString());
 							try
 							{
-								ReadFolderStructure(24, pst.RootFolder, pst, null, "", srcMboxFiles[i1].ToString(), "", c5709a0e2b2ffcdf0ce3deda867bcdb89, null, null, null);
+								ReadFolderStructure(24, pst.RootFolder, pst, null, "", srcMboxFiles[i1].ToString(), "", exchangeDestFolder, null, null, null);
 							}
 							finally
 							{
 								pst.Dispose();
 							}
-							if (cf2c51b23b6c0746dd33236c43c5520a9)
+							if (m_bTerminate)
 							{
 								break;
 							}
@@ -644,68 +644,68 @@ namespace PSTConverterWizard
 					catch (Exception ex)
 					{
 						DialogResult ret = MessageBox.Show(ex.Message);
-						cccba8514103834ecfc5821ae2845c410();
+						ResetControls();
 						return;
 					}
 				}
-				if (c9b4525c8cd86d004a7edd4c217069fb3 != null)
-					c9b4525c8cd86d004a7edd4c217069fb3.Dispose();
-				if (!cf2c51b23b6c0746dd33236c43c5520a9)
+				if (outputPst != null)
+					outputPst.Dispose();
+				if (!m_bTerminate)
 				{
 					string strstatus;
-					if (ce10489e5b3f9028d2886f18182e3d2cb)
-						strstatus = A.c1b279754ed15ef2983797d3fc8f27920.c7de00d0b839a2daaff02bbfea3d614d2(31138);
+					if (stopRequested)
+						strstatus = Strings.Get(31138);
 					else
-						strstatus = A.c1b279754ed15ef2983797d3fc8f27920.c7de00d0b839a2daaff02bbfea3d614d2(31177);
-					string strtxt = ca56451a33cef7e67a4cd8d721b11baf7.Text.Trim();
-					if (c806d5967fc8dee505d364d897b5326d5.Checked)
+						strstatus = Strings.Get(31177);
+					string strtxt = tbOutputFolder.Text.Trim();
+					if (chkMailboxRoot.Checked)
 						strtxt = string.Empty;
-					strstatus = strstatus + A.c1b279754ed15ef2983797d3fc8f27920.c7de00d0b839a2daaff02bbfea3d614d2(34374) + strtxt;
+					strstatus = strstatus + Strings.Get(34374) + strtxt;
 					try
 					{
-						strtext = A.c1b279754ed15ef2983797d3fc8f27920.c7de00d0b839a2daaff02bbfea3d614d2(34510) + strtxt;
-						c6666df265f8aecbf598f401666a7ae53(strtext);
-						if (ce10489e5b3f9028d2886f18182e3d2cb)
-							c6666df265f8aecbf598f401666a7ae53(A.c1b279754ed15ef2983797d3fc8f27920.c7de00d0b839a2daaff02bbfea3d614d2(31352));
+						strtext = Strings.Get(34510) + strtxt;
+						UpdateStatus(strtext);
+						if (stopRequested)
+							UpdateStatus(Strings.Get(31352));
 						else
-							c6666df265f8aecbf598f401666a7ae53(A.c1b279754ed15ef2983797d3fc8f27920.c7de00d0b839a2daaff02bbfea3d614d2(31407));
+							UpdateStatus(Strings.Get(31407));
 					}
 					catch
 					{
 					}
-					cccba8514103834ecfc5821ae2845c410();
-					MainWindow.TopMostMessageBox.Show(strstatus, cd0ae8e3ba78a411d849ed496e5266f0b);
-					if (cb8a273365661024d38e0a583297734c2)
+					ResetControls();
+					MainWindow.TopMostMessageBox.Show(strstatus, appName);
+					if (showFollowUpMessage)
 					{
-						strstatus = A.c1b279754ed15ef2983797d3fc8f27920.c7de00d0b839a2daaff02bbfea3d614d2(31492);
-						DialogResult ret1 = MainWindow.TopMostMessageBox.Show(strstatus, cd0ae8e3ba78a411d849ed496e5266f0b);
+						strstatus = Strings.Get(31492);
+						DialogResult ret1 = MainWindow.TopMostMessageBox.Show(strstatus, appName);
 					}
-					string sFileName = strInstallationPath + A.c1b279754ed15ef2983797d3fc8f27920.c7de00d0b839a2daaff02bbfea3d614d2(4120);
+					string sFileName = strInstallationPath + Strings.Get(4120);
 					if (File.Exists(sFileName))
 					{
-						Process.Start(A.c1b279754ed15ef2983797d3fc8f27920.c7de00d0b839a2daaff02bbfea3d614d2(31744), sFileName);
+						Process.Start(Strings.Get(31744), sFileName);
 					}
 				}
 				else
 				{
 					try
 					{
-						cf2c51b23b6c0746dd33236c43c5520a9 = false;
-						caf5f75f209e15e90e94ac73d07cddcc0 = true;
+						m_bTerminate = false;
+						bTerminatedByUserDuringCustomerVault = true;
 						// The restart recurses into this same method, so a run started without
 						// retry stays without retry.
 						MigrateFilesToServerWithoutImpersonationRetry();
 					}
 					catch
 					{
-						cccba8514103834ecfc5821ae2845c410();
+						ResetControls();
 					}
 				}
 			}
 			catch (Exception ex)
 			{
 				DialogResult ret = MessageBox.Show(ex.Message);
-				cccba8514103834ecfc5821ae2845c410();
+				ResetControls();
 			}
 		}
 	}

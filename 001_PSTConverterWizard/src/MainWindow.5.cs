@@ -24,7 +24,7 @@ namespace PSTConverterWizard
             {
                 // When this box is unchecked, all sources go into one PST, which is named after
                 // the first source and created once before the loop.
-                if (!c4d3dd133789879b7483f71fe52ae7d9c.Checked)
+                if (!chkPstPerSource.Checked)
                 {
                     string strSourceFileName = string.Empty;
                     int intSrcLastBackSlash = srcMboxFiles[0].ToString().LastIndexOf('\\');
@@ -41,20 +41,20 @@ namespace PSTConverterWizard
                             intfileextLastDot = strSourceFileName.Length - intfileextLastDot;
                         strSourceFileName = strSourceFileName.Substring(0, strSourceFileName.Length - intfileextLastDot);
                     }
-                    if (!System.IO.Directory.Exists(ca56451a33cef7e67a4cd8d721b11baf7.Text.Trim()))
+                    if (!System.IO.Directory.Exists(tbOutputFolder.Text.Trim()))
                     {
-                        DirectoryInfo directoryInfo = System.IO.Directory.CreateDirectory(ca56451a33cef7e67a4cd8d721b11baf7.Text.Trim());
+                        DirectoryInfo directoryInfo = System.IO.Directory.CreateDirectory(tbOutputFolder.Text.Trim());
                     }
 
-                    c104f04f29caf7ca0b5e761dae5b913d0 = ca56451a33cef7e67a4cd8d721b11baf7.Text.Trim() + @"\" + strSourceFileName + ".pst";
-                    c32c5d221615dd079ecf95252c825d28c = c104f04f29caf7ca0b5e761dae5b913d0;
-                    cef1f5fd459a93e570b40dd79de2964f0 = c3a32d1d22baab2e4df88a805ae3c22f1.FileName;
+                    strPstFilePath = tbOutputFolder.Text.Trim() + @"\" + strSourceFileName + ".pst";
+                    strCurrentPstFile = strPstFilePath;
+                    strPstDisplayName = saveFileDialog1.FileName;
 
                     // When this box is checked, no PST is created here and subFolder stays null.
-                    if (!cbc2bfbf38d4f7235f9509ca278a69351.Checked)
+                    if (!chkPstPerYear.Checked)
                     {
-                        c9b4525c8cd86d004a7edd4c217069fb3 = PersonalStorage.Create(c104f04f29caf7ca0b5e761dae5b913d0, FileFormatVersion.Unicode);
-                        c9b4525c8cd86d004a7edd4c217069fb3.Store.ChangeDisplayName(cef1f5fd459a93e570b40dd79de2964f0);
+                        outputPst = PersonalStorage.Create(strPstFilePath, FileFormatVersion.Unicode);
+                        outputPst.Store.ChangeDisplayName(strPstDisplayName);
                     }
                 }
 
@@ -65,7 +65,7 @@ namespace PSTConverterWizard
                     {
                         // Reset for every source so that state from the previous file does not
                         // carry over.
-                        c5faa5005739ff0998c05b05e6064c2d7 = -1;
+                        currentYear = -1;
                         try
                         {
                             string conversionText = "Conversion in progress : " + srcMboxFiles[iIndex];
@@ -77,7 +77,7 @@ namespace PSTConverterWizard
 
                         // Stops the whole loop, not just the current file; the completion message
                         // then reports a stopped run.
-                        if (ce10489e5b3f9028d2886f18182e3d2cb)
+                        if (stopRequested)
                             break;
 
                         PersonalStorage pstSrcStorage = null;
@@ -98,17 +98,17 @@ namespace PSTConverterWizard
                         FolderInfo subFolder = null;
                         // One PST per source: the previous file is disposed before the next one is
                         // created.
-                        if (c4d3dd133789879b7483f71fe52ae7d9c.Checked)
+                        if (chkPstPerSource.Checked)
                         {
-                            if (c9b4525c8cd86d004a7edd4c217069fb3 != null)
-                                c9b4525c8cd86d004a7edd4c217069fb3.Dispose();
+                            if (outputPst != null)
+                                outputPst.Dispose();
 
-                            if (!System.IO.Directory.Exists(ca56451a33cef7e67a4cd8d721b11baf7.Text.Trim()))
+                            if (!System.IO.Directory.Exists(tbOutputFolder.Text.Trim()))
                             {
-                                DirectoryInfo directoryInfo = System.IO.Directory.CreateDirectory(ca56451a33cef7e67a4cd8d721b11baf7.Text.Trim());
+                                DirectoryInfo directoryInfo = System.IO.Directory.CreateDirectory(tbOutputFolder.Text.Trim());
                             }
 
-                            string newPstFilePath = ca56451a33cef7e67a4cd8d721b11baf7.Text.Trim() + @"\" + strSourceFileName + ".pst";
+                            string newPstFilePath = tbOutputFolder.Text.Trim() + @"\" + strSourceFileName + ".pst";
 
                             // Tries suffixes 1 to 99 and never uses the bare name: the paths tried
                             // are "a-1.pst", then "a-2.pst", then "a-3.pst". If all 99 exist, the
@@ -117,7 +117,7 @@ namespace PSTConverterWizard
                             int iTemp = 1;
                             while (iTemp < 100)
                             {
-                                newPstFilePath = ca56451a33cef7e67a4cd8d721b11baf7.Text.Trim() + @"\" + strBaseFileName + "-" + iTemp.ToString() + ".pst";
+                                newPstFilePath = tbOutputFolder.Text.Trim() + @"\" + strBaseFileName + "-" + iTemp.ToString() + ".pst";
                                 // This runs before the existence check, so the display name and
                                 // the folder name keep the suffix of the path that was chosen.
                                 strSourceFileName = strBaseFileName + "-" + iTemp.ToString();
@@ -126,27 +126,27 @@ namespace PSTConverterWizard
                                 iTemp++;
                             }
 
-                            string tempPstFileDisplayName = c3a32d1d22baab2e4df88a805ae3c22f1.FileName + "-" + strSourceFileName;
+                            string tempPstFileDisplayName = saveFileDialog1.FileName + "-" + strSourceFileName;
 
-                            c104f04f29caf7ca0b5e761dae5b913d0 = newPstFilePath;
-                            c32c5d221615dd079ecf95252c825d28c = c104f04f29caf7ca0b5e761dae5b913d0;
-                            cef1f5fd459a93e570b40dd79de2964f0 = tempPstFileDisplayName;
+                            strPstFilePath = newPstFilePath;
+                            strCurrentPstFile = strPstFilePath;
+                            strPstDisplayName = tempPstFileDisplayName;
 
-                            if (!cbc2bfbf38d4f7235f9509ca278a69351.Checked)
+                            if (!chkPstPerYear.Checked)
                             {
-                                c9b4525c8cd86d004a7edd4c217069fb3 = PersonalStorage.Create(newPstFilePath.Trim(), FileFormatVersion.Unicode);
-                                c9b4525c8cd86d004a7edd4c217069fb3.Store.ChangeDisplayName(tempPstFileDisplayName);
-                                subFolder = c9b4525c8cd86d004a7edd4c217069fb3.RootFolder;
+                                outputPst = PersonalStorage.Create(newPstFilePath.Trim(), FileFormatVersion.Unicode);
+                                outputPst.Store.ChangeDisplayName(tempPstFileDisplayName);
+                                subFolder = outputPst.RootFolder;
                             }
                         }
                         else
                         {
-                            if (!cbc2bfbf38d4f7235f9509ca278a69351.Checked)
+                            if (!chkPstPerYear.Checked)
                             {
                                 // Since All folders are being merged to one single pst file, the create a subfolder with the name of selected mbox.
                                 try
                                 {
-                                    subFolder = c9b4525c8cd86d004a7edd4c217069fb3.RootFolder.AddSubFolder(strSourceFileName);
+                                    subFolder = outputPst.RootFolder.AddSubFolder(strSourceFileName);
                                 }
                                 catch
                                 {
@@ -154,16 +154,16 @@ namespace PSTConverterWizard
                                     // fail. Appending the loop index, as in "inbox-3", makes the
                                     // folder name unique within the merged file.
                                     strSourceFileName = strSourceFileName + "-" + iIndex.ToString();       // Append the file number
-                                    subFolder = c9b4525c8cd86d004a7edd4c217069fb3.RootFolder.AddSubFolder(strSourceFileName);
+                                    subFolder = outputPst.RootFolder.AddSubFolder(strSourceFileName);
                                 }
                             }
                         }
 
 
-                        cc635e13c9bdbbb2b1d1c2280754cef63 = srcMboxFiles[iIndex].ToString();
+                        strCurrentSourceFile = srcMboxFiles[iIndex].ToString();
                         // EML, EMLX and TXT take the message reader; any other extension is opened
                         // as a PST source.
-                        if (((cc635e13c9bdbbb2b1d1c2280754cef63.ToLower().EndsWith(".eml")) || (cc635e13c9bdbbb2b1d1c2280754cef63.ToLower().EndsWith(".emlx"))) || (cc635e13c9bdbbb2b1d1c2280754cef63.ToLower().EndsWith(".txt")))
+                        if (((strCurrentSourceFile.ToLower().EndsWith(".eml")) || (strCurrentSourceFile.ToLower().EndsWith(".emlx"))) || (strCurrentSourceFile.ToLower().EndsWith(".txt")))
                         {
                             ReadFolderStructure_MBOX(0, subFolder, "", srcMboxFiles[iIndex].ToString(), "", null, null, null, null);
                         }
@@ -182,7 +182,7 @@ namespace PSTConverterWizard
                             }
                             // This flag ends the loop; after the loop it causes the output to be
                             // deleted and the run restarted.
-                            if (cf2c51b23b6c0746dd33236c43c5520a9)
+                            if (m_bTerminate)
                                 break;
                         }
                     }
@@ -194,18 +194,18 @@ namespace PSTConverterWizard
 
                 // Disposing flushes and closes the last output PST before the user is told it is
                 // done.
-                if (c9b4525c8cd86d004a7edd4c217069fb3 != null)
-                    c9b4525c8cd86d004a7edd4c217069fb3.Dispose();
+                if (outputPst != null)
+                    outputPst.Dispose();
 
                 // Display the successfully converted PST path to the User.
-                if (!cf2c51b23b6c0746dd33236c43c5520a9)
+                if (!m_bTerminate)
                 {
                     string messagetext = string.Empty;
-                    if (ce10489e5b3f9028d2886f18182e3d2cb)
+                    if (stopRequested)
                         messagetext = "Parallel Conversion Process is completed in steps of 2 GB & Copy saved in folder / directory -\n ";
                     else
                         messagetext = "Successfully Converted. MBOX file been saved\n in :";
-                    string tempPath = (ca56451a33cef7e67a4cd8d721b11baf7.Text.Trim());
+                    string tempPath = (tbOutputFolder.Text.Trim());
                     // The trailing backslash makes the path in the message read as a folder.
                     tempPath += @"\";
                     messagetext += string.Concat("\n\n", tempPath);
@@ -213,7 +213,7 @@ namespace PSTConverterWizard
                     {
                         string conversionText = "\nConversion Completed : " + tempPath;
                         WriteToTxtFile(conversionText);
-                        if (ce10489e5b3f9028d2886f18182e3d2cb)
+                        if (stopRequested)
                             WriteToTxtFile("Conversion stopped.");
                         else
                             WriteToTxtFile("Conversion finished.");
@@ -221,14 +221,14 @@ namespace PSTConverterWizard
                     catch
                     {
                     }
-                    string targetFolder = ca56451a33cef7e67a4cd8d721b11baf7.Text;
+                    string targetFolder = tbOutputFolder.Text;
                     // The target path is read before ResetControls, which may clear the text box.
                     ResetControls();
-                    DialogResult result = MainWindow.TopMostMessageBox.Show(messagetext, cd0ae8e3ba78a411d849ed496e5266f0b);
-                    if (cb8a273365661024d38e0a583297734c2)
+                    DialogResult result = MainWindow.TopMostMessageBox.Show(messagetext, appName);
+                    if (showFollowUpMessage)
                     {
                         messagetext = "To Stop again click on 'STOP Instances' or Reset the Program by clicking on 'Start Over'";
-                        MainWindow.TopMostMessageBox.Show(messagetext, cd0ae8e3ba78a411d849ed496e5266f0b);
+                        MainWindow.TopMostMessageBox.Show(messagetext, appName);
                     }
 
                     // The helper is started through explorer.exe, so it runs in Explorer's context
@@ -249,9 +249,9 @@ namespace PSTConverterWizard
                     {
                         // The second flag is set before the rerun so the nested call can tell it
                         // is a retry.
-                        cf2c51b23b6c0746dd33236c43c5520a9 = false;
-                        caf5f75f209e15e90e94ac73d07cddcc0 = true;
-                        File.Delete(c104f04f29caf7ca0b5e761dae5b913d0);
+                        m_bTerminate = false;
+                        bTerminatedByUserDuringCustomerVault = true;
+                        File.Delete(strPstFilePath);
                         // Clears the restart flag before calling itself; otherwise the recursive
                         // run would land in this branch again and recurse without end. The output
                         // file from the first attempt is deleted so that the rerun can create it
@@ -282,33 +282,33 @@ namespace PSTConverterWizard
                 {
                     // Disposal can throw when no file is open yet; the error is ignored so that
                     // the year file can still be created.
-                    c9b4525c8cd86d004a7edd4c217069fb3.Dispose();
+                    outputPst.Dispose();
                 }
                 catch
                 {
                 }
 
-                string tempSpitPath = c104f04f29caf7ca0b5e761dae5b913d0;
+                string tempSpitPath = strPstFilePath;
                 // Drops the last four characters, which are taken to be ".pst", so "C:\out\a.pst"
                 // with year 2019 becomes "C:\out\a_2019.pst".
                 tempSpitPath = tempSpitPath.Remove(tempSpitPath.Length - 4, 4);
                 tempSpitPath = tempSpitPath + "_" + iYear.ToString() + ".pst";
 
-                c32c5d221615dd079ecf95252c825d28c = tempSpitPath;
+                strCurrentPstFile = tempSpitPath;
 
                 // Messages of one year may come from several sources. A year file that already
                 // exists is reopened and added to rather than recreated.
                 if (!System.IO.File.Exists(tempSpitPath))
                 {
-                    c9b4525c8cd86d004a7edd4c217069fb3 = PersonalStorage.Create(tempSpitPath, FileFormatVersion.Unicode);
-                    string newPSTDisplayName = cef1f5fd459a93e570b40dd79de2964f0 + "_" + iYear.ToString();
-                    c9b4525c8cd86d004a7edd4c217069fb3.Store.ChangeDisplayName(newPSTDisplayName);
+                    outputPst = PersonalStorage.Create(tempSpitPath, FileFormatVersion.Unicode);
+                    string newPSTDisplayName = strPstDisplayName + "_" + iYear.ToString();
+                    outputPst.Store.ChangeDisplayName(newPSTDisplayName);
 
                     string _strSourceFileName = string.Empty;
-                    int _intSrcLastBackSlash = cc635e13c9bdbbb2b1d1c2280754cef63.LastIndexOf('\\');
+                    int _intSrcLastBackSlash = strCurrentSourceFile.LastIndexOf('\\');
                     if (_intSrcLastBackSlash != -1)
                     {
-                        _strSourceFileName = cc635e13c9bdbbb2b1d1c2280754cef63.Substring(_intSrcLastBackSlash + 1);
+                        _strSourceFileName = strCurrentSourceFile.Substring(_intSrcLastBackSlash + 1);
                         int _intfileextLastDot = _strSourceFileName.LastIndexOf(".");
                         if (_intfileextLastDot == -1)
                             _intfileextLastDot = 0;
@@ -320,9 +320,9 @@ namespace PSTConverterWizard
                     try
                     {
                         FolderInfo _fi;
-                        _fi = c9b4525c8cd86d004a7edd4c217069fb3.RootFolder.AddSubFolder(_strSourceFileName);
+                        _fi = outputPst.RootFolder.AddSubFolder(_strSourceFileName);
                         folderInfo_Write = _fi;
-                        c174de96ed7d7c025c7ffba358ea9e58b = folderInfo_Write;
+                        splitRootFolder = folderInfo_Write;
                     }
                     catch
                     {
@@ -332,14 +332,14 @@ namespace PSTConverterWizard
                 {
                     // The file is opened writable, and the source-named subfolder is reused if
                     // present, so repeated years from the same source merge into one tree.
-                    c9b4525c8cd86d004a7edd4c217069fb3 = PersonalStorage.FromFile(tempSpitPath, true);
-                    folderInfo_Write = c9b4525c8cd86d004a7edd4c217069fb3.RootFolder;
+                    outputPst = PersonalStorage.FromFile(tempSpitPath, true);
+                    folderInfo_Write = outputPst.RootFolder;
 
                     string _strSourceFileName = string.Empty;
-                    int _intSrcLastBackSlash = cc635e13c9bdbbb2b1d1c2280754cef63.LastIndexOf('\\');
+                    int _intSrcLastBackSlash = strCurrentSourceFile.LastIndexOf('\\');
                     if (_intSrcLastBackSlash != -1)
                     {
-                        _strSourceFileName = cc635e13c9bdbbb2b1d1c2280754cef63.Substring(_intSrcLastBackSlash + 1);
+                        _strSourceFileName = strCurrentSourceFile.Substring(_intSrcLastBackSlash + 1);
                         int _intfileextLastDot = _strSourceFileName.LastIndexOf(".");
                         if (_intfileextLastDot == -1)
                             _intfileextLastDot = 0;
@@ -352,15 +352,15 @@ namespace PSTConverterWizard
                         FolderInfo temp_fi = null;
                         // Looking the folder up first avoids adding a second folder with the same
                         // name when the file is reopened.
-                        FolderInfo _fi_returned = c9b4525c8cd86d004a7edd4c217069fb3.RootFolder.GetSubFolder(_strSourceFileName);
+                        FolderInfo _fi_returned = outputPst.RootFolder.GetSubFolder(_strSourceFileName);
                         if (_fi_returned == null)
-                            temp_fi = c9b4525c8cd86d004a7edd4c217069fb3.RootFolder.AddSubFolder(_strSourceFileName);
+                            temp_fi = outputPst.RootFolder.AddSubFolder(_strSourceFileName);
                         else
                             temp_fi = _fi_returned;
                         
                         folderInfo_Write = temp_fi;
 
-                        c174de96ed7d7c025c7ffba358ea9e58b = folderInfo_Write;
+                        splitRootFolder = folderInfo_Write;
                     }
                     catch
                     {
@@ -451,13 +451,13 @@ namespace PSTConverterWizard
             {
                 // The size is read from the file currently being written. The name of the next
                 // split is built from the base path in the other field.
-                long checkpstsize = new System.IO.FileInfo(c32c5d221615dd079ecf95252c825d28c).Length;
+                long checkpstsize = new System.IO.FileInfo(strCurrentPstFile).Length;
 
                 // Sizes are binary gigabytes: 2 GiB = 2,147,483,648 bytes, and 5, 10 and 20 GiB
                 // follow below. Any option value outside 0 to 3 keeps 2 GiB.
                 long splitSize = 2147483648;
 
-                switch (c83fd0c66ddfb0e59afd90c7d488cebd7)
+                switch (splitSizeOption)
                 {
                     case 0:
                         splitSize = 2147483648;
@@ -477,33 +477,33 @@ namespace PSTConverterWizard
                 // split file can end up somewhat larger than the limit.
                 if (checkpstsize > splitSize)
                 {
-                    cb1bbe43092b24992f8475d439f3e0fe9 = true;                  // PST is broken into smaller PST files
+                    bPstSplit = true;                  // PST is broken into smaller PST files
                     // The counter is shared across calls, so names keep counting upward: with
                     // "C:\out\a.pst" the splits are "a_1.pst", "a_2.pst" and so on.
-                    ca902b4f32e2306a5dbafe434a7d16224++;
+                    splitCount++;
 
                     // Dispose the current PST file; Since a new PST file is being created.
-                    c9b4525c8cd86d004a7edd4c217069fb3.Dispose();
+                    outputPst.Dispose();
 
                     // Create a new filePath
-                    string tempPath = c104f04f29caf7ca0b5e761dae5b913d0;
+                    string tempPath = strPstFilePath;
                     // Drops the four-character ".pst" extension from the base path before adding
                     // the part number.
                     tempPath = tempPath.Remove(tempPath.Length - 4, 4);
-                    tempPath = tempPath + "_" + ca902b4f32e2306a5dbafe434a7d16224.ToString() + ".pst";
-                    c32c5d221615dd079ecf95252c825d28c = tempPath;
+                    tempPath = tempPath + "_" + splitCount.ToString() + ".pst";
+                    strCurrentPstFile = tempPath;
 
                     // Create a new PST file
-                    c9b4525c8cd86d004a7edd4c217069fb3 = PersonalStorage.Create(tempPath, FileFormatVersion.Unicode);
+                    outputPst = PersonalStorage.Create(tempPath, FileFormatVersion.Unicode);
 
-                    string newPSTDisplayName = cef1f5fd459a93e570b40dd79de2964f0 + "_" + ca902b4f32e2306a5dbafe434a7d16224.ToString();
-                    c9b4525c8cd86d004a7edd4c217069fb3.Store.ChangeDisplayName(newPSTDisplayName);
+                    string newPSTDisplayName = strPstDisplayName + "_" + splitCount.ToString();
+                    outputPst.Store.ChangeDisplayName(newPSTDisplayName);
 
                     string _strSourceFileName = string.Empty;
-                    int _intSrcLastBackSlash = cc635e13c9bdbbb2b1d1c2280754cef63.LastIndexOf('\\');
+                    int _intSrcLastBackSlash = strCurrentSourceFile.LastIndexOf('\\');
                     if (_intSrcLastBackSlash != -1)
                     {
-                        _strSourceFileName = cc635e13c9bdbbb2b1d1c2280754cef63.Substring(_intSrcLastBackSlash + 1);
+                        _strSourceFileName = strCurrentSourceFile.Substring(_intSrcLastBackSlash + 1);
                         int _intfileextLastDot = _strSourceFileName.LastIndexOf(".");
                         if (_intfileextLastDot == -1)
                             _intfileextLastDot = 0;
@@ -517,9 +517,9 @@ namespace PSTConverterWizard
                     try
                     {
                         FolderInfo _fi;
-                        _fi = c9b4525c8cd86d004a7edd4c217069fb3.RootFolder.AddSubFolder(_strSourceFileName);
+                        _fi = outputPst.RootFolder.AddSubFolder(_strSourceFileName);
                         folderInfo_Write = _fi;
-                        c174de96ed7d7c025c7ffba358ea9e58b = folderInfo_Write;
+                        splitRootFolder = folderInfo_Write;
                     }
                     catch
                     {

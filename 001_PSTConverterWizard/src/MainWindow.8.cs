@@ -35,7 +35,7 @@ public partial class MainWindow : Form
                     // This check runs before any output folder is created, so when it is set no
                     // file at or after this index is touched and control goes straight to the
                     // summary below.
-                    if (ce10489e5b3f9028d2886f18182e3d2cb)
+                    if (stopRequested)
                     {
                         break;
                     }
@@ -57,13 +57,13 @@ public partial class MainWindow : Form
 
                     // When checked, every input writes into the same output folder. Otherwise each
                     // input gets its own subfolder named after the file.
-                    if (ccd0015f803a63f23c0338071a66b9f62.Checked == true)
+                    if (chkOneOutputFolder.Checked == true)
                     {
-                        strFilePath = ca56451a33cef7e67a4cd8d721b11baf7.Text;
+                        strFilePath = tbOutputFolder.Text;
                     }
                     else
                     {
-                        strFilePath = ca56451a33cef7e67a4cd8d721b11baf7.Text + "\\" + strFileName;
+                        strFilePath = tbOutputFolder.Text + "\\" + strFileName;
                         // CreateDirectory does not fail when the folder already exists, so running
                         // the same input twice reuses the folder.
                         System.IO.DirectoryInfo Dir = System.IO.Directory.CreateDirectory(strFilePath);
@@ -96,7 +96,7 @@ public partial class MainWindow : Form
                         // This is tested only on the storage branch, after a file finishes. When
                         // it is set, the remaining files are skipped and the else branch at the
                         // end of the method reruns the whole list.
-                        if (cf2c51b23b6c0746dd33236c43c5520a9)
+                        if (m_bTerminate)
                         {
                             break;
                         }
@@ -110,46 +110,46 @@ public partial class MainWindow : Form
 
             // The summary, log lines and explorer windows appear only on a run that did not ask
             // for a restart.
-            if (cf2c51b23b6c0746dd33236c43c5520a9 == false)
+            if (m_bTerminate == false)
             {
                 string Msg;
 
-                if (ce10489e5b3f9028d2886f18182e3d2cb == true)
+                if (stopRequested == true)
                     Msg = " NOTE : Evaluation Mode, Upgrade your Purchased Serial Code To Convert Without Any Limitations." + "\n\nYour Output Files Are @ \n";
                 else
                     Msg = "Your Output Files Are @";
 
                 // The message shows the trimmed output path, while outputFolder below keeps the
                 // untrimmed text for the existence check.
-                Msg = Msg + "\n" + ca56451a33cef7e67a4cd8d721b11baf7.Text.Trim();
+                Msg = Msg + "\n" + tbOutputFolder.Text.Trim();
 
                 try
                 {
-                    string contents = " - " + ca56451a33cef7e67a4cd8d721b11baf7.Text.Trim();
+                    string contents = " - " + tbOutputFolder.Text.Trim();
                     FormLogs(contents);
 
-                    if (ce10489e5b3f9028d2886f18182e3d2cb == true)
+                    if (stopRequested == true)
                         FormLogs("Mode: Evaluation");
                     else
                         FormLogs("Mode: Full");
                 }
                 catch { }
 
-                string outputFolder = ca56451a33cef7e67a4cd8d721b11baf7.Text;
+                string outputFolder = tbOutputFolder.Text;
 
                 // Runs before the modal boxes, so the finish state is set while the user is still
                 // reading the notice.
                 ConversionfinishMsg();
 
-                TopMostMessageBox.Show(Msg, cd0ae8e3ba78a411d849ed496e5266f0b);
+                TopMostMessageBox.Show(Msg, appName);
 
-                if (cb8a273365661024d38e0a583297734c2 == true)
+                if (showFollowUpMessage == true)
                 {
                     string Message = "\t\t   DONE\n\n";
                     Message += "If you like this tool, pls. see more products here at https://www.vendor.example/" + "\n\n";
                     Message += "Do you wish to clear the selections now for next Transfer?";
                     // The answer to the clear-selections question is not read here.
-                    DialogResult dialogResult = TopMostMessageBox.Show(Message, cd0ae8e3ba78a411d849ed496e5266f0b);
+                    DialogResult dialogResult = TopMostMessageBox.Show(Message, appName);
                 }
 
                 // strInstallationPath is joined without a separator, so it must already end with
@@ -174,15 +174,15 @@ public partial class MainWindow : Form
                 {
                     // This must be cleared before the recursive call. Otherwise the new run would
                     // take this branch again and never reach the summary.
-                    cf2c51b23b6c0746dd33236c43c5520a9 = false;
-                    caf5f75f209e15e90e94ac73d07cddcc0 = true;
+                    m_bTerminate = false;
+                    bTerminatedByUserDuringCustomerVault = true;
 
                     try
                     {
                         // Without the recursive flag, Directory.Delete removes only an empty
                         // folder. A non-empty folder throws, the error is ignored, and the rerun
                         // writes into the existing contents.
-                        Directory.Delete(ca56451a33cef7e67a4cd8d721b11baf7.Text);
+                        Directory.Delete(tbOutputFolder.Text);
                     }
                     catch
                     {
@@ -230,7 +230,7 @@ public partial class MainWindow : Form
 
                     }
                     // When set, nothing at or after this index is processed.
-                    if (ce10489e5b3f9028d2886f18182e3d2cb)
+                    if (stopRequested)
                     {
                         break;
                     }
@@ -247,13 +247,13 @@ public partial class MainWindow : Form
 
                     string strFilePath = "";
 
-                    if (ccd0015f803a63f23c0338071a66b9f62.Checked == true)
+                    if (chkOneOutputFolder.Checked == true)
                     {
-                        strFilePath = ca56451a33cef7e67a4cd8d721b11baf7.Text;
+                        strFilePath = tbOutputFolder.Text;
                     }
                     else
                     {
-                        strFilePath = ca56451a33cef7e67a4cd8d721b11baf7.Text + "\\" + strFileName;
+                        strFilePath = tbOutputFolder.Text + "\\" + strFileName;
                         System.IO.DirectoryInfo Dir = System.IO.Directory.CreateDirectory(strFilePath);
                     }
 
@@ -280,7 +280,7 @@ public partial class MainWindow : Form
                         }
 
                         // When set, the remaining files are skipped and the list is rerun below.
-                        if (cf2c51b23b6c0746dd33236c43c5520a9)
+                        if (m_bTerminate)
                         {
                             break;
                         }
@@ -292,42 +292,42 @@ public partial class MainWindow : Form
                 }
             }
 
-            if (cf2c51b23b6c0746dd33236c43c5520a9 == false)
+            if (m_bTerminate == false)
             {
                 string Msg;
 
-                if (ce10489e5b3f9028d2886f18182e3d2cb == true)
+                if (stopRequested == true)
                     Msg = " NOTE : Evaluation Mode, Upgrade your Purchased Serial Code To Convert Without Any Limitations." + "\n\nYour Output Files Are @ \n";
                 else
                     Msg = "Your Output Files Are @";
 
-                Msg = Msg + "\n" + ca56451a33cef7e67a4cd8d721b11baf7.Text.Trim();
+                Msg = Msg + "\n" + tbOutputFolder.Text.Trim();
 
                 try
                 {
-                    string contents = " - " + ca56451a33cef7e67a4cd8d721b11baf7.Text.Trim();
+                    string contents = " - " + tbOutputFolder.Text.Trim();
                     FormLogs(contents);
 
-                    if (ce10489e5b3f9028d2886f18182e3d2cb == true)
+                    if (stopRequested == true)
                         FormLogs("Mode: Evaluation");
                     else
                         FormLogs("Mode: Full");
                 }
                 catch { }
 
-                string outputFolder = ca56451a33cef7e67a4cd8d721b11baf7.Text;
+                string outputFolder = tbOutputFolder.Text;
 
                 ConversionfinishMsg();
 
                 // The result of this box is not used afterwards.
-                DialogResult dialogResult = TopMostMessageBox.Show(Msg, cd0ae8e3ba78a411d849ed496e5266f0b);
+                DialogResult dialogResult = TopMostMessageBox.Show(Msg, appName);
 
-                if (cb8a273365661024d38e0a583297734c2 == true)
+                if (showFollowUpMessage == true)
                 {
                     string Message = "\t\t   DONE\n\n";
                     Message += "If you like this tool, pls. see more products here at https://www.vendor.example/" + "\n\n";
                     Message += "Do you wish to clear the selections now for next Transfer?";
-                    TopMostMessageBox.Show(Message, cd0ae8e3ba78a411d849ed496e5266f0b);
+                    TopMostMessageBox.Show(Message, appName);
                 }
 
                 // strInstallationPath must end with a separator.
@@ -348,13 +348,13 @@ public partial class MainWindow : Form
                 try
                 {
                     // This must be cleared before recursing, or the rerun would restart again.
-                    cf2c51b23b6c0746dd33236c43c5520a9 = false;
-                    caf5f75f209e15e90e94ac73d07cddcc0 = true;
+                    m_bTerminate = false;
+                    bTerminatedByUserDuringCustomerVault = true;
 
                     try
                     {
                         // Only an empty folder is removed. Failures are ignored.
-                        Directory.Delete(ca56451a33cef7e67a4cd8d721b11baf7.Text);
+                        Directory.Delete(tbOutputFolder.Text);
                     }
                     catch
                     {
@@ -396,7 +396,7 @@ public partial class MainWindow : Form
 
                     }
                     // When set, nothing at or after this index is processed.
-                    if (ce10489e5b3f9028d2886f18182e3d2cb)
+                    if (stopRequested)
                     {
                         break;
                     }
@@ -413,13 +413,13 @@ public partial class MainWindow : Form
 
                     string strFilePath = "";
 
-                    if (ccd0015f803a63f23c0338071a66b9f62.Checked == true)
+                    if (chkOneOutputFolder.Checked == true)
                     {
-                        strFilePath = ca56451a33cef7e67a4cd8d721b11baf7.Text;
+                        strFilePath = tbOutputFolder.Text;
                     }
                     else
                     {
-                        strFilePath = ca56451a33cef7e67a4cd8d721b11baf7.Text + "\\" + strFileName;
+                        strFilePath = tbOutputFolder.Text + "\\" + strFileName;
                         System.IO.DirectoryInfo Dir = System.IO.Directory.CreateDirectory(strFilePath);
                     }
 
@@ -446,7 +446,7 @@ public partial class MainWindow : Form
                         }
 
                         // When set, the remaining files are skipped and the list is rerun below.
-                        if (cf2c51b23b6c0746dd33236c43c5520a9)
+                        if (m_bTerminate)
                         {
                             break;
                         }
@@ -458,42 +458,42 @@ public partial class MainWindow : Form
                 }
             }
 
-            if (cf2c51b23b6c0746dd33236c43c5520a9 == false)
+            if (m_bTerminate == false)
             {
                 string Msg;
 
-                if (ce10489e5b3f9028d2886f18182e3d2cb == true)
+                if (stopRequested == true)
                     Msg = " NOTE : Evaluation Mode, Upgrade your Purchased Serial Code To Convert Without Any Limitations." + "\n\nYour Output Files Are @ \n";
                 else
                     Msg = "Your Output Files Are @";
 
-                Msg = Msg + "\n" + ca56451a33cef7e67a4cd8d721b11baf7.Text.Trim();
+                Msg = Msg + "\n" + tbOutputFolder.Text.Trim();
 
                 try
                 {
-                    string contents = " - " + ca56451a33cef7e67a4cd8d721b11baf7.Text.Trim();
+                    string contents = " - " + tbOutputFolder.Text.Trim();
                     FormLogs(contents);
 
-                    if (ce10489e5b3f9028d2886f18182e3d2cb == true)
+                    if (stopRequested == true)
                         FormLogs("Mode: Evaluation");
                     else
                         FormLogs("Mode: Full");
                 }
                 catch { }
 
-                string outputFolder = ca56451a33cef7e67a4cd8d721b11baf7.Text;
+                string outputFolder = tbOutputFolder.Text;
 
                 ConversionfinishMsg();
 
-                DialogResult dialogResult = TopMostMessageBox.Show(Msg, cd0ae8e3ba78a411d849ed496e5266f0b);
+                DialogResult dialogResult = TopMostMessageBox.Show(Msg, appName);
 
-                if (cb8a273365661024d38e0a583297734c2 == true)
+                if (showFollowUpMessage == true)
                 {
                     string Message = "\t\t   DONE\n\n";
                     Message += "If you like this tool, pls. see more products here at https://www.vendor.example/" + "\n\n";
                     Message += "Do you wish to clear the selections now for next Transfer?";
                     // This overwrites the earlier result, and neither value is read afterwards.
-                    dialogResult = TopMostMessageBox.Show(Message, cd0ae8e3ba78a411d849ed496e5266f0b);
+                    dialogResult = TopMostMessageBox.Show(Message, appName);
                 }
 
                 // strInstallationPath must end with a separator.
@@ -514,13 +514,13 @@ public partial class MainWindow : Form
                 try
                 {
                     // This must be cleared before recursing, or the rerun would restart again.
-                    cf2c51b23b6c0746dd33236c43c5520a9 = false;
-                    caf5f75f209e15e90e94ac73d07cddcc0 = true;
+                    m_bTerminate = false;
+                    bTerminatedByUserDuringCustomerVault = true;
 
                     try
                     {
                         // Only an empty folder is removed. Failures are ignored.
-                        Directory.Delete(ca56451a33cef7e67a4cd8d721b11baf7.Text);
+                        Directory.Delete(tbOutputFolder.Text);
                     }
                     catch
                     {
@@ -562,7 +562,7 @@ public partial class MainWindow : Form
 
                     }
                     // When set, nothing at or after this index is processed.
-                    if (ce10489e5b3f9028d2886f18182e3d2cb)
+                    if (stopRequested)
                     {
                         break;
                     }
@@ -579,13 +579,13 @@ public partial class MainWindow : Form
 
                     string strFilePath = "";
 
-                    if (ccd0015f803a63f23c0338071a66b9f62.Checked == true)
+                    if (chkOneOutputFolder.Checked == true)
                     {
-                        strFilePath = ca56451a33cef7e67a4cd8d721b11baf7.Text;
+                        strFilePath = tbOutputFolder.Text;
                     }
                     else
                     {
-                        strFilePath = ca56451a33cef7e67a4cd8d721b11baf7.Text + "\\" + strFileName;
+                        strFilePath = tbOutputFolder.Text + "\\" + strFileName;
                         System.IO.DirectoryInfo Dir = System.IO.Directory.CreateDirectory(strFilePath);
                     }
 
@@ -612,7 +612,7 @@ public partial class MainWindow : Form
                         }
 
                         // When set, the remaining files are skipped and the list is rerun below.
-                        if (cf2c51b23b6c0746dd33236c43c5520a9)
+                        if (m_bTerminate)
                         {
                             break;
                         }
@@ -624,41 +624,41 @@ public partial class MainWindow : Form
                 }
             }
 
-            if (cf2c51b23b6c0746dd33236c43c5520a9 == false)
+            if (m_bTerminate == false)
             {
                 string Msg;
 
-                if (ce10489e5b3f9028d2886f18182e3d2cb == true)
+                if (stopRequested == true)
                     Msg = " NOTE : Evaluation Mode, Upgrade your Purchased Serial Code To Convert Without Any Limitations." + "\n\nYour Output Files Are @ \n";
                 else
                     Msg = "Your Output Files Are @";
 
-                Msg = Msg + "\n" + ca56451a33cef7e67a4cd8d721b11baf7.Text.Trim();
+                Msg = Msg + "\n" + tbOutputFolder.Text.Trim();
 
                 try
                 {
-                    string contents = " - " + ca56451a33cef7e67a4cd8d721b11baf7.Text.Trim();
+                    string contents = " - " + tbOutputFolder.Text.Trim();
                     FormLogs(contents);
 
-                    if (ce10489e5b3f9028d2886f18182e3d2cb == true)
+                    if (stopRequested == true)
                         FormLogs("Mode: Evaluation");
                     else
                         FormLogs("Mode: Full");
                 }
                 catch { }
 
-                string outputFolder = ca56451a33cef7e67a4cd8d721b11baf7.Text;
+                string outputFolder = tbOutputFolder.Text;
 
                 ConversionfinishMsg();
 
-                TopMostMessageBox.Show(Msg, cd0ae8e3ba78a411d849ed496e5266f0b);
+                TopMostMessageBox.Show(Msg, appName);
 
-                if (cb8a273365661024d38e0a583297734c2 == true)
+                if (showFollowUpMessage == true)
                 {
                     string Message = "\t\t   DONE\n\n";
                     Message += "If you like this tool, pls. see more products here at https://www.vendor.example/" + "\n\n";
                     Message += "Do you wish to clear the selections now for next Transfer?";
-                    DialogResult dialogResult = TopMostMessageBox.Show(Message, cd0ae8e3ba78a411d849ed496e5266f0b);
+                    DialogResult dialogResult = TopMostMessageBox.Show(Message, appName);
                 }
 
                 // strInstallationPath must end with a separator.
@@ -679,13 +679,13 @@ public partial class MainWindow : Form
                 try
                 {
                     // This must be cleared before recursing, or the rerun would restart again.
-                    cf2c51b23b6c0746dd33236c43c5520a9 = false;
-                    caf5f75f209e15e90e94ac73d07cddcc0 = true;
+                    m_bTerminate = false;
+                    bTerminatedByUserDuringCustomerVault = true;
 
                     try
                     {
                         // Only an empty folder is removed. Failures are ignored.
-                        Directory.Delete(ca56451a33cef7e67a4cd8d721b11baf7.Text);
+                        Directory.Delete(tbOutputFolder.Text);
                     }
                     catch
                     {
@@ -727,7 +727,7 @@ public partial class MainWindow : Form
 
                     }
                     // When set, nothing at or after this index is processed.
-                    if (ce10489e5b3f9028d2886f18182e3d2cb)
+                    if (stopRequested)
                     {
                         break;
                     }
@@ -744,13 +744,13 @@ public partial class MainWindow : Form
 
                     string strFilePath = "";
 
-                    if (ccd0015f803a63f23c0338071a66b9f62.Checked == true)
+                    if (chkOneOutputFolder.Checked == true)
                     {
-                        strFilePath = ca56451a33cef7e67a4cd8d721b11baf7.Text;
+                        strFilePath = tbOutputFolder.Text;
                     }
                     else
                     {
-                        strFilePath = ca56451a33cef7e67a4cd8d721b11baf7.Text + "\\" + strFileName;
+                        strFilePath = tbOutputFolder.Text + "\\" + strFileName;
                         System.IO.DirectoryInfo Dir = System.IO.Directory.CreateDirectory(strFilePath);
                     }
 
@@ -777,7 +777,7 @@ public partial class MainWindow : Form
                         }
 
                         // When set, the remaining files are skipped and the list is rerun below.
-                        if (cf2c51b23b6c0746dd33236c43c5520a9)
+                        if (m_bTerminate)
                         {
                             break;
                         }
@@ -789,41 +789,41 @@ public partial class MainWindow : Form
                 }
             }
 
-            if (cf2c51b23b6c0746dd33236c43c5520a9 == false)
+            if (m_bTerminate == false)
             {
                 string Msg;
 
-                if (ce10489e5b3f9028d2886f18182e3d2cb == true)
+                if (stopRequested == true)
                     Msg = " NOTE : Evaluation Mode, Upgrade your Purchased Serial Code To Convert Without Any Limitations." + "\n\nYour Output Files Are @ \n";
                 else
                     Msg = "Your Output Files Are @";
 
-                Msg = Msg + "\n" + ca56451a33cef7e67a4cd8d721b11baf7.Text.Trim();
+                Msg = Msg + "\n" + tbOutputFolder.Text.Trim();
 
                 try
                 {
-                    string contents = " - " + ca56451a33cef7e67a4cd8d721b11baf7.Text.Trim();
+                    string contents = " - " + tbOutputFolder.Text.Trim();
                     FormLogs(contents);
 
-                    if (ce10489e5b3f9028d2886f18182e3d2cb == true)
+                    if (stopRequested == true)
                         FormLogs("Mode: Evaluation");
                     else
                         FormLogs("Mode: Full");
                 }
                 catch { }
 
-                string outputFolder = ca56451a33cef7e67a4cd8d721b11baf7.Text;
+                string outputFolder = tbOutputFolder.Text;
 
                 ConversionfinishMsg();
 
-                TopMostMessageBox.Show(Msg, cd0ae8e3ba78a411d849ed496e5266f0b);
+                TopMostMessageBox.Show(Msg, appName);
 
-                if (cb8a273365661024d38e0a583297734c2 == true)
+                if (showFollowUpMessage == true)
                 {
                     string Message = "\t\t   DONE\n\n";
                     Message += "If you like this tool, pls. see more products here at https://www.vendor.example/" + "\n\n";
                     Message += "Do you wish to clear the selections now for next Transfer?";
-                    TopMostMessageBox.Show(Message, cd0ae8e3ba78a411d849ed496e5266f0b);
+                    TopMostMessageBox.Show(Message, appName);
                 }
 
                 // strInstallationPath must end with a separator.
@@ -844,13 +844,13 @@ public partial class MainWindow : Form
                 try
                 {
                     // This must be cleared before recursing, or the rerun would restart again.
-                    cf2c51b23b6c0746dd33236c43c5520a9 = false;
-                    caf5f75f209e15e90e94ac73d07cddcc0 = true;
+                    m_bTerminate = false;
+                    bTerminatedByUserDuringCustomerVault = true;
 
                     try
                     {
                         // Only an empty folder is removed. Failures are ignored.
-                        Directory.Delete(ca56451a33cef7e67a4cd8d721b11baf7.Text);
+                        Directory.Delete(tbOutputFolder.Text);
                     }
                     catch
                     {

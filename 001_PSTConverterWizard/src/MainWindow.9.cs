@@ -12,7 +12,7 @@ namespace PSTConverterWizard
         /// Runs one conversion pass over every file in srcMboxFiles, passing code 26 to both folder
         /// readers. Each file is handled in its own try block, so an exception in one file skips
         /// only that file and the loop goes on to the next. After the loop, the value of
-        /// cf2c51b23b6c0746dd33236c43c5520a9 decides between the completion path and the stop path.
+        /// m_bTerminate decides between the completion path and the terminate path.
         /// </summary>
         private void Execute_Click_MBOX_EML_EMLH()
         {
@@ -32,7 +32,7 @@ namespace PSTConverterWizard
                         // This check comes after the status line, so the source path is logged
                         // even for the file where the loop stops. Once this flag is true, no later
                         // file is started.
-                        if (ce10489e5b3f9028d2886f18182e3d2cb == true) break;
+                        if (stopRequested == true) break;
                         string s = string.Empty;
                         // Takes the file name after the last backslash, for example
                         // "C:\mail\box.mbox" gives "box.mbox". A path with no backslash leaves s
@@ -48,11 +48,11 @@ namespace PSTConverterWizard
                         // output folder. Otherwise each file gets its own subfolder named after
                         // the source file. CreateDirectory does nothing if that folder already
                         // exists.
-                        if (ccd0015f803a63f23c0338071a66b9f62.Checked == true)
-                            outputstr = ca56451a33cef7e67a4cd8d721b11baf7.Text;
+                        if (chkOneOutputFolder.Checked == true)
+                            outputstr = tbOutputFolder.Text;
                         else
                         {
-                            outputstr = (ca56451a33cef7e67a4cd8d721b11baf7.Text + "\\" + s);
+                            outputstr = (tbOutputFolder.Text + "\\" + s);
                             DirectoryInfo dir = Directory.CreateDirectory(outputstr);
                         }
 
@@ -79,9 +79,9 @@ namespace PSTConverterWizard
                                 // Disposed whether or not the read throws, so the file is not left open.
                                 personalStorage.Dispose();
                             }
-                            // This stop check sits only in the storage branch, so message files
+                            // This terminate check sits only in the storage branch, so message files
                             // are not checked here between files.
-                            if (cf2c51b23b6c0746dd33236c43c5520a9 == true) break;
+                            if (m_bTerminate == true) break;
                         }
                     }
                     catch (Exception ex)
@@ -90,23 +90,23 @@ namespace PSTConverterWizard
                     }
                 }
 
-                // The completion path runs only when the stop flag is still false after the loop.
-                if (cf2c51b23b6c0746dd33236c43c5520a9 == false)
+                // The completion path runs only when the terminate flag is still false after the loop.
+                if (m_bTerminate == false)
                 {
                     string strMsg;
-                    if (ce10489e5b3f9028d2886f18182e3d2cb == true)
+                    if (stopRequested == true)
                         strMsg = "Finished successfully!\r\n";
                     else
                         strMsg = "Finished.\r\n";
                     // The summary names the text of the output box with its whitespace trimmed.
-                    strMsg += "Converted .CSV File is :" + ca56451a33cef7e67a4cd8d721b11baf7.Text.Trim();
+                    strMsg += "Converted .CSV File is :" + tbOutputFolder.Text.Trim();
 
                     try
                     {
-                        string msg = ("\r\nFinished Successfully!\r\n" + "Target File(s) :" + ca56451a33cef7e67a4cd8d721b11baf7.Text.Trim());
+                        string msg = ("\r\nFinished Successfully!\r\n" + "Target File(s) :" + tbOutputFolder.Text.Trim());
                         UpdateStatus(msg);
 
-                        if (ce10489e5b3f9028d2886f18182e3d2cb == true)
+                        if (stopRequested == true)
                         {
                             UpdateStatus("All selected PST files are successfully converted to CSV format!");
                         }
@@ -116,18 +116,18 @@ namespace PSTConverterWizard
                         }
                     }
                     catch { }
-                    string strOutputFileCSV = ca56451a33cef7e67a4cd8d721b11baf7.Text;
+                    string strOutputFileCSV = tbOutputFolder.Text;
                     // The counters are stopped before the modal message box, so the time spent
                     // waiting on the user is not included.
                     StopCPUAndMemoryCounter();
 
-                    System.Windows.Forms.DialogResult result = TopMostMessageBox.Show(strMsg, cd0ae8e3ba78a411d849ed496e5266f0b);
+                    System.Windows.Forms.DialogResult result = TopMostMessageBox.Show(strMsg, appName);
 
                     // When this flag is true, a second message box follows the first one.
-                    if (cb8a273365661024d38e0a583297734c2 == true)
+                    if (showFollowUpMessage == true)
                     {
                         strMsg = "\r\nFinished Successfully! \r\n";
-                        result = TopMostMessageBox.Show(strMsg, cd0ae8e3ba78a411d849ed496e5266f0b);
+                        result = TopMostMessageBox.Show(strMsg, appName);
                     }
 
                     // The log path is built by plain concatenation, so strInstallationPath must
@@ -145,13 +145,13 @@ namespace PSTConverterWizard
                 }
                 else
                 {
-                    // Stop path. The stop flag is reset and caf5f75f209e15e90e94ac73d07cddcc0 is
+                    // Terminate path. The terminate flag is reset and bTerminatedByUserDuringCustomerVault is
                     // set before any cleanup, so both values are in place even if the cleanup
                     // throws.
                     try
                     {
-                        cf2c51b23b6c0746dd33236c43c5520a9 = false;
-                        caf5f75f209e15e90e94ac73d07cddcc0 = true;
+                        m_bTerminate = false;
+                        bTerminatedByUserDuringCustomerVault = true;
 
                         //-------------Delete the directory if conversion is stopped-------------------F2301
                         try
@@ -159,7 +159,7 @@ namespace PSTConverterWizard
                             // Directory.Delete without the recursive flag removes only an empty
                             // folder. Otherwise it throws, and the empty catch leaves the folder
                             // where it is.
-                            System.IO.Directory.Delete(ca56451a33cef7e67a4cd8d721b11baf7.Text);
+                            System.IO.Directory.Delete(tbOutputFolder.Text);
                         }
                         catch
                         {
@@ -200,7 +200,7 @@ namespace PSTConverterWizard
                         catch { }
 
                         // Checked at the start of each file, after its status line is written.
-                        if (ce10489e5b3f9028d2886f18182e3d2cb == true) break;
+                        if (stopRequested == true) break;
                         string s = string.Empty;
                         int j = srcMboxFiles[i].ToString().LastIndexOf('\\');
                         if (j != -1)
@@ -210,11 +210,11 @@ namespace PSTConverterWizard
                         string outputstr;
                         // With the box checked, all files share one output folder. Otherwise each
                         // file's output goes into a subfolder named after the file.
-                        if (ccd0015f803a63f23c0338071a66b9f62.Checked == true)
-                            outputstr = ca56451a33cef7e67a4cd8d721b11baf7.Text;
+                        if (chkOneOutputFolder.Checked == true)
+                            outputstr = tbOutputFolder.Text;
                         else
                         {
-                            outputstr = (ca56451a33cef7e67a4cd8d721b11baf7.Text + "\\" + s);
+                            outputstr = (tbOutputFolder.Text + "\\" + s);
                             DirectoryInfo dir = Directory.CreateDirectory(outputstr);
                         }
 
@@ -238,8 +238,8 @@ namespace PSTConverterWizard
                                 // Disposed whether or not the read throws, so the file is not left open.
                                 personalStorage.Dispose();
                             }
-                            // Stops the loop after a storage file once the stop flag has been set.
-                            if (cf2c51b23b6c0746dd33236c43c5520a9 == true) break;
+                            // Stops the loop after a storage file once the terminate flag has been set.
+                            if (m_bTerminate == true) break;
                         }
                     }
                     catch (Exception ex)
@@ -248,21 +248,21 @@ namespace PSTConverterWizard
                     }
                 }
 
-                if (cf2c51b23b6c0746dd33236c43c5520a9 == false)
+                if (m_bTerminate == false)
                 {
                     string strMsg;
-                    if (ce10489e5b3f9028d2886f18182e3d2cb == true)
+                    if (stopRequested == true)
                         strMsg = "Finished successfully!\r\n";
                     else
                         strMsg = "Finished.\r\n";
-                    strMsg += "Converted .CSV File is :" + ca56451a33cef7e67a4cd8d721b11baf7.Text.Trim();
+                    strMsg += "Converted .CSV File is :" + tbOutputFolder.Text.Trim();
 
                     try
                     {
-                        string msg = ("\r\nFinished Successfully!\r\n" + "Target File(s) :" + ca56451a33cef7e67a4cd8d721b11baf7.Text.Trim());
+                        string msg = ("\r\nFinished Successfully!\r\n" + "Target File(s) :" + tbOutputFolder.Text.Trim());
                         UpdateStatus(msg);
 
-                        if (ce10489e5b3f9028d2886f18182e3d2cb == true)
+                        if (stopRequested == true)
                         {
                             UpdateStatus("All selected PST files are successfully converted to CSV format!");
                         }
@@ -272,16 +272,16 @@ namespace PSTConverterWizard
                         }
                     }
                     catch { }
-                    string strOutputFileCSV = ca56451a33cef7e67a4cd8d721b11baf7.Text;
+                    string strOutputFileCSV = tbOutputFolder.Text;
                     // The counters stop before the summary box opens.
                     StopCPUAndMemoryCounter();
 
-                    System.Windows.Forms.DialogResult result = TopMostMessageBox.Show(strMsg, cd0ae8e3ba78a411d849ed496e5266f0b);
+                    System.Windows.Forms.DialogResult result = TopMostMessageBox.Show(strMsg, appName);
 
-                    if (cb8a273365661024d38e0a583297734c2 == true)
+                    if (showFollowUpMessage == true)
                     {
                         strMsg = "\r\nFinished Successfully! \r\n";
-                        result = TopMostMessageBox.Show(strMsg, cd0ae8e3ba78a411d849ed496e5266f0b);
+                        result = TopMostMessageBox.Show(strMsg, appName);
                     }
 
                     string spath = strInstallationPath + @"PSTConverterWizardLogFile.txt";
@@ -298,18 +298,18 @@ namespace PSTConverterWizard
                 {
                     try
                     {
-                        // The stop flag is reset before this method calls itself again. The second
+                        // The terminate flag is reset before this method calls itself again. The second
                         // run therefore walks the file list again and ends in the completion path,
                         // unless the flag is set once more.
-                        cf2c51b23b6c0746dd33236c43c5520a9 = false;
-                        caf5f75f209e15e90e94ac73d07cddcc0 = true;
+                        m_bTerminate = false;
+                        bTerminatedByUserDuringCustomerVault = true;
 
                         //-------------Delete the directory if conversion is stopped-------------------F2301
                         try
                         {
                             // A folder that still holds files makes this call throw, and the empty
                             // catch ignores it.
-                            System.IO.Directory.Delete(ca56451a33cef7e67a4cd8d721b11baf7.Text);
+                            System.IO.Directory.Delete(tbOutputFolder.Text);
                         }
                         catch
                         {
@@ -348,7 +348,7 @@ namespace PSTConverterWizard
                         catch { }
 
                         // Once this flag is set, no further file is started.
-                        if (ce10489e5b3f9028d2886f18182e3d2cb == true) break;
+                        if (stopRequested == true) break;
                         string s = string.Empty;
                         int j = srcMboxFiles[i].ToString().LastIndexOf('\\');
                         if (j != -1)
@@ -358,11 +358,11 @@ namespace PSTConverterWizard
                         string outputstr;
                         // Unchecked means one subfolder per source file. For example, an output of
                         // "D:\out" and a source "a.pst" give "D:\out\a.pst".
-                        if (ccd0015f803a63f23c0338071a66b9f62.Checked == true)
-                            outputstr = ca56451a33cef7e67a4cd8d721b11baf7.Text;
+                        if (chkOneOutputFolder.Checked == true)
+                            outputstr = tbOutputFolder.Text;
                         else
                         {
-                            outputstr = (ca56451a33cef7e67a4cd8d721b11baf7.Text + "\\" + s);
+                            outputstr = (tbOutputFolder.Text + "\\" + s);
                             DirectoryInfo dir = Directory.CreateDirectory(outputstr);
                         }
 
@@ -386,8 +386,8 @@ namespace PSTConverterWizard
                                 // Disposed whether or not the read throws, so the file is not left open.
                                 personalStorage.Dispose();
                             }
-                            // The stop check between storage files.
-                            if (cf2c51b23b6c0746dd33236c43c5520a9 == true) break;
+                            // The terminate check between storage files.
+                            if (m_bTerminate == true) break;
                         }
                     }
                     catch (Exception ex)
@@ -396,21 +396,21 @@ namespace PSTConverterWizard
                     }
                 }
 
-                if (cf2c51b23b6c0746dd33236c43c5520a9 == false)
+                if (m_bTerminate == false)
                 {
                     string strMsg;
-                    if (ce10489e5b3f9028d2886f18182e3d2cb == true)
+                    if (stopRequested == true)
                         strMsg = "Finished successfully!\r\n";
                     else
                         strMsg = "Finished.\r\n";
-                    strMsg += "Converted .CSV File is :" + ca56451a33cef7e67a4cd8d721b11baf7.Text.Trim();
+                    strMsg += "Converted .CSV File is :" + tbOutputFolder.Text.Trim();
 
                     try
                     {
-                        string msg = ("\r\nFinished Successfully!\r\n" + "Target File(s) :" + ca56451a33cef7e67a4cd8d721b11baf7.Text.Trim());
+                        string msg = ("\r\nFinished Successfully!\r\n" + "Target File(s) :" + tbOutputFolder.Text.Trim());
                         UpdateStatus(msg);
 
-                        if (ce10489e5b3f9028d2886f18182e3d2cb == true)
+                        if (stopRequested == true)
                         {
                             UpdateStatus("All selected PST files are successfully converted to CSV format!");
                         }
@@ -420,16 +420,16 @@ namespace PSTConverterWizard
                         }
                     }
                     catch { }
-                    string strOutputFileCSV = ca56451a33cef7e67a4cd8d721b11baf7.Text;
+                    string strOutputFileCSV = tbOutputFolder.Text;
                     StopCPUAndMemoryCounter();
 
-                    System.Windows.Forms.DialogResult result = TopMostMessageBox.Show(strMsg, cd0ae8e3ba78a411d849ed496e5266f0b);
+                    System.Windows.Forms.DialogResult result = TopMostMessageBox.Show(strMsg, appName);
 
-                    if (cb8a273365661024d38e0a583297734c2 == true)
+                    if (showFollowUpMessage == true)
                     {
                         strMsg = "\r\nFinished Successfully! \r\n";
                         // The result of the second box is not kept.
-                        TopMostMessageBox.Show(strMsg, cd0ae8e3ba78a411d849ed496e5266f0b);
+                        TopMostMessageBox.Show(strMsg, appName);
                     }
 
                     string spath = strInstallationPath + @"PSTConverterWizardLogFile.txt";
@@ -446,15 +446,15 @@ namespace PSTConverterWizard
                 {
                     try
                     {
-                        // The stop flag is reset first, so the call below reaches the completion
-                        // path unless a stop comes again.
-                        cf2c51b23b6c0746dd33236c43c5520a9 = false;
-                        caf5f75f209e15e90e94ac73d07cddcc0 = true;
+                        // The terminate flag is reset first, so the call below reaches the completion
+                        // path unless a terminate comes again.
+                        m_bTerminate = false;
+                        bTerminatedByUserDuringCustomerVault = true;
 
                         //-------------Delete the directory if conversion is stopped-------------------F2301
                         try
                         {
-                            System.IO.Directory.Delete(ca56451a33cef7e67a4cd8d721b11baf7.Text);
+                            System.IO.Directory.Delete(tbOutputFolder.Text);
                         }
                         catch
                         {
@@ -486,9 +486,9 @@ namespace PSTConverterWizard
                 {
                     // The instance is stored in a field rather than a local, so it stays reachable
                     // after this method returns.
-                    c40e501e172c67145766e9779ee57c0ce = new SautinSoft.PdfVision();
-                    c40e501e172c67145766e9779ee57c0ce.Serial = "YOUR-PDFVISION-SERIAL";
-                    c40e501e172c67145766e9779ee57c0ce.PageStyle.PageSize.Auto();
+                    pdfVision = new SautinSoft.PdfVision();
+                    pdfVision.Serial = "YOUR-PDFVISION-SERIAL";
+                    pdfVision.PageStyle.PageSize.Auto();
                 }
                 catch { }
                 for (int i = 0; i < srcMboxFiles.Count; i++)
@@ -503,7 +503,7 @@ namespace PSTConverterWizard
                         catch { }
 
                         // Checked after each file's status line.
-                        if (ce10489e5b3f9028d2886f18182e3d2cb == true) break;
+                        if (stopRequested == true) break;
                         string s = string.Empty;
                         int j = srcMboxFiles[i].ToString().LastIndexOf('\\');
                         if (j != -1)
@@ -512,11 +512,11 @@ namespace PSTConverterWizard
                         }
                         // Starts empty and is then set on both branches below.
                         string outputstr = string.Empty;
-                        if (ccd0015f803a63f23c0338071a66b9f62.Checked == true)
-                            outputstr = ca56451a33cef7e67a4cd8d721b11baf7.Text;
+                        if (chkOneOutputFolder.Checked == true)
+                            outputstr = tbOutputFolder.Text;
                         else
                         {
-                            outputstr = (ca56451a33cef7e67a4cd8d721b11baf7.Text + "\\" + s);
+                            outputstr = (tbOutputFolder.Text + "\\" + s);
                             DirectoryInfo dir = Directory.CreateDirectory(outputstr);
                         }
 
@@ -540,8 +540,8 @@ namespace PSTConverterWizard
                                 // Disposed whether or not the read throws, so the file is not left open.
                                 personalStorage.Dispose();
                             }
-                            // The stop check after a storage file.
-                            if (cf2c51b23b6c0746dd33236c43c5520a9 == true) break;
+                            // The terminate check after a storage file.
+                            if (m_bTerminate == true) break;
                         }
                     }
                     catch (Exception ex)
@@ -550,21 +550,21 @@ namespace PSTConverterWizard
                     }
                 }
 
-                if (cf2c51b23b6c0746dd33236c43c5520a9 == false)
+                if (m_bTerminate == false)
                 {
                     string strMsg;
-                    if (ce10489e5b3f9028d2886f18182e3d2cb == true)
+                    if (stopRequested == true)
                         strMsg = "Finished successfully!\r\n";
                     else
                         strMsg = "Finished.\r\n";
-                    strMsg += "Converted .CSV File is :" + ca56451a33cef7e67a4cd8d721b11baf7.Text.Trim();
+                    strMsg += "Converted .CSV File is :" + tbOutputFolder.Text.Trim();
 
                     try
                     {
-                        string msg = ("\r\nFinished Successfully!\r\n" + "Target File(s) :" + ca56451a33cef7e67a4cd8d721b11baf7.Text.Trim());
+                        string msg = ("\r\nFinished Successfully!\r\n" + "Target File(s) :" + tbOutputFolder.Text.Trim());
                         UpdateStatus(msg);
 
-                        if (ce10489e5b3f9028d2886f18182e3d2cb == true)
+                        if (stopRequested == true)
                         {
                             UpdateStatus("All selected PST files are successfully converted to CSV format!");
                         }
@@ -574,16 +574,16 @@ namespace PSTConverterWizard
                         }
                     }
                     catch { }
-                    string strOutputFileCSV = ca56451a33cef7e67a4cd8d721b11baf7.Text;
+                    string strOutputFileCSV = tbOutputFolder.Text;
                     // The counters stop before the user is asked anything.
                     StopCPUAndMemoryCounter();
 
-                    System.Windows.Forms.DialogResult result = TopMostMessageBox.Show(strMsg, cd0ae8e3ba78a411d849ed496e5266f0b);
+                    System.Windows.Forms.DialogResult result = TopMostMessageBox.Show(strMsg, appName);
 
-                    if (cb8a273365661024d38e0a583297734c2 == true)
+                    if (showFollowUpMessage == true)
                     {
                         strMsg = "\r\nFinished Successfully! \r\n";
-                        result = TopMostMessageBox.Show(strMsg, cd0ae8e3ba78a411d849ed496e5266f0b);
+                        result = TopMostMessageBox.Show(strMsg, appName);
                     }
 
                     string spath = strInstallationPath + @"PSTConverterWizardLogFile.txt";
@@ -600,17 +600,17 @@ namespace PSTConverterWizard
                 {
                     try
                     {
-                        // The stop flag is reset before this method runs again. The PdfVision
+                        // The terminate flag is reset before this method runs again. The PdfVision
                         // instance is also rebuilt on that run.
-                        cf2c51b23b6c0746dd33236c43c5520a9 = false;
-                        caf5f75f209e15e90e94ac73d07cddcc0 = true;
+                        m_bTerminate = false;
+                        bTerminatedByUserDuringCustomerVault = true;
 
                         //-------------Delete the directory if conversion is stopped-------------------F2301
                         try
                         {
                             // Only an empty output folder is removed. Otherwise the exception is
                             // swallowed.
-                            System.IO.Directory.Delete(ca56451a33cef7e67a4cd8d721b11baf7.Text);
+                            System.IO.Directory.Delete(tbOutputFolder.Text);
                         }
                         catch
                         {

@@ -4,38 +4,38 @@ namespace PSTConverterWizard
 
     partial class MainWindow
     {
-        private System.ComponentModel.IContainer c1d316d6be88dd9fa0ecebe7f15122759;
+        private System.ComponentModel.IContainer components;
 
         private MenuStrip menuStrip1;
         private ToolStripMenuItem fileToolStripMenuItem;
         private ToolStripMenuItem settingsToolStripMenuItem;
         private ToolStripMenuItem toolbarSettingsToolStripMenuItem;
         private ToolStripMenuItem closeToolStripMenuItem;
-        private TreeView c200dc2b7dda7a43f58b1459465cc63a8;
+        private TreeView tvImportPST;
         private FlowLayoutPanel panelRight;
         private GroupBox groupBoxConversion;
         private FlowLayoutPanel panelConversion;
         private GroupBox groupBoxImport;
         private FlowLayoutPanel panelImport;
-        private RadioButton cfab4407124c1d0d32a4abd2423ba07ee;
-        private TextBox cfd602587b3ca55eca4c9d81eb32f11d8;
-        private RadioButton c3e6d90e6a20c88d356080cda8cd43dc2;
-        private Label c5831f99f648b6311117e5e0147fc66f5;
-        private Button c48fc126e932a6181e7643752bfec239d;
-        private TextBox c36a30f87111809fc13bb619b5ebde68b;
+        private RadioButton radSelectDir;
+        private TextBox tbSourceDirectory;
+        private RadioButton radSelectSinglePST;
+        private Label labelLook;
+        private Button buttonLook;
+        private TextBox tbDirectory;
         private Button btnLoadSource;
         private CheckBox cbOffices;
         private Button btnCancel;
         private Label textStopImag;
         private ProgressBar pbarImport;
-        private Label c6fafb9872fffc3a3ad281addaf2e05d7;
-        private Label c76ce0492fed0bfc7ed1738c98cf2b4e8;
-        private TextBox ca56451a33cef7e67a4cd8d721b11baf7;
-        private Button cb4d1b5a8a1f116da90aad62d3289519f;
-        private CheckBox c3939bc2febe8ec9296140e3ee1749615;
-        private CheckBox ccd0015f803a63f23c0338071a66b9f62;
-        private CheckBox c4d3dd133789879b7483f71fe52ae7d9c;
-        private CheckBox cbc2bfbf38d4f7235f9509ca278a69351;
+        private Label labelStatus;
+        private Label labelTempDirectory;
+        private TextBox tbOutputFolder;
+        private Button btnBrowseOutput;
+        private CheckBox chkBodyOnly;
+        private CheckBox chkOneOutputFolder;
+        private CheckBox chkPstPerSource;
+        private CheckBox chkPstPerYear;
         private CheckBox cbSelectOpenAdMode;
         private ComboBox cmbOutputFormat;
         private ComboBox cmbSplitSize;
@@ -47,10 +47,10 @@ namespace PSTConverterWizard
         private LinkLabel linkLabel1;
         private LinkLabel linkLabelLogMsgRB;
         private PictureBox pcbLogo;
-        private TextBox c3e4c0b6427cfa2b137af2564eca76c1a;
-        private CheckBox c0e47dde7b734bbdf709295125bf26913;
-        private CheckBox c806d5967fc8dee505d364d897b5326d5;
-        private CheckBox ce07b53e56fe21513dfd8dcfb831e8157;
+        private TextBox tbInfo;
+        private CheckBox chkUnderMailboxRoot;
+        private CheckBox chkMailboxRoot;
+        private CheckBox chkMapMailboxes;
         private Button btnMappingFile;
         private TextBox txtServer;
         private TextBox txtPort;
@@ -68,7 +68,7 @@ namespace PSTConverterWizard
         private ComboBox cbImportDocType;
         private Button btnImport;
         private OpenFileDialog openFileDialog1;
-        private SaveFileDialog c3a32d1d22baab2e4df88a805ae3c22f1;
+        private SaveFileDialog saveFileDialog1;
         private System.ComponentModel.BackgroundWorker backgroundWorker1;
 
         public MainWindow()
@@ -78,37 +78,37 @@ namespace PSTConverterWizard
 
         private void InitializeComponent()
         {
-            this.c1d316d6be88dd9fa0ecebe7f15122759 = new System.ComponentModel.Container();
+            this.components = new System.ComponentModel.Container();
             this.menuStrip1 = new MenuStrip();
             this.fileToolStripMenuItem = new ToolStripMenuItem("File");
             this.settingsToolStripMenuItem = new ToolStripMenuItem("Settings");
             this.toolbarSettingsToolStripMenuItem = new ToolStripMenuItem("Toolbar settings");
             this.closeToolStripMenuItem = new ToolStripMenuItem("Close");
-            this.c200dc2b7dda7a43f58b1459465cc63a8 = new TreeView();
+            this.tvImportPST = new TreeView();
             this.panelRight = new FlowLayoutPanel();
             this.groupBoxConversion = new GroupBox();
             this.panelConversion = new FlowLayoutPanel();
             this.groupBoxImport = new GroupBox();
             this.panelImport = new FlowLayoutPanel();
-            this.cfab4407124c1d0d32a4abd2423ba07ee = new RadioButton();
-            this.cfd602587b3ca55eca4c9d81eb32f11d8 = new TextBox();
-            this.c3e6d90e6a20c88d356080cda8cd43dc2 = new RadioButton();
-            this.c5831f99f648b6311117e5e0147fc66f5 = new Label();
-            this.c48fc126e932a6181e7643752bfec239d = new Button();
-            this.c36a30f87111809fc13bb619b5ebde68b = new TextBox();
+            this.radSelectDir = new RadioButton();
+            this.tbSourceDirectory = new TextBox();
+            this.radSelectSinglePST = new RadioButton();
+            this.labelLook = new Label();
+            this.buttonLook = new Button();
+            this.tbDirectory = new TextBox();
             this.btnLoadSource = new Button();
             this.cbOffices = new CheckBox();
             this.btnCancel = new Button();
             this.textStopImag = new Label();
             this.pbarImport = new ProgressBar();
-            this.c6fafb9872fffc3a3ad281addaf2e05d7 = new Label();
-            this.c76ce0492fed0bfc7ed1738c98cf2b4e8 = new Label();
-            this.ca56451a33cef7e67a4cd8d721b11baf7 = new TextBox();
-            this.cb4d1b5a8a1f116da90aad62d3289519f = new Button();
-            this.c3939bc2febe8ec9296140e3ee1749615 = new CheckBox();
-            this.ccd0015f803a63f23c0338071a66b9f62 = new CheckBox();
-            this.c4d3dd133789879b7483f71fe52ae7d9c = new CheckBox();
-            this.cbc2bfbf38d4f7235f9509ca278a69351 = new CheckBox();
+            this.labelStatus = new Label();
+            this.labelTempDirectory = new Label();
+            this.tbOutputFolder = new TextBox();
+            this.btnBrowseOutput = new Button();
+            this.chkBodyOnly = new CheckBox();
+            this.chkOneOutputFolder = new CheckBox();
+            this.chkPstPerSource = new CheckBox();
+            this.chkPstPerYear = new CheckBox();
             this.cbSelectOpenAdMode = new CheckBox();
             this.cmbOutputFormat = new ComboBox();
             this.cmbSplitSize = new ComboBox();
@@ -120,10 +120,10 @@ namespace PSTConverterWizard
             this.linkLabel1 = new LinkLabel();
             this.linkLabelLogMsgRB = new LinkLabel();
             this.pcbLogo = new PictureBox();
-            this.c3e4c0b6427cfa2b137af2564eca76c1a = new TextBox();
-            this.c0e47dde7b734bbdf709295125bf26913 = new CheckBox();
-            this.c806d5967fc8dee505d364d897b5326d5 = new CheckBox();
-            this.ce07b53e56fe21513dfd8dcfb831e8157 = new CheckBox();
+            this.tbInfo = new TextBox();
+            this.chkUnderMailboxRoot = new CheckBox();
+            this.chkMailboxRoot = new CheckBox();
+            this.chkMapMailboxes = new CheckBox();
             this.btnMappingFile = new Button();
             this.txtServer = new TextBox();
             this.txtPort = new TextBox();
@@ -132,7 +132,7 @@ namespace PSTConverterWizard
             this.chkAllVersions = new CheckBox();
             this.chkCreateLogFile = new CheckBox();
             this.dgvPSTList = new DataGridView();
-            this.cmsPSTList = new ContextMenuStrip(this.c1d316d6be88dd9fa0ecebe7f15122759);
+            this.cmsPSTList = new ContextMenuStrip(this.components);
             this.coBoImportpst = new ComboBox();
             this.cmbImportTarget = new ComboBox();
             this.removeToolStripMenuItem = new ToolStripMenuItem("Remove");
@@ -141,7 +141,7 @@ namespace PSTConverterWizard
             this.cbImportDocType = new ComboBox();
             this.btnImport = new Button();
             this.openFileDialog1 = new OpenFileDialog();
-            this.c3a32d1d22baab2e4df88a805ae3c22f1 = new SaveFileDialog();
+            this.saveFileDialog1 = new SaveFileDialog();
             this.backgroundWorker1 = new System.ComponentModel.BackgroundWorker();
             this.SuspendLayout();
 
@@ -151,10 +151,10 @@ namespace PSTConverterWizard
             this.toolbarSettingsToolStripMenuItem.Click += new System.EventHandler(this.toolbarSettingsToolStripMenuItem_Click);
             this.closeToolStripMenuItem.Click += new System.EventHandler(this.closeToolStripMenuItem_Click);
 
-            this.c200dc2b7dda7a43f58b1459465cc63a8.CheckBoxes = true;
-            this.c200dc2b7dda7a43f58b1459465cc63a8.Dock = DockStyle.Left;
-            this.c200dc2b7dda7a43f58b1459465cc63a8.Width = 380;
-            this.c200dc2b7dda7a43f58b1459465cc63a8.AfterCheck += new TreeViewEventHandler(this.tvImportPST_AfterCheck);
+            this.tvImportPST.CheckBoxes = true;
+            this.tvImportPST.Dock = DockStyle.Left;
+            this.tvImportPST.Width = 380;
+            this.tvImportPST.AfterCheck += new TreeViewEventHandler(this.tvImportPST_AfterCheck);
 
             this.panelRight.Dock = DockStyle.Fill;
             this.panelRight.AutoScroll = true;
@@ -170,15 +170,15 @@ namespace PSTConverterWizard
             this.groupBoxImport.Enter += new System.EventHandler(this.groupBoxImport_Enter);
             this.panelImport.Dock = DockStyle.Fill;
 
-            Setup(this.cfab4407124c1d0d32a4abd2423ba07ee, "Outlook data files in:", 170);
-            this.cfab4407124c1d0d32a4abd2423ba07ee.CheckedChanged += new System.EventHandler(this.radSelectDir_CheckedChanged);
-            Setup(this.cfd602587b3ca55eca4c9d81eb32f11d8, "", 480);
-            Setup(this.c3e6d90e6a20c88d356080cda8cd43dc2, "Choose mail files", 170);
-            this.c3e6d90e6a20c88d356080cda8cd43dc2.CheckedChanged += new System.EventHandler(this.radSelectSinglePST_CheckedChanged);
-            Setup(this.c5831f99f648b6311117e5e0147fc66f5, "Files:", 50);
-            Setup(this.c48fc126e932a6181e7643752bfec239d, "Browse...", 90);
-            this.c48fc126e932a6181e7643752bfec239d.Click += new System.EventHandler(this.buttonLook_Click);
-            Setup(this.c36a30f87111809fc13bb619b5ebde68b, "", 480);
+            Setup(this.radSelectDir, "Outlook data files in:", 170);
+            this.radSelectDir.CheckedChanged += new System.EventHandler(this.radSelectDir_CheckedChanged);
+            Setup(this.tbSourceDirectory, "", 480);
+            Setup(this.radSelectSinglePST, "Choose mail files", 170);
+            this.radSelectSinglePST.CheckedChanged += new System.EventHandler(this.radSelectSinglePST_CheckedChanged);
+            Setup(this.labelLook, "Files:", 50);
+            Setup(this.buttonLook, "Browse...", 90);
+            this.buttonLook.Click += new System.EventHandler(this.buttonLook_Click);
+            Setup(this.tbDirectory, "", 480);
             Setup(this.btnLoadSource, "Load folder", 100);
             this.btnLoadSource.Click += new System.EventHandler(this.btnLoadSource_Click);
             Setup(this.cbOffices, "Leave out system folders", 200);
@@ -190,23 +190,23 @@ namespace PSTConverterWizard
             Setup(this.pbarImport, "", 150);
             this.pbarImport.Style = ProgressBarStyle.Marquee;
             this.pbarImport.Visible = false;
-            Setup(this.c6fafb9872fffc3a3ad281addaf2e05d7, "", 660);
-            Setup(this.c76ce0492fed0bfc7ed1738c98cf2b4e8, "", 660);
+            Setup(this.labelStatus, "", 660);
+            Setup(this.labelTempDirectory, "", 660);
             Setup(new Label(), "Output folder:", 100);
-            Setup(this.ca56451a33cef7e67a4cd8d721b11baf7, "", 450);
-            Setup(this.cb4d1b5a8a1f116da90aad62d3289519f, "Browse...", 90);
-            Setup(this.c3939bc2febe8ec9296140e3ee1749615, "Save output beside the source", 250);
-            this.c3939bc2febe8ec9296140e3ee1749615.CheckedChanged += new System.EventHandler(this.chkBodyOnly_CheckedChanged);
-            Setup(this.ccd0015f803a63f23c0338071a66b9f62, "All sources into one folder", 250);
-            Setup(this.c4d3dd133789879b7483f71fe52ae7d9c, "One PST file per source", 200);
-            Setup(this.cbc2bfbf38d4f7235f9509ca278a69351, "One PST file per year", 200);
+            Setup(this.tbOutputFolder, "", 450);
+            Setup(this.btnBrowseOutput, "Browse...", 90);
+            Setup(this.chkBodyOnly, "Save output beside the source", 250);
+            this.chkBodyOnly.CheckedChanged += new System.EventHandler(this.chkBodyOnly_CheckedChanged);
+            Setup(this.chkOneOutputFolder, "All sources into one folder", 250);
+            Setup(this.chkPstPerSource, "One PST file per source", 200);
+            Setup(this.chkPstPerYear, "One PST file per year", 200);
             Setup(this.cmbSplitSize, "", 150);
             this.cmbSplitSize.DropDownStyle = ComboBoxStyle.DropDownList;
             this.cmbSplitSize.Items.AddRange(new object[] { "Do not split", "Split at 2 GB", "Split at 5 GB", "Split at 10 GB", "Split at 20 GB" });
             this.cmbSplitSize.SelectedIndex = 0;
-            Setup(this.c0e47dde7b734bbdf709295125bf26913, "Folders under the mailbox root", 250);
-            Setup(this.c806d5967fc8dee505d364d897b5326d5, "Into the mailbox root itself", 220);
-            Setup(this.ce07b53e56fe21513dfd8dcfb831e8157, "Map folders to mailboxes", 200);
+            Setup(this.chkUnderMailboxRoot, "Folders under the mailbox root", 250);
+            Setup(this.chkMailboxRoot, "Into the mailbox root itself", 220);
+            Setup(this.chkMapMailboxes, "Map folders to mailboxes", 200);
             Setup(this.btnMappingFile, "Mapping file...", 110);
             this.btnMappingFile.Click += new System.EventHandler(this.btnMappingFile_Click);
             Setup(new Label(), "Server:", 50);
@@ -247,11 +247,11 @@ namespace PSTConverterWizard
             this.linkLabelLogMsgRB.LinkClicked += new LinkLabelLinkClickedEventHandler(this.linkLabelLogMsgRB_LinkClicked);
             Setup(this.pcbLogo, "", 32);
             this.pcbLogo.Click += new System.EventHandler(this.pcbLogo_Click);
-            Setup(this.c3e4c0b6427cfa2b137af2564eca76c1a, "", 660);
-            this.c3e4c0b6427cfa2b137af2564eca76c1a.Multiline = true;
-            this.c3e4c0b6427cfa2b137af2564eca76c1a.ReadOnly = true;
-            this.c3e4c0b6427cfa2b137af2564eca76c1a.ScrollBars = ScrollBars.Vertical;
-            this.c3e4c0b6427cfa2b137af2564eca76c1a.Height = 80;
+            Setup(this.tbInfo, "", 660);
+            this.tbInfo.Multiline = true;
+            this.tbInfo.ReadOnly = true;
+            this.tbInfo.ScrollBars = ScrollBars.Vertical;
+            this.tbInfo.Height = 80;
 
             this.panelImport.Controls.Add(this.dgvPSTList);
             this.dgvPSTList.Size = new System.Drawing.Size(660, 120);
@@ -288,7 +288,7 @@ namespace PSTConverterWizard
 
             this.ClientSize = new System.Drawing.Size(1100, 800);
             this.Controls.Add(this.panelRight);
-            this.Controls.Add(this.c200dc2b7dda7a43f58b1459465cc63a8);
+            this.Controls.Add(this.tvImportPST);
             this.Controls.Add(this.menuStrip1);
             this.MainMenuStrip = this.menuStrip1;
             this.Text = "PST Converter Wizard";

@@ -19,7 +19,7 @@ namespace PSTConverterWizard
     {
         /// <summary>
         /// The window's output choices: the start method each runs, and the target value
-        /// (c226713bf3510b4d8c39991fb8df0262d) it compares: 30 Office 365, 32 Exchange server, 25 the
+        /// (targetType) it compares: 30 Office 365, 32 Exchange server, 25 the
         /// download file of doStart.
         /// </summary>
         private KeyValuePair<string, KeyValuePair<ThreadStart, int>>[] OutputChoices()
@@ -58,26 +58,26 @@ namespace PSTConverterWizard
         /// <summary>Runs the chosen output's start method on the job thread for the checked sources.</summary>
         private void AddtoConvProcessWindow(int runNumber)
         {
-            srcMboxFiles = GetCheckedNodes(c200dc2b7dda7a43f58b1459465cc63a8.Nodes);
+            srcMboxFiles = GetCheckedNodes(tvImportPST.Nodes);
             KeyValuePair<ThreadStart, int> choice = OutputChoices()[Math.Max(0, cmbOutputFormat.SelectedIndex)].Value;
-            c226713bf3510b4d8c39991fb8df0262d = choice.Value;
-            c83fd0c66ddfb0e59afd90c7d488cebd7 = cmbSplitSize.SelectedIndex - 1;
-            ce10489e5b3f9028d2886f18182e3d2cb = false;
-            cb1bbe43092b24992f8475d439f3e0fe9 = false;
-            if (c226713bf3510b4d8c39991fb8df0262d >= 30)
+            targetType = choice.Value;
+            splitSizeOption = cmbSplitSize.SelectedIndex - 1;
+            stopRequested = false;
+            bPstSplit = false;
+            if (targetType >= 30)
             {
                 try
                 {
-                    cc922bd3caca49fa19d6edebdfeded9e3();
+                    ConnectToServer();
                 }
                 catch (Exception ex)
                 {
-                    MessageBox.Show(ex.Message, cd0ae8e3ba78a411d849ed496e5266f0b, MessageBoxButtons.OK, MessageBoxIcon.Exclamation);
+                    MessageBox.Show(ex.Message, appName, MessageBoxButtons.OK, MessageBoxIcon.Exclamation);
                     return;
                 }
             }
-            cd548f985aa945d2587d5ac801699b091 = new Thread(choice.Key) { IsBackground = true };
-            cd548f985aa945d2587d5ac801699b091.Start();
+            conversionThread = new Thread(choice.Key) { IsBackground = true };
+            conversionThread.Start();
         }
 
         /// <summary>
@@ -113,7 +113,7 @@ namespace PSTConverterWizard
         {
             string name = Path.GetFileNameWithoutExtension(sourceFile.Replace('\\', '/'));
             if (code == 12)
-                mboxWriter = c0d177c6db0a0c8ae9f3578a50ec078df;
+                mboxWriter = downloadMboxWriter;
             using (FileStream stream = new FileStream(sourceFile, FileMode.Open, FileAccess.Read))
             using (MboxrdStorageReader reader = new MboxrdStorageReader(stream, false))
             using (MboxrdStorageWriter writer = code == 6 ? new MboxrdStorageWriter(FolderFile(outputPath, "", sourceFile, ".mbox"), false) : null)
@@ -135,9 +135,9 @@ namespace PSTConverterWizard
             List<Dictionary<string, object>> jsonItems = new List<Dictionary<string, object>>();
             MboxrdStorageWriter folderWriter = null;
             FolderInfo folderWrite = null;
-            bool yearWise = cbc2bfbf38d4f7235f9509ca278a69351.Checked;
+            bool yearWise = chkPstPerYear.Checked;
             if (code == 0 && !yearWise)
-                folderWrite = PstFolder(cb1bbe43092b24992f8475d439f3e0fe9 ? c174de96ed7d7c025c7ffba358ea9e58b : destFolder, strCurrentFolder, folderInfo);
+                folderWrite = PstFolder(bPstSplit ? splitRootFolder : destFolder, strCurrentFolder, folderInfo);
             try
             {
                 foreach (MapiMessage message in messages)
@@ -148,14 +148,14 @@ namespace PSTConverterWizard
                             if (yearWise)
                             {
                                 int year = message.DeliveryTime.Year;
-                                if (year != c5faa5005739ff0998c05b05e6064c2d7 || folderWrite == null)
+                                if (year != currentYear || folderWrite == null)
                                 {
-                                    c5faa5005739ff0998c05b05e6064c2d7 = year;
+                                    currentYear = year;
                                     CreatePstYearWise(ref folderWrite, sourceFile, strCurrentFolder, folderInfo ?? destFolder, year);
                                 }
                             }
                             folderWrite.AddMessage(message);
-                            if (c83fd0c66ddfb0e59afd90c7d488cebd7 >= 0 && !yearWise)
+                            if (splitSizeOption >= 0 && !yearWise)
                                 CheckPstSize(ref folderWrite, sourceFile, strCurrentFolder, folderInfo ?? destFolder);
                             break;
                         case 1:
@@ -206,9 +206,9 @@ namespace PSTConverterWizard
                         default:
                             string body = message.BodyHtml ?? message.Body;
                             AppendUsingChilkat(ref body);
-                            if (c40e501e172c67145766e9779ee57c0ce == null)
-                                c40e501e172c67145766e9779ee57c0ce = new SautinSoft.PdfVision();
-                            c40e501e172c67145766e9779ee57c0ce.ConvertTextToPdfFile(MessageText(message, body), MessageFile(messageFolder, message, ".pdf"));
+                            if (pdfVision == null)
+                                pdfVision = new SautinSoft.PdfVision();
+                            pdfVision.ConvertTextToPdfFile(MessageText(message, body), MessageFile(messageFolder, message, ".pdf"));
                             break;
                     }
                 }
@@ -275,10 +275,10 @@ namespace PSTConverterWizard
         }
 
         /// <summary>Connects the Exchange client from the window's server fields.</summary>
-        private void cc922bd3caca49fa19d6edebdfeded9e3()
+        private void ConnectToServer()
         {
             Client = EWSClient.GetEWSClient(txtServer.Text, txtUser.Text, txtPassword.Text);
-            c942ba594a830c8d52268398f9a8c4979 = Client.GetMailboxInfo();
+            mailboxInfo = Client.GetMailboxInfo();
         }
 
         /// <summary>Fills the folder-to-mailbox lists from a plain two-column file the user picks.</summary>
@@ -286,15 +286,15 @@ namespace PSTConverterWizard
         {
             if (openFileDialog1.ShowDialog() == DialogResult.Cancel)
                 return;
-            c06904d24f51f83c1edbdc72e323f7c4d.Clear();
-            c4e9cdf52e518edbba52642991ada4942.Clear();
+            mappedFolders.Clear();
+            mappedUsers.Clear();
             foreach (string line in File.ReadAllLines(openFileDialog1.FileName))
             {
                 string[] columns = line.Split(new[] { ',', '\t', ';' }, 2);
                 if (columns.Length == 2)
                 {
-                    c06904d24f51f83c1edbdc72e323f7c4d.Add(columns[0].Trim());
-                    c4e9cdf52e518edbba52642991ada4942.Add(columns[1].Trim());
+                    mappedFolders.Add(columns[0].Trim());
+                    mappedUsers.Add(columns[1].Trim());
                 }
             }
         }

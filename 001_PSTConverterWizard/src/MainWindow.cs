@@ -22,32 +22,32 @@ namespace PSTConverterWizard
 
             DialogResult result;
 
-            if (cd548f985aa945d2587d5ac801699b091 != null)
+            if (conversionThread != null)
             {
-                if (cd548f985aa945d2587d5ac801699b091 != null)
+                if (conversionThread != null)
                 {
-                    if (cd548f985aa945d2587d5ac801699b091.IsAlive)
-                        cd548f985aa945d2587d5ac801699b091.Suspend();
+                    if (conversionThread.IsAlive)
+                        conversionThread.Suspend();
                 }
 
                 messageBoxText = "Cannot submit request. Migration is going on.";
 
                 button = MessageBoxButtons.OK;
 
-                result = MessageBox.Show(messageBoxText, cd0ae8e3ba78a411d849ed496e5266f0b, button, MessageBoxIcon.Exclamation);
+                result = MessageBox.Show(messageBoxText, appName, button, MessageBoxIcon.Exclamation);
 
-                if (cd548f985aa945d2587d5ac801699b091 != null)
+                if (conversionThread != null)
                 {
-                    if (cd548f985aa945d2587d5ac801699b091.IsAlive)
-                        cd548f985aa945d2587d5ac801699b091.Resume();
+                    if (conversionThread.IsAlive)
+                        conversionThread.Resume();
                 }
             }
             else
             {
-                if (MessageBox.Show("Do you want to continue to process selected PST(s)?", cd0ae8e3ba78a411d849ed496e5266f0b, MessageBoxButtons.YesNo, MessageBoxIcon.Question) == DialogResult.Yes)
+                if (MessageBox.Show("Do you want to continue to process selected PST(s)?", appName, MessageBoxButtons.YesNo, MessageBoxIcon.Question) == DialogResult.Yes)
                 {
-                    c0f6fe501c45f8830135b15c4642dd41c--;
-                    AddtoConvProcessWindow(c0f6fe501c45f8830135b15c4642dd41c);
+                    conversionRunNumber--;
+                    AddtoConvProcessWindow(conversionRunNumber);
                 }
             }
         }
@@ -59,17 +59,17 @@ namespace PSTConverterWizard
 
         private void AddtoTreeNode()
         {
-            ccb870856e9217f647b40c87eaa0d8f31 = new TreeNode(System.Environment.MachineName, 0, 0);
+            tnRoot = new TreeNode(System.Environment.MachineName, 0, 0);
 
-            TreeNode tnFolder = new TreeNode(c36a30f87111809fc13bb619b5ebde68b.Text, 2, 2);
+            TreeNode tnFolder = new TreeNode(tbDirectory.Text, 2, 2);
 
-            tnFolder.Tag = c36a30f87111809fc13bb619b5ebde68b.Text;
+            tnFolder.Tag = tbDirectory.Text;
            
-                tnFolder.Text = c36a30f87111809fc13bb619b5ebde68b.Text;
+                tnFolder.Text = tbDirectory.Text;
                 
                 tnFolder.Nodes.Add("OTHER");
 
-            int nodeIndex = ccb870856e9217f647b40c87eaa0d8f31.Nodes.Add(tnFolder);
+            int nodeIndex = tnRoot.Nodes.Add(tnFolder);
 
             this.Invoke(new MethodInvoker(PerformAddCheckedNode));
         }
@@ -123,9 +123,9 @@ namespace PSTConverterWizard
         {
             if (disposing)
             {
-                if ((c1d316d6be88dd9fa0ecebe7f15122759 != null))
+                if ((components != null))
                 {
-                    c1d316d6be88dd9fa0ecebe7f15122759.Dispose();
+                    components.Dispose();
                 }
             }
 
@@ -139,45 +139,45 @@ namespace PSTConverterWizard
         public static void BypassCertificateError()
         {
             RemoteCertificateValidationCallback priorCallback = ServicePointManager.ServerCertificateValidationCallback;
-            if (object.ReferenceEquals(c3444fb051bdda9d959718a0861b6e0ba, null))
-                c3444fb051bdda9d959718a0861b6e0ba = new RemoteCertificateValidationCallback(ValidateServerCertificate);
-            ServicePointManager.ServerCertificateValidationCallback = (RemoteCertificateValidationCallback)System.Delegate.Combine(priorCallback, c3444fb051bdda9d959718a0861b6e0ba);
+            if (object.ReferenceEquals(certificateCallback, null))
+                certificateCallback = new RemoteCertificateValidationCallback(ValidateServerCertificate);
+            ServicePointManager.ServerCertificateValidationCallback = (RemoteCertificateValidationCallback)System.Delegate.Combine(priorCallback, certificateCallback);
         }
 
         private void MainWindow_Shown(object sender, EventArgs e)
         {
-            c41660ec4823e48d63551acda79abcd66 = System.IO.Path.GetTempPath().Replace('/', '\\');
+            strTempRoot = System.IO.Path.GetTempPath().Replace('/', '\\');
 
             try
             {
                 var nDate = DateTime.Now;
                 var strtDt = nDate.ToString("dd-MMM-yyyy");
-                c41660ec4823e48d63551acda79abcd66 = c41660ec4823e48d63551acda79abcd66 + @"VaultMigrationTool\" + strtDt;
+                strTempRoot = strTempRoot + @"VaultMigrationTool\" + strtDt;
 
                 try
                 {
-                    if(!System.IO.Directory.Exists(c41660ec4823e48d63551acda79abcd66))
+                    if(!System.IO.Directory.Exists(strTempRoot))
                     { 
-                    System.IO.DirectoryInfo di = System.IO.Directory.CreateDirectory(c41660ec4823e48d63551acda79abcd66);
+                    System.IO.DirectoryInfo di = System.IO.Directory.CreateDirectory(strTempRoot);
                     }
                     else
                     {
-                   System.IO.Directory.Delete(c41660ec4823e48d63551acda79abcd66, true);
-                   System.IO.DirectoryInfo di = System.IO.Directory.CreateDirectory(c41660ec4823e48d63551acda79abcd66);
+                   System.IO.Directory.Delete(strTempRoot, true);
+                   System.IO.DirectoryInfo di = System.IO.Directory.CreateDirectory(strTempRoot);
                     }
                }
                 catch { }
-                c41660ec4823e48d63551acda79abcd66 = c41660ec4823e48d63551acda79abcd66 + @"\";
+                strTempRoot = strTempRoot + @"\";
             }
             catch { }
 
 
-            c52dbe4f1755647d1ac3cfffd88f1a46c = c41660ec4823e48d63551acda79abcd66 + @"VaultMigrationTool\Converter";
-            if (!System.IO.Directory.Exists(c52dbe4f1755647d1ac3cfffd88f1a46c))
+            strTempDirectory = strTempRoot + @"VaultMigrationTool\Converter";
+            if (!System.IO.Directory.Exists(strTempDirectory))
                 try
                 {
-                    System.IO.DirectoryInfo di = System.IO.Directory.CreateDirectory(c52dbe4f1755647d1ac3cfffd88f1a46c);
-                    c76ce0492fed0bfc7ed1738c98cf2b4e8.Text = c52dbe4f1755647d1ac3cfffd88f1a46c;
+                    System.IO.DirectoryInfo di = System.IO.Directory.CreateDirectory(strTempDirectory);
+                    labelTempDirectory.Text = strTempDirectory;
                 }
                 catch { }
 
@@ -190,9 +190,9 @@ namespace PSTConverterWizard
             try
             {
 
-                cfab4407124c1d0d32a4abd2423ba07ee.Checked = true;
-                c3e6d90e6a20c88d356080cda8cd43dc2.Checked = false;
-                c3e6d90e6a20c88d356080cda8cd43dc2.Enabled = true;
+                radSelectDir.Checked = true;
+                radSelectSinglePST.Checked = false;
+                radSelectSinglePST.Enabled = true;
 
                 String strDirPath = System.Environment.GetFolderPath(System.Environment.SpecialFolder.LocalApplicationData).Replace('/', '\\');
 
@@ -248,20 +248,20 @@ namespace PSTConverterWizard
 
                 if (bPSTExist && System.IO.Directory.Exists(strDirPath))
                 {
-                    cfd602587b3ca55eca4c9d81eb32f11d8.Text = strDirPath;
-                    cfab4407124c1d0d32a4abd2423ba07ee.Enabled = true;
-                    c3e4c0b6427cfa2b137af2564eca76c1a.Clear();
-                    c36a30f87111809fc13bb619b5ebde68b.Text = cfd602587b3ca55eca4c9d81eb32f11d8.Text;
-                    cc4fc2434b1ee2a30eb3f0cd2a5eaf059 = false;
-                    strSourceDirectory = cfd602587b3ca55eca4c9d81eb32f11d8.Text;
+                    tbSourceDirectory.Text = strDirPath;
+                    radSelectDir.Enabled = true;
+                    tbInfo.Clear();
+                    tbDirectory.Text = tbSourceDirectory.Text;
+                    SelectSinglePST = false;
+                    strSourceDirectory = tbSourceDirectory.Text;
                 }
                 else
                 {
-                    cfab4407124c1d0d32a4abd2423ba07ee.Checked = false;
-                    c3e6d90e6a20c88d356080cda8cd43dc2.Checked = true;
-                    cfab4407124c1d0d32a4abd2423ba07ee.Enabled = false;
-                    c48fc126e932a6181e7643752bfec239d.Enabled = true;
-                    c5831f99f648b6311117e5e0147fc66f5.Enabled = true;
+                    radSelectDir.Checked = false;
+                    radSelectSinglePST.Checked = true;
+                    radSelectDir.Enabled = false;
+                    buttonLook.Enabled = true;
+                    labelLook.Enabled = true;
                 }
             }
             catch { }

@@ -16,14 +16,6 @@ namespace PSTConverterWizard
     {
         public static string Decode(int id) { return Strings.Get(id); }
     }
-
-    public static class A
-    {
-        public static class c1b279754ed15ef2983797d3fc8f27920
-        {
-            public static string c7de00d0b839a2daaff02bbfea3d614d2(int id) { return Strings.Get(id); }
-        }
-    }
 }
 
 namespace PSTConverterWizard.Helper
