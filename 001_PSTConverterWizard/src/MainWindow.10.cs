@@ -51,8 +51,7 @@ namespace PSTConverterWizard
 						else
 						{
 							foldername = tbOutputFolder.Text + "\\" + FolderNameSuffix;
-							System.IO.DirectoryInfo tmpdir =
-								System.IO.Directory.CreateDirectory(foldername);
+							System.IO.Directory.CreateDirectory(foldername);
 						}
 						// The comparison is case-insensitive through ToLower. Any file not ending
 						// in .mbox, .mbx or .std is opened as a PST.
@@ -117,7 +116,7 @@ namespace PSTConverterWizard
 					// Controls are re-enabled before the modal message box, so the form is usable
 					// again as soon as the box is closed.
 					EnableControlsForConversion();
-					System.Windows.Forms.DialogResult results = MainWindow.TopMostMessageBox.Show(
+					MainWindow.TopMostMessageBox.Show(
 						strMsgSuccess,
 						appName);
 
@@ -125,7 +124,7 @@ namespace PSTConverterWizard
 					{
 						strMsgSuccess = "Start the next conversion task ?";
 						// The answer to this prompt is not read.
-						DialogResult drtask = MainWindow.TopMostMessageBox.Show(
+						MainWindow.TopMostMessageBox.Show(
 							strMsgSuccess,
 							appName);
 					}
@@ -174,8 +173,7 @@ namespace PSTConverterWizard
 			{
 				// Only exceptions thrown outside the per-file catch reach here, such as a failure
 				// while building the summary or opening Explorer.
-				System.Windows.Forms.DialogResult results =
-					System.Windows.Forms.MessageBox.Show(errex.Message);
+				System.Windows.Forms.MessageBox.Show(errex.Message);
 			}
 		}
 		#region Refresh Events
@@ -209,8 +207,7 @@ namespace PSTConverterWizard
 						else
 						{
 							foldername = tbOutputFolder.Text + "\\" + FolderNameSuffix;
-							System.IO.DirectoryInfo tmpdir =
-								System.IO.Directory.CreateDirectory(foldername);
+							System.IO.Directory.CreateDirectory(foldername);
 						}
 						if (srcMboxFiles[fileidx].ToString().ToLower().EndsWith(".mbox") ||
 							srcMboxFiles[fileidx].ToString().ToLower().EndsWith(".mbx") ||
@@ -267,14 +264,14 @@ namespace PSTConverterWizard
 					string strshowfolderpath = this.tbOutputFolder.Text;
 
 					EnableControlsForConversion();
-					System.Windows.Forms.DialogResult results = MainWindow.TopMostMessageBox.Show(
+					MainWindow.TopMostMessageBox.Show(
 						strMsgSuccess,
 						appName);
 
 					if (showFollowUpMessage)
 					{
 						strMsgSuccess = "Start the next conversion task ?";
-						DialogResult drtask = MainWindow.TopMostMessageBox.Show(
+						MainWindow.TopMostMessageBox.Show(
 							strMsgSuccess,
 							appName);
 					}
@@ -309,8 +306,7 @@ namespace PSTConverterWizard
 			}
 			catch (System.Exception errex)
 			{
-				System.Windows.Forms.DialogResult results =
-					System.Windows.Forms.MessageBox.Show(errex.Message);
+				System.Windows.Forms.MessageBox.Show(errex.Message);
 			}
 
 		}
@@ -349,8 +345,7 @@ namespace PSTConverterWizard
 						else
 						{
 							foldername = tbOutputFolder.Text + "\\" + FolderNameSuffix;
-							System.IO.DirectoryInfo tmpdir =
-								System.IO.Directory.CreateDirectory(foldername);
+							System.IO.Directory.CreateDirectory(foldername);
 						}
 						if (srcMboxFiles[fileidx].ToString().ToLower().EndsWith(".mbox") ||
 							srcMboxFiles[fileidx].ToString().ToLower().EndsWith(".mbx") ||
@@ -406,14 +401,14 @@ namespace PSTConverterWizard
 					string strshowfolderpath = this.tbOutputFolder.Text;
 
 					EnableControlsForConversion();
-					System.Windows.Forms.DialogResult results = MainWindow.TopMostMessageBox.Show(
+					MainWindow.TopMostMessageBox.Show(
 						strMsgSuccess,
 						appName);
 
 					if (showFollowUpMessage)
 					{
 						strMsgSuccess = "Start the next conversion task ?";
-						DialogResult drtask = MainWindow.TopMostMessageBox.Show(
+						MainWindow.TopMostMessageBox.Show(
 							strMsgSuccess,
 							appName);
 					}
@@ -485,8 +480,7 @@ namespace PSTConverterWizard
 						else
 						{
 							foldername = tbOutputFolder.Text + "\\" + FolderNameSuffix;
-							System.IO.DirectoryInfo tmpdir =
-								System.IO.Directory.CreateDirectory(foldername);
+							System.IO.Directory.CreateDirectory(foldername);
 						}
 						if (srcMboxFiles[fileidx].ToString().ToLower().EndsWith(".mbox") ||
 							srcMboxFiles[fileidx].ToString().ToLower().EndsWith(".mbx") ||
@@ -543,14 +537,14 @@ namespace PSTConverterWizard
 					string strshowfolderpath = this.tbOutputFolder.Text;
 
 					EnableControlsForConversion();
-					System.Windows.Forms.DialogResult results = MainWindow.TopMostMessageBox.Show(
+					MainWindow.TopMostMessageBox.Show(
 						strMsgSuccess,
 						appName);
 
 					if (showFollowUpMessage)
 					{
 						strMsgSuccess = "Start the next conversion task ?";
-						DialogResult drtask = MainWindow.TopMostMessageBox.Show(
+						MainWindow.TopMostMessageBox.Show(
 							strMsgSuccess,
 							appName);
 					}
@@ -582,8 +576,7 @@ namespace PSTConverterWizard
 			}
 			catch (System.Exception errex)
 			{
-				System.Windows.Forms.DialogResult results =
-					System.Windows.Forms.MessageBox.Show(errex.Message);
+				System.Windows.Forms.MessageBox.Show(errex.Message);
 			}
 
 		}

@@ -54,7 +54,7 @@ namespace PSTConverterWizard
                         strParentDirecty = tbOutputFolder.Text + "\\" + strCurrentFolderName;
 
                         // Create Parent folder
-                        System.IO.DirectoryInfo objDirInfo = System.IO.Directory.CreateDirectory(strParentDirecty);
+                        System.IO.Directory.CreateDirectory(strParentDirecty);
 
                         // The extension check is case-insensitive; .mbox, .mbx and .mbs go to the
                         // MBOX reader, and every other file is opened as an Outlook personal
@@ -129,8 +129,8 @@ namespace PSTConverterWizard
                         {
                             // Any exception while archiving shows a message and opens the support
                             // page, but the loop still continues with the next file.
-                            DialogResult dlgResult = MessageBox.Show("Unable to create the archive file.");
-                            Process dlgLaunchApp = Process.Start(new ProcessStartInfo("https://www.vendor.example/support/"));
+                            MessageBox.Show("Unable to create the archive file.");
+                            Process.Start(new ProcessStartInfo("https://www.vendor.example/support/"));
                         }
                     }
                     catch (Exception ex)
@@ -177,14 +177,14 @@ namespace PSTConverterWizard
                     // The status is reset before the summary dialog opens, so the form is already
                     // back in its idle state while the user reads it.
                     ResetAppStatus();
-                    DialogResult dlgResult = TopMostMessageBox.Show(strMessage, appName);
+                    TopMostMessageBox.Show(strMessage, appName);
 
                     // A second dialog with locale string 92 appears only when this flag is set,
                     // and it comes after the summary dialog.
                     if (showFollowUpMessage == true)
                     {
                         strMessage = LocaleHelper.GetString(92);
-                        DialogResult dlgLogResult = TopMostMessageBox.Show(strMessage, appName);
+                        TopMostMessageBox.Show(strMessage, appName);
                     }
 
                     // Open the log file if it exists
@@ -193,13 +193,13 @@ namespace PSTConverterWizard
                     // run that wrote no log skips this step.
                     if (System.IO.File.Exists(strOpenLogPath))
                     {
-                        Process dlgLaunchApp = Process.Start("notepad.exe", strOpenLogPath);
+                        Process.Start("notepad.exe", strOpenLogPath);
                     }
 
                     // Open the output location
                     if (System.IO.Directory.Exists(strSource))
                     {
-                        Process dlgLaunchApp = Process.Start("explorer.exe", strSource);
+                        Process.Start("explorer.exe", strSource);
                     }
                 }
                 else
@@ -233,7 +233,7 @@ namespace PSTConverterWizard
             {
                 // Exceptions outside the per-file loop, including those from the dialogs and
                 // process starts, end up here and only show their message.
-                DialogResult dlgResult = MessageBox.Show(ex.Message);
+                MessageBox.Show(ex.Message);
             }
         }
 
@@ -280,7 +280,7 @@ namespace PSTConverterWizard
                         string strParentDirecty = tbOutputFolder.Text + "\\" + strCurrentFolderName;
 
                         // Create Parent folder
-                        System.IO.DirectoryInfo objDirInfo = System.IO.Directory.CreateDirectory(strParentDirecty);
+                        System.IO.Directory.CreateDirectory(strParentDirecty);
 
                         if (srcMboxFiles[iParse].ToString().ToLower().EndsWith(@".mbox") == true ||
                            srcMboxFiles[iParse].ToString().ToLower().EndsWith(@".mbx") == true ||
@@ -342,25 +342,25 @@ namespace PSTConverterWizard
                     string strSource = tbOutputFolder.Text;
 
                     ResetAppStatus();
-                    DialogResult dlgResult = TopMostMessageBox.Show(strMessage, appName);
+                    TopMostMessageBox.Show(strMessage, appName);
 
                     if (showFollowUpMessage == true)
                     {
                         strMessage = LocaleHelper.GetString(92);
-                        DialogResult dlgLogResult = TopMostMessageBox.Show(strMessage, appName);
+                        TopMostMessageBox.Show(strMessage, appName);
                     }
 
                     // Open the log file if it exists
                     string strOpenLogPath = strInstallationPath + "\\output.log";
                     if (System.IO.File.Exists(strOpenLogPath))
                     {
-                        Process dlgLaunchApp = Process.Start("notepad.exe", strOpenLogPath);
+                        Process.Start("notepad.exe", strOpenLogPath);
                     }
 
                     // Open the output location
                     if (System.IO.Directory.Exists(strSource))
                     {
-                        Process dlgLaunchApp = Process.Start("explorer.exe", strSource);
+                        Process.Start("explorer.exe", strSource);
                     }
                 }
                 else
@@ -388,7 +388,7 @@ namespace PSTConverterWizard
             }
             catch (Exception ex)
             {
-                DialogResult dlgResult = MessageBox.Show(ex.Message);
+                MessageBox.Show(ex.Message);
             }
         }
 
@@ -396,8 +396,6 @@ namespace PSTConverterWizard
         {
             try
             {
-                // This length is read but not used anywhere below in this method.
-                int iSourceCount = strSourceDirectory.Length;
                 string strLogText;
 
                 for (int iParse = 0; iParse < srcMboxFiles.Count; iParse++)
@@ -435,7 +433,7 @@ namespace PSTConverterWizard
                             // earlier output.
                             if (System.IO.Directory.Exists(strFolderPath) == false)
                             {
-                                System.IO.DirectoryInfo objDirInfo = System.IO.Directory.CreateDirectory(strFolderPath);
+                                System.IO.Directory.CreateDirectory(strFolderPath);
                                 // If mbox file create it as a file
                                 strDownloadFile = strFolderPath + strCurrentFolderName;
                                 if (srcMboxFiles[iParse].ToString().ToLower().EndsWith(@".mbox") == true ||
@@ -535,23 +533,23 @@ namespace PSTConverterWizard
                     string strSource = tbOutputFolder.Text;
 
                     ResetAppStatus();
-                    DialogResult dlgResult = TopMostMessageBox.Show(strAppendMessage, appName);
+                    TopMostMessageBox.Show(strAppendMessage, appName);
 
                     if (showFollowUpMessage == true)
                     {
                         strAppendMessage = LocaleHelper.GetString(92);
-                        DialogResult dlgLogResult = TopMostMessageBox.Show(strAppendMessage, appName);
+                        TopMostMessageBox.Show(strAppendMessage, appName);
                     }
 
                     string strOpenLogPath = strInstallationPath + "\\output.log";
                     if (System.IO.File.Exists(strOpenLogPath))
                     {
-                        Process dlgLaunchApp = Process.Start("notepad.exe", strOpenLogPath);
+                        Process.Start("notepad.exe", strOpenLogPath);
                     }
 
                     if (System.IO.Directory.Exists(strSource))
                     {
-                        Process dlgLaunchApp = Process.Start("explorer.exe", strSource);
+                        Process.Start("explorer.exe", strSource);
                     }
                 }
                 else
@@ -579,7 +577,7 @@ namespace PSTConverterWizard
             }
             catch (Exception exp)
             {
-                DialogResult dlgResult = MessageBox.Show(exp.Message);
+                MessageBox.Show(exp.Message);
             }
         }
 
@@ -614,7 +612,7 @@ namespace PSTConverterWizard
 
                     string tmpMess = LocaleHelper.GetString(17);
                     MessageBoxButtons btnPopMsg = MessageBoxButtons.OK;
-                    DialogResult drfPopRes = MessageBox.Show(tmpMess, appName, btnPopMsg, MessageBoxIcon.Warning);
+                    MessageBox.Show(tmpMess, appName, btnPopMsg, MessageBoxIcon.Warning);
                     // The object is resumed after the warning, and e.Cancel keeps the window open.
                     if (conversionThread != null)
                         conversionThread.Resume();
@@ -718,14 +716,14 @@ namespace PSTConverterWizard
                 // result checks run only after that.
                 convProcess.WaitForExit();
                 // The results of both checks are not used further here.
-                bool bStatus1 = ConversionSuccess();
-                bool bStatus3 = ConversionFailure();
+                ConversionSuccess();
+                ConversionFailure();
             }
         }
 
         private void linkLabel1_LinkClicked(object sender, LinkLabelLinkClickedEventArgs e)
         {
-            Process dlgLaunchApp = Process.Start(new ProcessStartInfo("https://www.vendor.example/contact-us/"));
+            Process.Start(new ProcessStartInfo("https://www.vendor.example/contact-us/"));
         }
 
         // adds a node to the treeview
@@ -740,7 +738,7 @@ namespace PSTConverterWizard
                 // The source string is used as both the node key and its text.
                 nodeX = tvImportPST.Nodes.Add(strSource, strSource, iImage, yImage);
                 tvImportPST.SelectedNode = tvImportPST.Nodes[0];
-                bool bFocusValue = tvImportPST.Focus();
+                tvImportPST.Focus();
             }
             else
             {

@@ -61,7 +61,7 @@ namespace PSTConverterWizard
                                     Directory.Delete(pstz_root, true);
                                 if (!Directory.Exists(pstz_root))
                                 {
-                                    System.IO.DirectoryInfo pstz_dir = Directory.CreateDirectory(pstz_root);
+                                    Directory.CreateDirectory(pstz_root);
                                 }
                                 System.IO.Compression.ZipFile.ExtractToDirectory(pst_path, pstz_root);
                                 String[] pst_file2 = Array.ConvertAll(Directory.GetFiles(pstz_root), f => f.Replace('/', '\\'));
@@ -98,11 +98,11 @@ namespace PSTConverterWizard
                         // Control.Invoke runs Add1 on the UI thread and waits for it to finish.
                         // This field is read only after the call returns, so the line below gets
                         // the node that was just added.
-                        tvImportPST.Invoke(new Add(Add1), (object)parent_node, (string)pst_file, (int)23, (int)23);
+                        tvImportPST.Invoke(new Add(Add1), parent_node, pst_file, 23, 23);
                         TreeNode nodet = nodeX;
                         // The tag holds the full path of the file, or the path of the extracted
                         // file for an archive. Later steps open the file through this tag.
-                        nodet.Tag = (string)pst_path;
+                        nodet.Tag = pst_path;
                         // Its import row is named again from the tag.
                         tvImportPST.Invoke(new TreeViewEventHandler(tvImportPST_AfterCheck), tvImportPST, new TreeViewEventArgs(nodet));
                         PersonalStorage personalStorage = null;
@@ -192,9 +192,9 @@ namespace PSTConverterWizard
                         }
                         if (pst_found == true)
                         {
-                            tvImportPST.Invoke(new Add(Add1), (object)parent_node, (string)root_dir2, (int)22, (int)22);
+                            tvImportPST.Invoke(new Add(Add1), parent_node, root_dir2, 22, 22);
                             TreeNode nodet = nodeX;
-                            nodet.Tag = (string)pst_path;
+                            nodet.Tag = pst_path;
 
                             this.MakeTreeViewMenu(pst_path, nodet);
                         }
@@ -228,9 +228,9 @@ namespace PSTConverterWizard
                 // A child that already has this key is not added a second time.
                 if (!nodet.Nodes.ContainsKey(par_theTxt))
                 {
-                    tvImportPST.Invoke(new Add(Add1), (object)nodet, (string)par_theTxt, (int)theIndex, (int)theIndex);
+                    tvImportPST.Invoke(new Add(Add1), nodet, par_theTxt, theIndex, theIndex);
                     TreeNode nParent = nodeX;
-                    nParent.Tag = (object)fileLocation;
+                    nParent.Tag = fileLocation;
                 }
             }
             catch { }
@@ -265,7 +265,6 @@ namespace PSTConverterWizard
                     if ((attr & FileAttributes.Directory) != FileAttributes.Directory)
                     {
                         inStream = new FileStream(pst_path, FileMode.Open, FileAccess.Read);
-                        BinaryReader r1 = new BinaryReader(inStream);
 
                         Aspose.Email.Storage.Mbox.MboxrdStorageReader reader = new Aspose.Email.Storage.Mbox.MboxrdStorageReader(inStream, false);
 
@@ -460,7 +459,7 @@ namespace PSTConverterWizard
                     TreeNode nParent = null;
                     if (!nodet.Nodes.ContainsKey(par_theTxt))
                     {
-                        tvImportPST.Invoke(new Add(Add1), (object)nodet, (string)par_theTxt, (int)theIndex, (int)theIndex);
+                        tvImportPST.Invoke(new Add(Add1), nodet, par_theTxt, theIndex, theIndex);
                         nParent = nodeX;
 
                         //makeSubfolderss

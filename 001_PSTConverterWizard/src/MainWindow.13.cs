@@ -29,12 +29,12 @@ namespace PSTConverterWizard
                 bool blnDirExists = Directory.Exists(strUserProfilePath);
                 if (!blnDirExists)
                 {
-                    DirectoryInfo di4 = Directory.CreateDirectory(strUserProfilePath);
+                    Directory.CreateDirectory(strUserProfilePath);
                 }
                 else
                 {
                     Directory.Delete(strUserProfilePath, true);
-                    DirectoryInfo di4 = Directory.CreateDirectory(strUserProfilePath);
+                    Directory.CreateDirectory(strUserProfilePath);
                 }
             }
             catch
@@ -49,9 +49,9 @@ namespace PSTConverterWizard
                     // node through this.nodeX, so nodeX has to be read right after each call,
                     // before the next Add1 replaces it. The first call adds the machine-name root
                     // with image 21, and the second adds the source directory beneath it.
-                    object objFiller = this.tvImportPST.Invoke(new MainWindow.Add(Add1), new object[] { null, Environment.MachineName, 21, 21 });
+                    this.tvImportPST.Invoke(new MainWindow.Add(Add1), new object[] { null, Environment.MachineName, 21, 21 });
                     TreeNode nodeParentX = this.nodeX;
-                    object objFillerX = this.tvImportPST.Invoke(new MainWindow.Add(Add1), new object[] { nodeParentX, this.strSourceDirectory, 0, 0 });
+                    this.tvImportPST.Invoke(new MainWindow.Add(Add1), new object[] { nodeParentX, this.strSourceDirectory, 0, 0 });
                     TreeNode NodeParent = this.nodeX;
                     NodeParent.Tag = this.strSourceDirectory;
                     this.MakeTreeViewMenu(this.tbDirectory.Text, NodeParent);
@@ -64,7 +64,6 @@ namespace PSTConverterWizard
                     int numberofpstfiles = pstfiles.Length;
                     if (pstfiles.Length > 0)
                     {
-                        string strTo = string.Empty;
                         // The folder of the first selected file becomes the source directory,
                         // without a trailing backslash. For example, "C:\mail\a.pst" gives
                         // "C:\mail". All the selected files are placed under this single node,
@@ -72,12 +71,11 @@ namespace PSTConverterWizard
                         int iPosition1 = pstfiles[0].ToString().LastIndexOf('\\');
                         if (iPosition1 != -1)
                         {
-                            strTo = pstfiles[0].ToString().Substring(0, iPosition1 + 1);
                             this.strSourceDirectory = pstfiles[0].ToString().Substring(0, iPosition1);
 
-                            object objFiller = this.tvImportPST.Invoke(new MainWindow.Add(Add1), new object[] { null, Environment.MachineName, 21, 21 });
+                            this.tvImportPST.Invoke(new MainWindow.Add(Add1), new object[] { null, Environment.MachineName, 21, 21 });
                             TreeNode nodeParentX = this.nodeX;
-                            object objFillerX = this.tvImportPST.Invoke(new MainWindow.Add(Add1), new object[] { nodeParentX, this.strSourceDirectory, 0, 0 });
+                            this.tvImportPST.Invoke(new MainWindow.Add(Add1), new object[] { nodeParentX, this.strSourceDirectory, 0, 0 });
                             TreeNode NodeParent = this.nodeX;
                             NodeParent.Tag = this.strSourceDirectory;
 
@@ -104,14 +102,14 @@ namespace PSTConverterWizard
                                         bool blnDirExists = Directory.Exists(newOSTFolder);
                                         if (!blnDirExists)
                                         {
-                                            DirectoryInfo di4 = Directory.CreateDirectory(newOSTFolder);
+                                            Directory.CreateDirectory(newOSTFolder);
                                         }
                                         else
                                         {
                                             try
                                             {
                                                 Directory.Delete(newOSTFolder, true);
-                                                DirectoryInfo di4 = Directory.CreateDirectory(newOSTFolder);
+                                                Directory.CreateDirectory(newOSTFolder);
                                             }
                                             catch
                                             {
@@ -157,7 +155,7 @@ namespace PSTConverterWizard
                                 // Each file node is tagged with its full path, or with the
                                 // extracted file's path for archives. Code that later reads the
                                 // tag expects a file path, not a display name.
-                                object objFillerNode = this.tvImportPST.Invoke(new MainWindow.Add(Add1), new object[] { NodeParent, strpstName, 23, 23 });
+                                this.tvImportPST.Invoke(new MainWindow.Add(Add1), new object[] { NodeParent, strpstName, 23, 23 });
                                 TreeNode node = this.nodeX;
                                 node.Tag = strPSTFile;
                                 // Its import row is named again from the tag.
@@ -220,9 +218,8 @@ namespace PSTConverterWizard
                     }
                 }
             }
-            catch (System.Exception eeee)
+            catch
             {
-               string strCc = eeee.Message;
                // The fill is over either way, so the progress controls and the cancel state are reset.
                this.SetTreeNodeSelected();
             }
@@ -443,7 +440,7 @@ namespace PSTConverterWizard
                 if (this.tvImportPST.InvokeRequired)
                 {
                     MainWindow.SetTheNodeSelected d = new MainWindow.SetTheNodeSelected(SetTreeNodeSelected);
-                    Object objValue = this.Invoke(d, new object[] { });
+                    this.Invoke(d, new object[] { });
                 }
                 else
                 {
@@ -459,7 +456,7 @@ namespace PSTConverterWizard
                     {
                         this.Taget_Folder = this.tvImportPST.Nodes[0].FullPath;
                         this.tvImportPST.SelectedNode = this.tvImportPST.Nodes[0];
-                        bool blnIsFocus = this.tvImportPST.Focus();
+                        this.tvImportPST.Focus();
                         try
                         {
                             this.tvImportPST.SelectedNode.Expand();
@@ -477,7 +474,7 @@ namespace PSTConverterWizard
                         // With an empty tree, the target falls back to the source directory.
                         this.Taget_Folder = this.strSourceDirectory;
                         this.tvImportPST.ExpandAll();
-                        bool blnIsFocus = this.tvImportPST.Focus();
+                        this.tvImportPST.Focus();
                     }
                 }
             }
@@ -516,7 +513,6 @@ namespace PSTConverterWizard
                 {
                     this.SelectSinglePST = true;
                     string[] pstfiles = Array.ConvertAll(this.openFileDialog1.FileNames, f => f.Replace('/', '\\'));
-                    int numberofpstfiles = pstfiles.Length;
                     if (pstfiles.Length > 0)
                     {
                         int iPosition1 = pstfiles[0].ToString().LastIndexOf('\\');

@@ -177,7 +177,7 @@ namespace PSTConverterWizard
 
                     string strOutputFolder = tbOutputFolder.Text;
                     configurationChanges();
-                    DialogResult result = TopMostMessageBox.Show(strMsg, appName);
+                    TopMostMessageBox.Show(strMsg, appName);
                     if (bcreateLogFile)
                     {
                         strMsg = "A log file of the conversion has been created.";
@@ -225,7 +225,7 @@ namespace PSTConverterWizard
             {
                 // Last resort for failures outside the inner handlers, such as the recursive
                 // restart or the explorer launches.
-                DialogResult result = MessageBox.Show(e.Message);
+                MessageBox.Show(e.Message);
                 configurationChanges();
             }
         }

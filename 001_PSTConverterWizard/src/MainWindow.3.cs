@@ -325,7 +325,7 @@ namespace PSTConverterWizard
 					}
 					catch (Exception ex)
 					{
-						DialogResult ret = MessageBox.Show(ex.Message);
+						MessageBox.Show(ex.Message);
 						ResetControls();
 						return;
 					}
@@ -364,7 +364,7 @@ namespace PSTConverterWizard
 					// Called before the dialog, so the step it performs does not wait on the user
 					// closing the message box.
 					ResetControls();
-					DialogResult MessageToDisplay1 = MainWindow.TopMostMessageBox.Show(strstatus, appName);
+					MainWindow.TopMostMessageBox.Show(strstatus, appName);
 					if (showFollowUpMessage)
 					{
 						strstatus = Strings.Get(31492);
@@ -396,7 +396,7 @@ namespace PSTConverterWizard
 			}
 			catch (Exception ex)
 			{
-				DialogResult ret = MessageBox.Show(ex.Message);
+				MessageBox.Show(ex.Message);
 				ResetControls();
 			}
 		}
@@ -643,7 +643,7 @@ namespace PSTConverterWizard
 					}
 					catch (Exception ex)
 					{
-						DialogResult ret = MessageBox.Show(ex.Message);
+						MessageBox.Show(ex.Message);
 						ResetControls();
 						return;
 					}
@@ -678,7 +678,7 @@ namespace PSTConverterWizard
 					if (showFollowUpMessage)
 					{
 						strstatus = Strings.Get(31492);
-						DialogResult ret1 = MainWindow.TopMostMessageBox.Show(strstatus, appName);
+						MainWindow.TopMostMessageBox.Show(strstatus, appName);
 					}
 					string sFileName = strInstallationPath + Strings.Get(4120);
 					if (File.Exists(sFileName))
@@ -704,7 +704,7 @@ namespace PSTConverterWizard
 			}
 			catch (Exception ex)
 			{
-				DialogResult ret = MessageBox.Show(ex.Message);
+				MessageBox.Show(ex.Message);
 				ResetControls();
 			}
 		}

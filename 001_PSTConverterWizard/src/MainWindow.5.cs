@@ -43,7 +43,7 @@ namespace PSTConverterWizard
                     }
                     if (!System.IO.Directory.Exists(tbOutputFolder.Text.Trim()))
                     {
-                        DirectoryInfo directoryInfo = System.IO.Directory.CreateDirectory(tbOutputFolder.Text.Trim());
+                        System.IO.Directory.CreateDirectory(tbOutputFolder.Text.Trim());
                     }
 
                     strPstFilePath = tbOutputFolder.Text.Trim() + @"\" + strSourceFileName + ".pst";
@@ -105,7 +105,7 @@ namespace PSTConverterWizard
 
                             if (!System.IO.Directory.Exists(tbOutputFolder.Text.Trim()))
                             {
-                                DirectoryInfo directoryInfo = System.IO.Directory.CreateDirectory(tbOutputFolder.Text.Trim());
+                                System.IO.Directory.CreateDirectory(tbOutputFolder.Text.Trim());
                             }
 
                             string newPstFilePath = tbOutputFolder.Text.Trim() + @"\" + strSourceFileName + ".pst";
@@ -224,7 +224,7 @@ namespace PSTConverterWizard
                     string targetFolder = tbOutputFolder.Text;
                     // The target path is read before ResetControls, which may clear the text box.
                     ResetControls();
-                    DialogResult result = MainWindow.TopMostMessageBox.Show(messagetext, appName);
+                    MainWindow.TopMostMessageBox.Show(messagetext, appName);
                     if (showFollowUpMessage)
                     {
                         messagetext = "To Stop again click on 'STOP Instances' or Reset the Program by clicking on 'Start Over'";
@@ -267,7 +267,7 @@ namespace PSTConverterWizard
             }
             catch (System.Exception ex)
             {
-                DialogResult result = MessageBox.Show(ex.Message);
+                MessageBox.Show(ex.Message);
                 ResetControls();
             }
             

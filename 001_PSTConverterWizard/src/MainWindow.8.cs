@@ -66,7 +66,7 @@ public partial class MainWindow : Form
                         strFilePath = tbOutputFolder.Text + "\\" + strFileName;
                         // CreateDirectory does not fail when the folder already exists, so running
                         // the same input twice reuses the folder.
-                        System.IO.DirectoryInfo Dir = System.IO.Directory.CreateDirectory(strFilePath);
+                        System.IO.Directory.CreateDirectory(strFilePath);
                     }
 
                     // The extension test is case-insensitive through ToLower. Any other extension
@@ -149,7 +149,7 @@ public partial class MainWindow : Form
                     Message += "If you like this tool, pls. see more products here at https://www.vendor.example/" + "\n\n";
                     Message += "Do you wish to clear the selections now for next Transfer?";
                     // The answer to the clear-selections question is not read here.
-                    DialogResult dialogResult = TopMostMessageBox.Show(Message, appName);
+                    TopMostMessageBox.Show(Message, appName);
                 }
 
                 // strInstallationPath is joined without a separator, so it must already end with
@@ -158,14 +158,14 @@ public partial class MainWindow : Form
 
                 if (File.Exists(strEXEpath))
                 {
-                    System.Diagnostics.Process proc = System.Diagnostics.Process.Start("explorer.exe", strEXEpath);
+                    System.Diagnostics.Process.Start("explorer.exe", strEXEpath);
                 }
 
                 // Explorer is opened only if the output folder exists. Nothing is opened if the
                 // folder could not be created.
                 if (Directory.Exists(outputFolder))
                 {
-                    System.Diagnostics.Process proc = System.Diagnostics.Process.Start("explorer.exe", outputFolder);
+                    System.Diagnostics.Process.Start("explorer.exe", outputFolder);
                 }
             }
             else
@@ -254,7 +254,7 @@ public partial class MainWindow : Form
                     else
                     {
                         strFilePath = tbOutputFolder.Text + "\\" + strFileName;
-                        System.IO.DirectoryInfo Dir = System.IO.Directory.CreateDirectory(strFilePath);
+                        System.IO.Directory.CreateDirectory(strFilePath);
                     }
 
                     // The extension test is case-insensitive. Any other extension is read as
@@ -319,8 +319,7 @@ public partial class MainWindow : Form
 
                 ConversionfinishMsg();
 
-                // The result of this box is not used afterwards.
-                DialogResult dialogResult = TopMostMessageBox.Show(Msg, appName);
+                TopMostMessageBox.Show(Msg, appName);
 
                 if (showFollowUpMessage == true)
                 {
@@ -420,7 +419,7 @@ public partial class MainWindow : Form
                     else
                     {
                         strFilePath = tbOutputFolder.Text + "\\" + strFileName;
-                        System.IO.DirectoryInfo Dir = System.IO.Directory.CreateDirectory(strFilePath);
+                        System.IO.Directory.CreateDirectory(strFilePath);
                     }
 
                     // The extension test is case-insensitive. Any other extension is read as
@@ -485,15 +484,14 @@ public partial class MainWindow : Form
 
                 ConversionfinishMsg();
 
-                DialogResult dialogResult = TopMostMessageBox.Show(Msg, appName);
+                TopMostMessageBox.Show(Msg, appName);
 
                 if (showFollowUpMessage == true)
                 {
                     string Message = "\t\t   DONE\n\n";
                     Message += "If you like this tool, pls. see more products here at https://www.vendor.example/" + "\n\n";
                     Message += "Do you wish to clear the selections now for next Transfer?";
-                    // This overwrites the earlier result, and neither value is read afterwards.
-                    dialogResult = TopMostMessageBox.Show(Message, appName);
+                    TopMostMessageBox.Show(Message, appName);
                 }
 
                 // strInstallationPath must end with a separator.
@@ -506,7 +504,7 @@ public partial class MainWindow : Form
 
                 if (Directory.Exists(outputFolder))
                 {
-                    System.Diagnostics.Process proc = System.Diagnostics.Process.Start("explorer.exe", outputFolder);
+                    System.Diagnostics.Process.Start("explorer.exe", outputFolder);
                 }
             }
             else
@@ -586,7 +584,7 @@ public partial class MainWindow : Form
                     else
                     {
                         strFilePath = tbOutputFolder.Text + "\\" + strFileName;
-                        System.IO.DirectoryInfo Dir = System.IO.Directory.CreateDirectory(strFilePath);
+                        System.IO.Directory.CreateDirectory(strFilePath);
                     }
 
                     // The extension test is case-insensitive. Any other extension is read as
@@ -658,7 +656,7 @@ public partial class MainWindow : Form
                     string Message = "\t\t   DONE\n\n";
                     Message += "If you like this tool, pls. see more products here at https://www.vendor.example/" + "\n\n";
                     Message += "Do you wish to clear the selections now for next Transfer?";
-                    DialogResult dialogResult = TopMostMessageBox.Show(Message, appName);
+                    TopMostMessageBox.Show(Message, appName);
                 }
 
                 // strInstallationPath must end with a separator.
@@ -671,7 +669,7 @@ public partial class MainWindow : Form
 
                 if (Directory.Exists(outputFolder))
                 {
-                    System.Diagnostics.Process proc = System.Diagnostics.Process.Start("explorer.exe", outputFolder);
+                    System.Diagnostics.Process.Start("explorer.exe", outputFolder);
                 }
             }
             else
@@ -751,7 +749,7 @@ public partial class MainWindow : Form
                     else
                     {
                         strFilePath = tbOutputFolder.Text + "\\" + strFileName;
-                        System.IO.DirectoryInfo Dir = System.IO.Directory.CreateDirectory(strFilePath);
+                        System.IO.Directory.CreateDirectory(strFilePath);
                     }
 
                     // The extension test is case-insensitive. Any other extension is read as
@@ -831,12 +829,12 @@ public partial class MainWindow : Form
 
                 if (File.Exists(strEXEpath))
                 {
-                    System.Diagnostics.Process proc = System.Diagnostics.Process.Start("explorer.exe", strEXEpath);
+                    System.Diagnostics.Process.Start("explorer.exe", strEXEpath);
                 }
 
                 if (Directory.Exists(outputFolder))
                 {
-                    System.Diagnostics.Process proc = System.Diagnostics.Process.Start("explorer.exe", outputFolder);
+                    System.Diagnostics.Process.Start("explorer.exe", outputFolder);
                 }
             }
             else

@@ -53,7 +53,7 @@ namespace PSTConverterWizard
                         else
                         {
                             outputstr = (tbOutputFolder.Text + "\\" + s);
-                            DirectoryInfo dir = Directory.CreateDirectory(outputstr);
+                            Directory.CreateDirectory(outputstr);
                         }
 
                         // The extension test ignores case, so ".EML" counts the same as ".eml".
@@ -121,13 +121,13 @@ namespace PSTConverterWizard
                     // waiting on the user is not included.
                     StopCPUAndMemoryCounter();
 
-                    System.Windows.Forms.DialogResult result = TopMostMessageBox.Show(strMsg, appName);
+                    TopMostMessageBox.Show(strMsg, appName);
 
                     // When this flag is true, a second message box follows the first one.
                     if (showFollowUpMessage == true)
                     {
                         strMsg = "\r\nFinished Successfully! \r\n";
-                        result = TopMostMessageBox.Show(strMsg, appName);
+                        TopMostMessageBox.Show(strMsg, appName);
                     }
 
                     // The log path is built by plain concatenation, so strInstallationPath must
@@ -135,12 +135,12 @@ namespace PSTConverterWizard
                     string spath = strInstallationPath + @"PSTConverterWizardLogFile.txt";
                     if (System.IO.File.Exists(spath))
                     {
-                        System.Diagnostics.Process reader = System.Diagnostics.Process.Start("notepad", spath);
+                        System.Diagnostics.Process.Start("notepad", spath);
                     }
                     // Explorer is started only when the output folder exists.
                     if (System.IO.Directory.Exists(strOutputFileCSV))
                     {
-                        System.Diagnostics.Process reader = System.Diagnostics.Process.Start("explorer.exe", strOutputFileCSV);
+                        System.Diagnostics.Process.Start("explorer.exe", strOutputFileCSV);
                     }
                 }
                 else
@@ -215,7 +215,7 @@ namespace PSTConverterWizard
                         else
                         {
                             outputstr = (tbOutputFolder.Text + "\\" + s);
-                            DirectoryInfo dir = Directory.CreateDirectory(outputstr);
+                            Directory.CreateDirectory(outputstr);
                         }
 
                         if (srcMboxFiles[i].ToString().ToLower().EndsWith(".eml") || srcMboxFiles[i].ToString().ToLower().EndsWith(".emlx") || srcMboxFiles[i].ToString().ToLower().EndsWith(".emlh"))
@@ -276,12 +276,12 @@ namespace PSTConverterWizard
                     // The counters stop before the summary box opens.
                     StopCPUAndMemoryCounter();
 
-                    System.Windows.Forms.DialogResult result = TopMostMessageBox.Show(strMsg, appName);
+                    TopMostMessageBox.Show(strMsg, appName);
 
                     if (showFollowUpMessage == true)
                     {
                         strMsg = "\r\nFinished Successfully! \r\n";
-                        result = TopMostMessageBox.Show(strMsg, appName);
+                        TopMostMessageBox.Show(strMsg, appName);
                     }
 
                     string spath = strInstallationPath + @"PSTConverterWizardLogFile.txt";
@@ -291,7 +291,7 @@ namespace PSTConverterWizard
                     }
                     if (System.IO.Directory.Exists(strOutputFileCSV))
                     {
-                        System.Diagnostics.Process reader = System.Diagnostics.Process.Start("explorer.exe", strOutputFileCSV);
+                        System.Diagnostics.Process.Start("explorer.exe", strOutputFileCSV);
                     }
                 }
                 else
@@ -363,7 +363,7 @@ namespace PSTConverterWizard
                         else
                         {
                             outputstr = (tbOutputFolder.Text + "\\" + s);
-                            DirectoryInfo dir = Directory.CreateDirectory(outputstr);
+                            Directory.CreateDirectory(outputstr);
                         }
 
                         if (srcMboxFiles[i].ToString().ToLower().EndsWith(".eml") || srcMboxFiles[i].ToString().ToLower().EndsWith(".emlx") || srcMboxFiles[i].ToString().ToLower().EndsWith(".emlh"))
@@ -423,7 +423,7 @@ namespace PSTConverterWizard
                     string strOutputFileCSV = tbOutputFolder.Text;
                     StopCPUAndMemoryCounter();
 
-                    System.Windows.Forms.DialogResult result = TopMostMessageBox.Show(strMsg, appName);
+                    TopMostMessageBox.Show(strMsg, appName);
 
                     if (showFollowUpMessage == true)
                     {
@@ -435,11 +435,11 @@ namespace PSTConverterWizard
                     string spath = strInstallationPath + @"PSTConverterWizardLogFile.txt";
                     if (System.IO.File.Exists(spath))
                     {
-                        System.Diagnostics.Process reader = System.Diagnostics.Process.Start("notepad", spath);
+                        System.Diagnostics.Process.Start("notepad", spath);
                     }
                     if (System.IO.Directory.Exists(strOutputFileCSV))
                     {
-                        System.Diagnostics.Process reader = System.Diagnostics.Process.Start("explorer.exe", strOutputFileCSV);
+                        System.Diagnostics.Process.Start("explorer.exe", strOutputFileCSV);
                     }
                 }
                 else
@@ -517,7 +517,7 @@ namespace PSTConverterWizard
                         else
                         {
                             outputstr = (tbOutputFolder.Text + "\\" + s);
-                            DirectoryInfo dir = Directory.CreateDirectory(outputstr);
+                            Directory.CreateDirectory(outputstr);
                         }
 
                         if (srcMboxFiles[i].ToString().ToLower().EndsWith(".eml") || srcMboxFiles[i].ToString().ToLower().EndsWith(".emlx") || srcMboxFiles[i].ToString().ToLower().EndsWith(".emlh"))
@@ -578,22 +578,22 @@ namespace PSTConverterWizard
                     // The counters stop before the user is asked anything.
                     StopCPUAndMemoryCounter();
 
-                    System.Windows.Forms.DialogResult result = TopMostMessageBox.Show(strMsg, appName);
+                    TopMostMessageBox.Show(strMsg, appName);
 
                     if (showFollowUpMessage == true)
                     {
                         strMsg = "\r\nFinished Successfully! \r\n";
-                        result = TopMostMessageBox.Show(strMsg, appName);
+                        TopMostMessageBox.Show(strMsg, appName);
                     }
 
                     string spath = strInstallationPath + @"PSTConverterWizardLogFile.txt";
                     if (System.IO.File.Exists(spath))
                     {
-                        System.Diagnostics.Process reader = System.Diagnostics.Process.Start("notepad", spath);
+                        System.Diagnostics.Process.Start("notepad", spath);
                     }
                     if (System.IO.Directory.Exists(strOutputFileCSV))
                     {
-                        System.Diagnostics.Process reader = System.Diagnostics.Process.Start("explorer.exe", strOutputFileCSV);
+                        System.Diagnostics.Process.Start("explorer.exe", strOutputFileCSV);
                     }
                 }
                 else

@@ -20,8 +20,6 @@ namespace PSTConverterWizard
 
             MessageBoxButtons button;
 
-            DialogResult result;
-
             if (conversionThread != null)
             {
                 if (conversionThread != null)
@@ -34,7 +32,7 @@ namespace PSTConverterWizard
 
                 button = MessageBoxButtons.OK;
 
-                result = MessageBox.Show(messageBoxText, appName, button, MessageBoxIcon.Exclamation);
+                MessageBox.Show(messageBoxText, appName, button, MessageBoxIcon.Exclamation);
 
                 if (conversionThread != null)
                 {
@@ -69,7 +67,7 @@ namespace PSTConverterWizard
                 
                 tnFolder.Nodes.Add("OTHER");
 
-            int nodeIndex = tnRoot.Nodes.Add(tnFolder);
+            tnRoot.Nodes.Add(tnFolder);
 
             this.Invoke(new MethodInvoker(PerformAddCheckedNode));
         }
@@ -158,12 +156,12 @@ namespace PSTConverterWizard
                 {
                     if(!System.IO.Directory.Exists(strTempRoot))
                     { 
-                    System.IO.DirectoryInfo di = System.IO.Directory.CreateDirectory(strTempRoot);
+                    System.IO.Directory.CreateDirectory(strTempRoot);
                     }
                     else
                     {
                    System.IO.Directory.Delete(strTempRoot, true);
-                   System.IO.DirectoryInfo di = System.IO.Directory.CreateDirectory(strTempRoot);
+                   System.IO.Directory.CreateDirectory(strTempRoot);
                     }
                }
                 catch { }
@@ -176,7 +174,7 @@ namespace PSTConverterWizard
             if (!System.IO.Directory.Exists(strTempDirectory))
                 try
                 {
-                    System.IO.DirectoryInfo di = System.IO.Directory.CreateDirectory(strTempDirectory);
+                    System.IO.Directory.CreateDirectory(strTempDirectory);
                     labelTempDirectory.Text = strTempDirectory;
                 }
                 catch { }
