@@ -9,7 +9,7 @@ using Xunit;
 
 namespace PSTConverterWizard.Tests
 {
-    /// <summary>J3: Submit runs the chosen output's start method; each format's files; J4's Stop.</summary>
+    /// <summary>Submit runs the chosen output's start method; each format's files; the Stop control.</summary>
     public class ConvertTests
     {
         /// <summary>Loads the folder, picks the output and options, submits and waits for the job.</summary>

@@ -9,7 +9,7 @@ using Xunit;
 
 namespace PSTConverterWizard.Tests
 {
-    /// <summary>J6: the import list and the import into Outlook's data file or an IMAP account.</summary>
+    /// <summary>The import list and the import into Outlook's data file or an IMAP account.</summary>
     public class ImportTests
     {
         /// <summary>

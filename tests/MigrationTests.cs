@@ -6,7 +6,7 @@ using Xunit;
 
 namespace PSTConverterWizard.Tests
 {
-    /// <summary>J3.8 Lotus Notes and J3.9 Exchange / Office 365, through the window.</summary>
+    /// <summary>Lotus Notes and Exchange / Office 365, through the window.</summary>
     public class MigrationTests
     {
         private static string[] Documents(string database)

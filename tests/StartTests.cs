@@ -9,7 +9,7 @@ using Xunit;
 
 namespace PSTConverterWizard.Tests
 {
-    /// <summary>J1 start, J4 closing, J7 output folder and J8 document type, through the window.</summary>
+    /// <summary>Start, closing, the output folder and the document type, through the window.</summary>
     public class StartTests
     {
         private static readonly string OutlookFolder = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData), "Microsoft", "Outlook");

@@ -8,7 +8,7 @@ using Xunit;
 
 namespace PSTConverterWizard.Tests
 {
-    /// <summary>J2 and J5: loading sources into the tree, and the rules the loading rests on.</summary>
+    /// <summary>Loading sources into the tree, and the rules the loading rests on.</summary>
     public class TreeTests
     {
         private static void WaitForLoad(WindowHarness w)
