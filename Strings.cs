@@ -17,11 +17,3 @@ namespace PSTConverterWizard
         public static string Decode(int id) { return Strings.Get(id); }
     }
 }
-
-namespace PSTConverterWizard.Helper
-{
-    public static class LocaleHelper
-    {
-        public static string GetString(int id) { return Strings.Get(id); }
-    }
-}
