@@ -727,7 +727,7 @@ namespace PSTConverterWizard
         }
 
         // adds a node to the treeview
-        public void Add1(TreeNode treeNodes, String strSource, int iImage, int yImage)
+        public void AddTreeNode(TreeNode treeNodes, String strSource, int iImage, int yImage)
         {
             labelStatus.Text = strSource + " - Please wait... Processing Source.";
 

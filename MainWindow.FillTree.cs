@@ -45,13 +45,13 @@ namespace PSTConverterWizard
                 SourceDirectories.Clear();
                 if (!this.SelectSinglePST)
                 {
-                    // Add1 runs on the tree's UI thread through Invoke. It reports the created
+                    // AddTreeNode runs on the tree's UI thread through Invoke. It reports the created
                     // node through this.nodeX, so nodeX has to be read right after each call,
-                    // before the next Add1 replaces it. The first call adds the machine-name root
+                    // before the next AddTreeNode replaces it. The first call adds the machine-name root
                     // with image 21, and the second adds the source directory beneath it.
-                    this.tvImportPST.Invoke(new MainWindow.Add(Add1), new object[] { null, Environment.MachineName, 21, 21 });
+                    this.tvImportPST.Invoke(new MainWindow.Add(AddTreeNode), new object[] { null, Environment.MachineName, 21, 21 });
                     TreeNode nodeParentX = this.nodeX;
-                    this.tvImportPST.Invoke(new MainWindow.Add(Add1), new object[] { nodeParentX, this.strSourceDirectory, 0, 0 });
+                    this.tvImportPST.Invoke(new MainWindow.Add(AddTreeNode), new object[] { nodeParentX, this.strSourceDirectory, 0, 0 });
                     TreeNode NodeParent = this.nodeX;
                     NodeParent.Tag = this.strSourceDirectory;
                     this.MakeTreeViewMenu(this.tbDirectory.Text, NodeParent);
@@ -73,9 +73,9 @@ namespace PSTConverterWizard
                         {
                             this.strSourceDirectory = pstfiles[0].ToString().Substring(0, iPosition1);
 
-                            this.tvImportPST.Invoke(new MainWindow.Add(Add1), new object[] { null, Environment.MachineName, 21, 21 });
+                            this.tvImportPST.Invoke(new MainWindow.Add(AddTreeNode), new object[] { null, Environment.MachineName, 21, 21 });
                             TreeNode nodeParentX = this.nodeX;
-                            this.tvImportPST.Invoke(new MainWindow.Add(Add1), new object[] { nodeParentX, this.strSourceDirectory, 0, 0 });
+                            this.tvImportPST.Invoke(new MainWindow.Add(AddTreeNode), new object[] { nodeParentX, this.strSourceDirectory, 0, 0 });
                             TreeNode NodeParent = this.nodeX;
                             NodeParent.Tag = this.strSourceDirectory;
 
@@ -155,7 +155,7 @@ namespace PSTConverterWizard
                                 // Each file node is tagged with its full path, or with the
                                 // extracted file's path for archives. Code that later reads the
                                 // tag expects a file path, not a display name.
-                                this.tvImportPST.Invoke(new MainWindow.Add(Add1), new object[] { NodeParent, strpstName, 23, 23 });
+                                this.tvImportPST.Invoke(new MainWindow.Add(AddTreeNode), new object[] { NodeParent, strpstName, 23, 23 });
                                 TreeNode node = this.nodeX;
                                 node.Tag = strPSTFile;
                                 // Its import row is named again from the tag.

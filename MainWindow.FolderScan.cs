@@ -95,10 +95,10 @@ namespace PSTConverterWizard
                             }
                             catch { }
                         }
-                        // Control.Invoke runs Add1 on the UI thread and waits for it to finish.
+                        // Control.Invoke runs AddTreeNode on the UI thread and waits for it to finish.
                         // This field is read only after the call returns, so the line below gets
                         // the node that was just added.
-                        tvImportPST.Invoke(new Add(Add1), parent_node, pst_file, 23, 23);
+                        tvImportPST.Invoke(new Add(AddTreeNode), parent_node, pst_file, 23, 23);
                         TreeNode nodet = nodeX;
                         // The tag holds the full path of the file, or the path of the extracted
                         // file for an archive. Later steps open the file through this tag.
@@ -192,7 +192,7 @@ namespace PSTConverterWizard
                         }
                         if (pst_found == true)
                         {
-                            tvImportPST.Invoke(new Add(Add1), parent_node, root_dir2, 22, 22);
+                            tvImportPST.Invoke(new Add(AddTreeNode), parent_node, root_dir2, 22, 22);
                             TreeNode nodet = nodeX;
                             nodet.Tag = pst_path;
 
@@ -228,7 +228,7 @@ namespace PSTConverterWizard
                 // A child that already has this key is not added a second time.
                 if (!nodet.Nodes.ContainsKey(par_theTxt))
                 {
-                    tvImportPST.Invoke(new Add(Add1), nodet, par_theTxt, theIndex, theIndex);
+                    tvImportPST.Invoke(new Add(AddTreeNode), nodet, par_theTxt, theIndex, theIndex);
                     TreeNode nParent = nodeX;
                     nParent.Tag = fileLocation;
                 }
@@ -459,7 +459,7 @@ namespace PSTConverterWizard
                     TreeNode nParent = null;
                     if (!nodet.Nodes.ContainsKey(par_theTxt))
                     {
-                        tvImportPST.Invoke(new Add(Add1), nodet, par_theTxt, theIndex, theIndex);
+                        tvImportPST.Invoke(new Add(AddTreeNode), nodet, par_theTxt, theIndex, theIndex);
                         nParent = nodeX;
 
                         //makeSubfolderss
